@@ -4,14 +4,12 @@ namespace Mitavel.Zenderel.PMR
 	using System.ComponentModel;
 	using System.Drawing;
 	using System.Windows.Forms;
-	using Mitavel.Zenderel.DataService;
 	using Steema.TeeChart;	
 	using System.Threading;
 	using log4net;
 
 	using Steema.TeeChart.Styles;
 	using Steema.TeeChart.Tools;
-	using Mitavel.Zenderel.Common;
 
 	/// <summary>
 	/// CTRPlayForm 的摘要说明。

@@ -3,10 +3,8 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Data;
 using System.Data.SqlClient;
-using Mitavel.Zenderel.Common;
 
 using Mitavel.Zenderel.PMR;
-using Zenderel.PMR;
 
 namespace Mitavel.Zenderel.PMR
 {

@@ -1,6 +1,5 @@
 #region using directives
 
-using Zenderel.Common;
 using System;
 using System.ComponentModel;
 using System.Data.OleDb;
@@ -9,11 +8,8 @@ using System.Security.Policy;
 using System.Timers;
 using System.Windows.Forms;
 using System.Threading;
-using Mitavel.DataService.IDAL;
 using Mitavel.Utils;
 using Steema.TeeChart;
-using DataAccess;
-using Mitavel.Utils.Interface;
 #endregion
 
 namespace Mitavel.Zenderel.PMR

@@ -4,14 +4,7 @@ using System.Data;
 using System.Windows.Forms;
 
 using Mitavel.Utils;
-using Mitavel.Solution.NMS.WinUI;
-using Mitavel.Solution.NMS.DAO;
-using Mitavel.Solution.NMS.Utils;
-using Mitavel.Solution.NMS.Control;
-using Mitavel.Solution.NMS.BLL;
 using Steema.TeeChart;
-using Mitavel.Chart.Styles.BarSeries;
-using Mitavel.BusinessEntity;
 
 namespace Mitavel.Zenderel.PMR
 {

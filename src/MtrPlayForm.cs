@@ -1,11 +1,8 @@
 using System.Data;
 using System.Windows.Forms;
-using PELNOTEC.ENoss.Principal;
 using PELNOTEC.ENoss.Framework.Services;
-using PELNOTEC.ENoss.Framework.AddIn.Core;
 using log4net;
 using System.Collections;
-using PELNOTEC.ENoss.DataService.Biz;
 using System.Threading;
 using Mitavel.Utils;
 

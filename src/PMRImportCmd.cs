@@ -2,7 +2,6 @@ using System.Windows.Forms;
 
 using PELNOTEC.ENoss.Framework.AddIn.Base.AddIns.Codons;
 using PELNOTEC.ENoss.Framework.Services;
-using PELNOTEC.ENoss.Framework.Controls;
 
 namespace Mitavel.Zenderel.PMR
 {

@@ -1,9 +1,6 @@
 using System.Data.OleDb;
 using System.Data.SqlClient;
 using Mitavel.Utils;
-using Mitavel.Utils.DataFile;
-using Mitavel.Utils.DATABASEACCESS;
-using Mitavel.Utils.DATABASEACCESS.SQLSERVER;
 using System.Runtime.InteropServices;
 
 namespace Mitavel.Zenderel.PMR

@@ -2,12 +2,10 @@ using System;
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
-using CollapsibleSplitter;
 using Mitavel.DataService;
 using System.Data;
 using PELNOTEC.ENoss.Framework.Services;
 using Mitavel.Utils;
-using Zenderel.Common;
 
 namespace Mitavel.Zenderel.PMR
 {

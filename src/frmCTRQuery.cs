@@ -12,7 +12,6 @@ using Mitavel.DataService;
 using PELNOTEC.ENoss.Framework.Services;
 using PELNOTEC.ENoss.UILibrary;
 using Mitavel.Common; 
-using PELNOTEC.ENoss.Framework.AddIn; //定义Addin级别的Application对象
 using Mitavel.Chart;
 
 //查询所得的PMR记录，单击后，显示该记录的 数据库再现

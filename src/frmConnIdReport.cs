@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
-using CollapsibleSplitter;
 using System.Data;
 using Mitavel.DataService;
 using PELNOTEC.ENoss.Framework.Services;

@@ -7,9 +7,8 @@ using Mitavel.DataService;
 using System.Web.Services.Protocols;
 using System.Data.SqlClient;
 using System.Data;
-using GMCC.ENoss.Framework.AddIn.Base;
 using Dalvonor2.eNoss.Views;
-using GMCC.ENoss.UILibrary;
+using PELNOTEC.ENoss.UILibrary;
 using Mitavel.Utils.statusUserBar;
 using Mitavel.Utils;
 using log4net;
@@ -87,8 +86,8 @@ namespace Mitavel.Zenderel.PMR
 
 		#region		Windows Form Designer generated code
 
-		private GMCC.ENoss.UILibrary.GridControl gridControl1;
-		private GMCC.ENoss.UILibrary.GridControl gridControl3;
+		private PELNOTEC.ENoss.UILibrary.GridControl gridControl1;
+		private PELNOTEC.ENoss.UILibrary.GridControl gridControl3;
 		private System.ComponentModel.Container components = null;
 		private string tabbedDocumentName;
 		private CollapsibleSplitter collapsibleSplitter1;
@@ -119,8 +118,8 @@ namespace Mitavel.Zenderel.PMR
 		private void InitializeComponent() 
 		{
             this.statusControl = new staUserBar();
-            this.gridControl1 = new GMCC.ENoss.UILibrary.GridControl();
-            this.gridControl3 = new GMCC.ENoss.UILibrary.GridControl();
+            this.gridControl1 = new PELNOTEC.ENoss.UILibrary.GridControl();
+            this.gridControl3 = new PELNOTEC.ENoss.UILibrary.GridControl();
             collapsibleSplitter1 = new CollapsibleSplitter();
 
             this.SuspendLayout();
@@ -170,8 +169,8 @@ namespace Mitavel.Zenderel.PMR
             this.gridControl3.ShowCheckBox = false;
             this.gridControl3.Size = new System.Drawing.Size(672, 398);
             this.gridControl3.TabIndex = 3;
-            this.gridControl3.CellSelectedChanged += new GMCC.ENoss.UILibrary.CellSelectedChangedEventHandler(this.gridControl3_CellSelectedChanged);
-            this.gridControl3.RowChanged += new GMCC.ENoss.UILibrary.RowChangedEventHandler(this.gridControl3_RowChanged);
+            this.gridControl3.CellSelectedChanged += new PELNOTEC.ENoss.UILibrary.CellSelectedChangedEventHandler(this.gridControl3_CellSelectedChanged);
+            this.gridControl3.RowChanged += new PELNOTEC.ENoss.UILibrary.RowChangedEventHandler(this.gridControl3_RowChanged);
             // 
             // frmHandOverStastics
             // 

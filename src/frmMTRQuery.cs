@@ -3,16 +3,11 @@ using System.Drawing;
 using System.Data;
 using System.Data.SqlClient;
 using System.Windows.Forms;
-using GMCC.ENoss.UILibrary;
-using GMCC.ENoss.Framework.AddIn.Base;
-using GMCC.ENoss.Framework.AddIn.Core;
-using GMCC.ENoss.Framework.Services;
+using PELNOTEC.ENoss.UILibrary;
+using PELNOTEC.ENoss.Framework.Services;
 using Mitavel.Common;
 using Mitavel.DataService;
-using Mitavel.Encapsuled;
 using Mitavel.Utils;
-using Mitavel.Utils.Data;
-using Mitavel.PMRDataImport;
 using Mitavel.Utils.statusUserBar;
 
 
@@ -37,7 +32,7 @@ namespace Mitavel.Zenderel.PMR
 		private System.Windows.Forms.MenuItem menuItem3;
 		private System.Windows.Forms.MenuItem menuItem4;
 		private System.ComponentModel.Container components = null;
-		private GMCC.ENoss.UILibrary.GridControl gridInit;
+		private PELNOTEC.ENoss.UILibrary.GridControl gridInit;
 		private MTRErrorResult mtrEForm ;
 		private string sql;
 		private Mitavel.Utils.frmIcon FormIcon;
@@ -86,7 +81,7 @@ namespace Mitavel.Zenderel.PMR
 
 		private void InitializeComponent()
 		{
-			this.gridInit = new GMCC.ENoss.UILibrary.GridControl();
+			this.gridInit = new PELNOTEC.ENoss.UILibrary.GridControl();
 			this.contextMenu2 = new System.Windows.Forms.ContextMenu();
 			this.menuItem2 = new System.Windows.Forms.MenuItem();
 			this.menuItem3 = new System.Windows.Forms.MenuItem();
@@ -103,9 +98,9 @@ namespace Mitavel.Zenderel.PMR
 			this.gridInit.ShowCheckBox = false;
 			this.gridInit.Size = new System.Drawing.Size(624, 414);
 			this.gridInit.TabIndex = 0;
-			this.gridInit.CellSelectedChanged += new GMCC.ENoss.UILibrary.CellSelectedChangedEventHandler(this.gridInit_CellSelectedChanged);
-			this.gridInit.DoubleClicked += new GMCC.ENoss.UILibrary.DoubleClickedEventHandler(this.gridInit_DoubleClicked);
-			this.gridInit.RowChanged += new GMCC.ENoss.UILibrary.RowChangedEventHandler(this.gridInit_RowChanged);
+			this.gridInit.CellSelectedChanged += new PELNOTEC.ENoss.UILibrary.CellSelectedChangedEventHandler(this.gridInit_CellSelectedChanged);
+			this.gridInit.DoubleClicked += new PELNOTEC.ENoss.UILibrary.DoubleClickedEventHandler(this.gridInit_DoubleClicked);
+			this.gridInit.RowChanged += new PELNOTEC.ENoss.UILibrary.RowChangedEventHandler(this.gridInit_RowChanged);
 			// 
 			// contextMenu2
 			// 

@@ -4,8 +4,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Data.SqlClient;
 using Mitavel.Utils.statusUserBar; 
-using Mitavel.Utils.DATABASEACCESS;
-using Mitavel.Utils.DATABASEACCESS.SQLSERVER;
 
 
 namespace Mitavel.Zenderel.PMR
