@@ -265,14 +265,15 @@ namespace Mitavel.Zenderel.PMR
                 }
                 this.i = 0;
                 this.lMesurement = 0;
+                // Drop markers are matched in order from the first recorded drop again, so alSNo2
+                // must restart together with the row counter, and so must the handover count.
+                this.inHandover = 0;
+                this.tempdc = 0;
+                this.alSNo2 = 0;
                 this.tchartMTRPlaying.Axes.Bottom.SetMinMax(0.0, 200.0);
             }
             this.tmrPlay.Enabled = true;
             this.isPaused = false;
-            // Drop markers are matched in order from the first recorded drop again, so alSNo2 must
-            // restart together with the row counter.
-            this.tempdc = 0;
-            this.alSNo2 = 0;
             this.btnPause.Enabled = true;
         }
 
@@ -483,9 +484,10 @@ namespace Mitavel.Zenderel.PMR
                         int yValue = this.lMesurement;
                         this.tchartMTRPlaying.Axes.Bottom.SetMinMax((double) num10, (double) yValue);
                         this.isplaying = true;
-                        this.hsbProgress.Value = this.lMesurement;
-                        // This maps a frame number to its row index in dt.
+                        // This maps a frame number to its row index in dt, before the progress
+                        // bar shows that frame.
                         this.chageValue[this.lMesurement] = index;
+                        this.hsbProgress.Value = this.lMesurement;
                     }
                     // Any row with Date, Time and Event set is listed, whether it is a measurement
                     // or a signalling record.

@@ -32,15 +32,8 @@ namespace Mitavel.Zenderel.PMR
 			if(hsbProgress.Value>lMesurement)return;
 
 			int row=0;
-			row=hsbProgress.Value;
-			// When not playing, the slider value is moved up by one and then mapped through
-			// chageValue to the real table row. During playback, the slider value is used as the
-			// row index directly.
-			if(!isplaying)
-			{   
-				row=hsbProgress.Value+1;
-				row=chageValue[row];
-			}
+			// The slider value is a frame number; chageValue maps it to its table row.
+			row=chageValue[hsbProgress.Value];
 			// Neighbour levels are shifted by +110 so they fit the progress bar range. For
 			// example, a level of -70 gives a bar value of 40. A value outside the bar's
 			// Minimum..Maximum makes the ProgressBar throw.
@@ -167,8 +160,7 @@ namespace Mitavel.Zenderel.PMR
 					
 			int servingRow;
 			servingRow=this.hsbProgress.Value;
-			// The serving-cell row always goes through chageValue, even during playback. Because
-			// of this it can differ from row, which the other fields use.
+			// The serving-cell row goes through chageValue, like row.
 			servingRow=chageValue[servingRow];
 			if(this.isplaying)//回放的MTR
 			{

@@ -56,9 +56,9 @@ namespace Mitavel.Zenderel.PMR
             }
             chageValue = null;
             intHandover = null;
-            // Both arrays have one slot per table row. chageValue is indexed by the 1-based
-            // measurement number, and intHandover by the handover count plus one.
-            chageValue = new int[datatable.Rows.Count];
+            // chageValue is indexed by the 1-based measurement number, so it has one slot more
+            // than the table has rows; intHandover is indexed by the handover count plus one.
+            chageValue = new int[datatable.Rows.Count + 1];
             intHandover = new int[datatable.Rows.Count];
             intHandover[0] = 0;
             inHandover = 0;
@@ -270,13 +270,14 @@ namespace Mitavel.Zenderel.PMR
                     data.Rows.Clear();
                 i = 0;
                 lMesurement = 0;
+                inHandover = 0;
+                tempdc = 0;
+                alSNo2 = 0;
 
                 tchartMTRPlaying.Axes.Bottom.SetMinMax(0,200);
             }
             tmrPlay.Enabled = true;
             isPaused = false;
-            tempdc = 0;
-            alSNo2 = 0;
             
             btnPause.Enabled = true;
         }
@@ -502,8 +503,8 @@ namespace Mitavel.Zenderel.PMR
                     maxtemp = lMesurement ;
                     tchartMTRPlaying.Axes.Bottom.SetMinMax(mintemp,maxtemp);
                     isplaying = true;
-                    hsbProgress.Value = lMesurement;
                     chageValue[lMesurement] = serial;
+                    hsbProgress.Value = lMesurement;
                 }
 
                 // A row is only shown as an event when Date, Time and Event are all present. This

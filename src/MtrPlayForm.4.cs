@@ -34,15 +34,8 @@ namespace Mitavel.Zenderel.PMR
 
 			int position = 0;
 
-			position =hsbProgress.Value;
-
-			// When not playing, the row is found by adding one to the scroll value and mapping it
-			// through chageValue. While playing, the raw scroll value is used as the row index.
-			if(!isplaying)
-			{
-				position = hsbProgress.Value+1;				
-                position = chageValue[position];
-			}
+			// The scroll value is a measurement number; chageValue maps it to its table row.
+			position = chageValue[hsbProgress.Value];
 
 			// The bar shows the level shifted by 110. For example, a level of -75 is shown as 35.
 			if (dt.Rows[position]["RXlevelNCell1"]!=null && dt.Rows[position]["RXlevelNCell1"]!=System.DBNull.Value)
@@ -169,8 +162,7 @@ namespace Mitavel.Zenderel.PMR
 			else
 				lblTimeVal.Text = strTimes;
 
-			// The serving cell is always looked up through chageValue on the raw scroll value,
-			// which can differ from position while not playing.
+			// The serving cell is looked up through chageValue on the scroll value, like position.
 			int di = hsbProgress.Value;
 			di = chageValue[di];
 			if(isplaying)

@@ -150,7 +150,7 @@ namespace Mitavel.Zenderel.PMR
 					"	from " +
 					"		(select ConId, Min(TIME) As StartTime ,MAX(TIME) As StopTime " +
 					"			from CTR_EVENT_DATA " +
-					"			where ConId in" + 
+					"			where PMR_ID = " + this.PMR_ID + " and ConId in" + 
 					"				(select distinct ConID from CTR_EVENT_DATA where PMR_ID = " + this.PMR_ID + " ) " +
 					"			group by ConId" +
 					"		) as a," +
@@ -200,10 +200,7 @@ namespace Mitavel.Zenderel.PMR
 		{
             if (this.gridControl2.SelectedRow.Count != 0)
             {
-                // The context menu is attached only when the selected ConId differs from PMR_ID.
-                // int.Parse throws if the cell is not numeric.
-                if (PMR_ID != int.Parse(gridControl2.GetSelectedRowCellValue("ConId")))
-                    this.gridControl2.ContextMenu = this.contextMenu1;
+                this.gridControl2.ContextMenu = this.contextMenu1;
             }
 		}
 

@@ -247,9 +247,7 @@ namespace Mitavel.Zenderel.PMR
                     // (the maximum SequenceNo below it) and the nearest after it (the minimum
                     // above it). Levels are offset by 110.5, so a raw 0 becomes -110.5. The
                     // sentinels -111.5 (raw -1) and quality -1 are shown as '-', which the summary
-                    // query then skips. AND binds tighter than OR, so the CellPT join applies only
-                    // to EventCode '4'. The other event codes are matched across all rows of
-                    // T_WY_CTR_TRANS. Single quotes in the cell name are doubled before it goes
+                    // query then skips. Single quotes in the cell name are doubled before it goes
                     // into the SQL literal.
                     strSql1.Append("SELECT V.TargetCell,U.ConID,V.time,case  Convert(varchar,U.RXLevFulU) when '-111.5' then '-' else Convert(varchar,U.RXLevFulU)  end as BeforeRxlvl," +
                         " case Convert(varchar,Z.RXLevFulU) when '-111.5' then '-'  else Convert(varchar,Z.RXLevFulU)end as AfterRxlvl, " +
@@ -261,9 +259,9 @@ namespace Mitavel.Zenderel.PMR
                         " FROM (SELECT A.SEQUENCENO, MAX(B.SEQUENCENO) AS MAXSEQUENCENO " +
                         " FROM (select b.name as TargetCell,a.time,a.SequenceNo from " +
                         "  CTR_EVENT_DATA a,T_WY_CTR_TRANS b where a.CellPT=b.CellP and " +
-                        " EventCode='4' or EventCode='8' or EventCode='44' or EventCode='48')  A" +
+                        " (EventCode='4' or EventCode='8' or EventCode='44' or EventCode='48') and a.PMR_ID=" + PMR_ID + ")  A" +
                         " INNER JOIN (select  SequenceNo, RXLevFulU-110.5 as RXLevFulU, RxQFulUp,RxLevSubS-110.5 as RxLevSubs,RxQSubS " +
-                        " from ctr_mea_data) B " +
+                        " from ctr_mea_data where PMR_ID=" + PMR_ID + ") B " +
                         " ON B.SEQUENCENO <= A.SEQUENCENO - 1 " +
                         " GROUP BY A.SEQUENCENO) C " +
                         " INNER JOIN (SELECT A.SEQUENCENO, MIN(B.SEQUENCENO) AS " +
@@ -271,18 +269,18 @@ namespace Mitavel.Zenderel.PMR
                         " FROM (select b.name as TargetCell,a.time,a.SequenceNo " +
                         " from " +
                         " CTR_EVENT_DATA a,T_WY_CTR_TRANS b where a.CellPT=b.CellP " +
-                        " and EventCode='4' or EventCode='8' or EventCode='44' or EventCode='48') A " +
+                        " and (EventCode='4' or EventCode='8' or EventCode='44' or EventCode='48') and a.PMR_ID=" + PMR_ID + ") A " +
                         " INNER JOIN (select  SequenceNo, RXLevFulU-110.5 as RXLevFulU, RxQFulUp,RxLevSubS-110.5 as RxLevSubs,RxQSubS " +
-                        " from ctr_mea_data) B " +
+                        " from ctr_mea_data where PMR_ID=" + PMR_ID + ") B " +
                         " ON B.SEQUENCENO >= A.SEQUENCENO + 1 " +
                         " GROUP BY A.SEQUENCENO) D " +
                         " ON C.SEQUENCENO = D.SEQUENCENO) W " +
                         " INNER JOIN (select b.name as " +
                         " TargetCell,a.time,a.SequenceNo from " +
-                        " CTR_EVENT_DATA a,T_WY_CTR_TRANS b where a.CellPT=b.CellP and EventCode='4' " +
+                        " CTR_EVENT_DATA a,T_WY_CTR_TRANS b where a.CellPT=b.CellP and (EventCode='4' " +
                         " or " +
                         " EventCode='8' or " +
-                        " EventCode='44' or EventCode='48') " +
+                        " EventCode='44' or EventCode='48') and a.PMR_ID=" + PMR_ID + ") " +
                         " V ON W.SEQUENCENO = V.SEQUENCENO " +
                         " INNER JOIN (select PMR_ID, " +
                         " SequenceNo, RXLevFulU-110.5 as RXLevFulU, RxQFulUp,RxLevSubS-110.5 as RxLevSubs,RxQSubS,ConID " +
@@ -290,7 +288,7 @@ namespace Mitavel.Zenderel.PMR
                         " U ON W.MAXSEQUENCENO = U.SEQUENCENO " +
                         " INNER JOIN (select " +
                         " SequenceNo, RXLevFulU-110.5 as RXLevFulU,RxQFulUp,RxLevSubS-110.5 as RxLevSubs, RxQSubS " +
-                        " from ctr_mea_data) Z ON W.MINSEQUENCENO = Z.SEQUENCENO " +
+                        " from ctr_mea_data where PMR_ID=" + PMR_ID + ") Z ON W.MINSEQUENCENO = Z.SEQUENCENO " +
                         " where " +
                         " V.TargetCell='" + targetCell.Replace("'", "''") + "' and U.PMR_ID=" + PMR_ID);
                     using (WaitCursor wc = WaitCursor.Begin())

@@ -124,6 +124,39 @@ namespace Mitavel.Zenderel.PMR.Tests
 			return result;
 		}
 
+		/// <summary>
+		/// Opens PMR数据查询 in the host, picks the category (0 MTR, 1 CTR, 2 CER), lets filter set the
+		/// other fields, clicks 查  询 and returns the result form's grid once rows arrived.
+		/// </summary>
+		public static Control QueryRecordings(ENossHost.MainForm host, int category, Action<frmPMRQuery> filter = null)
+		{
+			host.btnQuery.PerformClick();
+			frmPMRQuery query = Find<frmPMRQuery>(host, "frmPMRQuery");
+			Dalvonor2.eNoss.Views.CollapsibleSplitter splitter = Find<Dalvonor2.eNoss.Views.CollapsibleSplitter>(query, "collapsibleSplitter1");
+			if (splitter.IsCollapsed)
+				splitter.ToggleState();
+			Find<ComboBox>(query, "cbCategory").SelectedIndex = category;
+			if (filter != null)
+				filter(query);
+			Find<Button>(query, "btnQuery").PerformClick();
+			Control grid = null;
+			PumpUntil(delegate
+			{
+				Control[] found = query.Controls.Find("gridInit", true);
+				grid = found.Length > 0 ? found[0] : null;
+				return grid != null && RowCount(grid) > 0 && frmPMRQuery.statusControl.Panels[1].Text != Application.StatusTextBegin;
+			});
+			return grid;
+		}
+
+		public static int RowCount(Control grid)
+		{
+			foreach (Control c in grid.Controls)
+				if (c is DataGridView)
+					return ((DataGridView)c).Rows.Count;
+			return 0;
+		}
+
 		/// <summary>Makes row the current row of a GridControl's inner grid, as a click would.</summary>
 		public static void Select(Control grid, int row)
 		{
