@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.IO;
-using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -26,11 +25,13 @@ namespace Mitavel.Zenderel.PMR.Tests
 			"<RLNRP:CELL=ALL;\r\nNEIGHBOUR RELATION DATA\r\n\r\nCELL     CELLR    DIR     CAND  CS\r\n" +
 			"GZA001A  GZA001B  MUTUAL  BOTH  NO\r\nGZA001A  GZB002A  SINGLE  BOTH  NO\r\nEND\r\n";
 
+		private ENossHost.MainForm host;
+
 		[SetUp]
 		public void SetUp()
 		{
 			TestSupport.ClearData();
-			TestSupport.NewHost();
+			host = TestSupport.NewHost();
 		}
 
 		[TearDown]
@@ -65,12 +66,7 @@ namespace Mitavel.Zenderel.PMR.Tests
 				" values (@id, 1, 1, @time, '090305', '14302512', '[4]', '[0]', '460-00-9340-12345', '460-00-9340-12346', '460-00-9340-12346')", "@id", id, "@time", time);
 			ImportCdd(Log);
 
-			new PMRQueryCmd().Run();
-			frmPMRQuery query = TestSupport.OpenForm<frmPMRQuery>();
-			TestSupport.Find<ComboBox>(query, "cbCategory").SelectedIndex = 0;
-			TestSupport.Find<Button>(query, "btnQuery").PerformClick();
-			Control grid = TestSupport.Find<Control>(TestSupport.OpenForm<frmMTRQuery>(), "gridInit");
-			TestSupport.PumpUntil(() => grid.Controls.OfType<DataGridView>().Any(v => v.Rows.Count > 0));
+			Control grid = TestSupport.QueryRecordings(host, 0);
 			TestSupport.Select(grid, 0);
 			TestSupport.Menu(grid, "MTR回放");
 

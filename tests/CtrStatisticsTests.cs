@@ -54,7 +54,7 @@ namespace Mitavel.Zenderel.PMR.Tests
 
 			frmCTRStastics stat = OpenStatistics();
 			GridControl list = TestSupport.Find<GridControl>(stat, "gridControl2");
-			TestSupport.PumpUntil(() => RowCount(list) == 2);
+			TestSupport.PumpUntil(() => TestSupport.RowCount(list) == 2);
 			TestSupport.Select(list, 0);
 			Assert.AreEqual(At(20).ToString(), DateTime.Parse(list.GetSelectedRowCellValue("StartTime")).ToString(), "first event of the call");
 			Assert.AreEqual("3", list.GetSelectedRowCellValue("Occurrences"));
@@ -96,7 +96,7 @@ namespace Mitavel.Zenderel.PMR.Tests
 			frmCTRStastics stat = OpenStatistics();
 			ShowPage(stat, "tabEvent");
 			GridControl events = TestSupport.Find<GridControl>(stat, "gridEvent");
-			TestSupport.PumpUntil(() => RowCount(events) == 2);
+			TestSupport.PumpUntil(() => TestSupport.RowCount(events) == 2);
 			TestSupport.Select(events, 0);
 			Assert.AreEqual("[4]切换成功", events.GetSelectedRowCellValue("事件"));
 			Assert.AreEqual("2", events.GetSelectedRowCellValue("次数"));
@@ -131,7 +131,7 @@ namespace Mitavel.Zenderel.PMR.Tests
 			frmCTRStastics stat = OpenStatistics();
 			ShowPage(stat, "tabFre");
 			GridControl grid = TestSupport.Find<GridControl>(TestSupport.Find<TabPage>(stat, "tabFre"), "gridControl1");
-			TestSupport.PumpUntil(() => RowCount(grid) == 1);
+			TestSupport.PumpUntil(() => TestSupport.RowCount(grid) == 1);
 			TestSupport.Select(grid, 0);
 			Assert.AreEqual("62", grid.GetSelectedRowCellValue("ARFCNHSNT"));
 			Assert.AreEqual("2", grid.GetSelectedRowCellValue("Count"), "non-hopping events");
@@ -158,12 +158,12 @@ namespace Mitavel.Zenderel.PMR.Tests
 			ShowPage(stat, "tabHandOver");
 			TabPage page = TestSupport.Find<TabPage>(stat, "tabHandOver");
 			GridControl cells = TestSupport.Find<GridControl>(page, "gridControl3");
-			TestSupport.PumpUntil(() => RowCount(cells) == 2);
+			TestSupport.PumpUntil(() => TestSupport.RowCount(cells) == 2);
 			TestSupport.Select(cells, RowOf(cells, "TargetCell", "CELLB"));
 
 			GridControl detail = TestSupport.Find<GridControl>(page, "gridControl1");
-			TestSupport.PumpUntil(() => RowCount(detail) > 0);
-			Assert.AreEqual(1, RowCount(detail), "handovers to CELLB in this recording");
+			TestSupport.PumpUntil(() => TestSupport.RowCount(detail) > 0);
+			Assert.AreEqual(1, TestSupport.RowCount(detail), "handovers to CELLB in this recording");
 			TestSupport.Select(detail, 0);
 			Assert.AreEqual("-70.5", detail.GetSelectedRowCellValue("BeforeRxlvl"));
 			Assert.AreEqual("-80.5", detail.GetSelectedRowCellValue("AfterRxlvl"));
@@ -189,7 +189,8 @@ namespace Mitavel.Zenderel.PMR.Tests
 					"@id", PmrId, "@seq", seq, "@time", At(seq), "@cell", CgiA);
 
 			ENossHost.MainForm host = TestSupport.NewHost();
-			Control grid = QueryRecordings(host, 0);
+			Control grid = TestSupport.QueryRecordings(host, 0);
+			TestSupport.Select(grid, 0);
 			TestSupport.Menu(grid, "MTR回放");
 			MtrPlayForm form = TestSupport.OpenForm<MtrPlayForm>();
 			Button play = TestSupport.Find<Button>(form, "btnPlay");
@@ -263,7 +264,8 @@ namespace Mitavel.Zenderel.PMR.Tests
 		private static frmCTRStastics OpenStatistics()
 		{
 			ENossHost.MainForm host = TestSupport.NewHost();
-			Control grid = QueryRecordings(host, 1);
+			Control grid = TestSupport.QueryRecordings(host, 1);
+			TestSupport.Select(grid, 0);
 			PropertyGrid info = TestSupport.Find<PropertyGrid>(host.Tabs, "propertyGrid1");
 			TestSupport.PumpUntil(() => info.SelectedObject != null);
 			TestSupport.Menu(grid, "CTR统计分析");
@@ -271,26 +273,6 @@ namespace Mitavel.Zenderel.PMR.Tests
 			Assert.IsNotNull(page, "statistics tab");
 			Assert.AreSame(page, host.Tabs.SelectedTab);
 			return (frmCTRStastics)page.Controls[0];
-		}
-
-		/// <summary>
-		/// Lists the recordings of one type (0 MTR, 1 CTR) in the PMR数据查询 tab and selects the first.
-		/// </summary>
-		private static Control QueryRecordings(ENossHost.MainForm host, int category)
-		{
-			host.btnQuery.PerformClick();
-			TestSupport.Pump(50);
-			TestSupport.Find<ComboBox>(host.Tabs, "cbCategory").SelectedIndex = category;
-			TestSupport.Find<Button>(host.Tabs, "btnQuery").PerformClick();
-			Control grid = null;
-			TestSupport.PumpUntil(delegate
-			{
-				Control[] found = host.Tabs.Controls.Find("gridInit", true);
-				grid = found.Length > 0 ? found[0] : null;
-				return grid != null && RowCount(grid) > 0;
-			});
-			TestSupport.Select(grid, 0);
-			return grid;
 		}
 
 		private static void ShowPage(frmCTRStastics stat, string name)
@@ -311,14 +293,6 @@ namespace Mitavel.Zenderel.PMR.Tests
 							return row.Index;
 			Assert.Fail("no row with " + column + " " + value);
 			return -1;
-		}
-
-		private static int RowCount(Control grid)
-		{
-			foreach (Control c in grid.Controls)
-				if (c is DataGridView)
-					return ((DataGridView)c).Rows.Count;
-			return 0;
 		}
 	}
 }

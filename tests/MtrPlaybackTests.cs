@@ -107,28 +107,9 @@ namespace Mitavel.Zenderel.PMR.Tests
 		/// </summary>
 		private static Control OpenMtrGrid()
 		{
-			ENossHost.MainForm host = TestSupport.NewHost();
-			host.btnQuery.PerformClick();
-			frmPMRQuery query = TestSupport.Find<frmPMRQuery>(host, "frmPMRQuery");
-			TestSupport.Find<ComboBox>(query, "cbCategory").SelectedIndex = 0;
-			TestSupport.Find<Button>(query, "btnQuery").PerformClick();
-			Control grid = null;
-			TestSupport.PumpUntil(delegate
-			{
-				Control[] found = query.Controls.Find("gridInit", true);
-				grid = found.Length > 0 && found[0].Parent is frmMTRQuery ? found[0] : null;
-				return grid != null && RowCount(grid) > 0;
-			});
+			Control grid = TestSupport.QueryRecordings(TestSupport.NewHost(), 0);
 			TestSupport.Select(grid, 0);
 			return grid;
-		}
-
-		private static int RowCount(Control grid)
-		{
-			foreach (Control c in grid.Controls)
-				if (c is DataGridView)
-					return ((DataGridView)c).Rows.Count;
-			return 0;
 		}
 
 		/// <summary>

@@ -65,8 +65,7 @@ namespace SqlServerStandIn
 			conn = new SqliteConnection(new SqliteConnectionStringBuilder { DataSource = databasePath, Pooling = false }.ToString());
 			conn.Open();
 			RegisterFunctions();
-			Run("PRAGMA journal_mode=WAL");
-			Run("PRAGMA synchronous=NORMAL");
+			Run("PRAGMA synchronous=OFF");
 			if (!create)
 			{
 				LoadCatalog();
@@ -85,7 +84,7 @@ namespace SqlServerStandIn
 			{
 				conn.Close();
 				SqliteConnection.ClearAllPools();
-				foreach (string f in new[] { databasePath, databasePath + "-wal", databasePath + "-shm" })
+				foreach (string f in new[] { databasePath, databasePath + "-journal" })
 					if (File.Exists(f)) File.Delete(f);
 				throw;
 			}
@@ -104,6 +103,7 @@ namespace SqlServerStandIn
 						vars[name] = new Variable { Name = name, Type = TType.OfValue(kv.Value), Value = ToDb(kv.Value) };
 					}
 				List<StatementResult> results = new List<StatementResult>();
+				pendingError = null;
 				try
 				{
 					foreach (Statement st in Parser.ParseBatch(sql))
@@ -115,7 +115,10 @@ namespace SqlServerStandIn
 					pendingError = null;
 					if (pe != null) throw pe;
 					Match m = Regex.Match(e.Message, @"^SQLite Error \d+: '(.*)'\.?$", RegexOptions.Singleline);
-					throw new EngineException(m.Success ? m.Groups[1].Value : e.Message, 50000 + e.SqliteErrorCode);
+					string message = m.Success ? m.Groups[1].Value : e.Message;
+					int number = message.StartsWith("no such column") ? 207 : message.StartsWith("no such table") ? 208
+						: message.StartsWith("ambiguous column") ? 209 : 50000;
+					throw new EngineException(message, number);
 				}
 				return results;
 			}

@@ -415,7 +415,9 @@ namespace SqlServerStandIn
 			string left = TranslateSource(j.Left, scope, outer);
 			string right = TranslateSource(j.Right, scope, outer);
 			if (j.Right is JoinSource) right = "(" + right + ")";
-			string sql = left + " " + (j.Kind == "INNER" ? "INNER" : j.Kind == "CROSS" ? "CROSS" : j.Kind + " OUTER") + " JOIN " + right;
+			// INNER JOIN is written CROSS JOIN ... ON: SQLite then keeps the written join order, which is the
+			// order the queries were written for; left to itself it may pick a nested scan of the big tables.
+			string sql = left + " " + (j.Kind == "INNER" || j.Kind == "CROSS" ? "CROSS" : j.Kind + " OUTER") + " JOIN " + right;
 			if (j.On != null) sql += " ON " + TranslateExpr(j.On, scope).Sql;
 			return sql;
 		}
