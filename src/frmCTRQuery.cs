@@ -669,10 +669,10 @@ namespace Mitavel.Zenderel.PMR
                                  "select @Cell = b.name,@CGI = b.CGI,@BSC = b.BSC from CTR_ADM_DATA a,T_WY_CTR_TRANS_ALL b where a.PMR_ID = " + this.PMR_ID + " and a.CellP = b.CellP " +
                                  "select @CellCount = cast(AVG(cast(CellCount as float)) as numeric(10,1)) from CTR_TRANS_DATA where PMR_ID = " + this.PMR_ID + " " +
                                  "Declare @TrigEvent int; select @TrigEvent = RecTrigEvent from CTR_ADM_DATA where PMR_ID =" + this.PMR_ID + " " +
-                                 "select @MeaNum = Count(*) from CTR_MEA_DATA; select @startTime = DataTime from CTR_ADM_DATA where PMR_ID =" + this.PMR_ID +
+                                 "select @MeaNum = Count(*) from CTR_MEA_DATA where PMR_ID = " + this.PMR_ID + "; select @startTime = DataTime from CTR_ADM_DATA where PMR_ID =" + this.PMR_ID +
                                  " and SequenceNo = 0; select @StopTime = DataTime from CTR_ADM_DATA where PMR_ID =" + this.PMR_ID + " and SequenceNo > 0; " +
-                                 "select @EventNum = Count(EventCode),@ConIdNum = Max(ConId) from CTR_EVENT_DATA; select distinct @EventNum As EventNum,@MeaNum As MeaNum,@ConIdNum As ConIdNum, " +
-                                 "@StartTime as StartTime,@StopTime As StopTime,a.TimeWin,a.DurTime,a.RecArea, a.TypeofRec,@Cell as Cell,@CGI as CGI,@BSC as bsc,@TrigEvent as TrigEvent,@CellCount as AvgNoOfReportedNCells from CTR_ADM_DATA a";
+                                 "select @EventNum = Count(EventCode),@ConIdNum = Max(ConId) from CTR_EVENT_DATA where PMR_ID = " + this.PMR_ID + "; select distinct @EventNum As EventNum,@MeaNum As MeaNum,@ConIdNum As ConIdNum, " +
+                                 "@StartTime as StartTime,@StopTime As StopTime,a.TimeWin,a.DurTime,a.RecArea, a.TypeofRec,@Cell as Cell,@CGI as CGI,@BSC as bsc,@TrigEvent as TrigEvent,@CellCount as AvgNoOfReportedNCells from CTR_ADM_DATA a where a.PMR_ID = " + this.PMR_ID;
 
                     this.flag = 8;
                     this.flag8 = false;
@@ -965,10 +965,10 @@ namespace Mitavel.Zenderel.PMR
                                  "select @Cell = b.name,@CGI = b.CGI,@BSC = b.BSC from CTR_ADM_DATA a,T_WY_CTR_TRANS_ALL b where a.PMR_ID = " + this.PMR_ID + " and a.CellP = b.CellP " +
                                  "select @CellCount = cast(AVG(cast(CellCount as float)) as numeric(10,1)) from CTR_TRANS_DATA where PMR_ID = " + this.PMR_ID + " " +
                                  "Declare @TrigEvent int; select @TrigEvent = RecTrigEvent from CTR_ADM_DATA where PMR_ID =" + this.PMR_ID + " " +
-                                 "select @MeaNum = Count(*) from CTR_MEA_DATA; select @startTime = Data + ' ' + Time from CTR_ADM_DATA where PMR_ID =" + this.PMR_ID +
+                                 "select @MeaNum = Count(*) from CTR_MEA_DATA where PMR_ID = " + this.PMR_ID + "; select @startTime = Data + ' ' + Time from CTR_ADM_DATA where PMR_ID =" + this.PMR_ID +
                                  " and SequenceNo = 0; select @StopTime = Data + ' ' + Time from CTR_ADM_DATA where PMR_ID =" + this.PMR_ID + " and SequenceNo > 0; " +
-                                 "select @EventNum = Count(EventCode),@ConIdNum = Max(ConId) from CTR_EVENT_DATA; select distinct @EventNum As EventNum,@MeaNum As MeaNum,@ConIdNum As ConIdNum, " +
-                                 "@StartTime as StartTime,@StopTime As StopTime,a.TimeWin,a.DurTime,a.RecArea, a.TypeofRec,@Cell as Cell,@CGI as CGI,@BSC as bsc,@TrigEvent as TrigEvent,@CellCount as AvgNoOfReportedNCells from CTR_ADM_DATA a";
+                                 "select @EventNum = Count(EventCode),@ConIdNum = Max(ConId) from CTR_EVENT_DATA where PMR_ID = " + this.PMR_ID + "; select distinct @EventNum As EventNum,@MeaNum As MeaNum,@ConIdNum As ConIdNum, " +
+                                 "@StartTime as StartTime,@StopTime As StopTime,a.TimeWin,a.DurTime,a.RecArea, a.TypeofRec,@Cell as Cell,@CGI as CGI,@BSC as bsc,@TrigEvent as TrigEvent,@CellCount as AvgNoOfReportedNCells from CTR_ADM_DATA a where a.PMR_ID = " + this.PMR_ID;
 
                 this.flag = 8;
                 this.flag8 = false;

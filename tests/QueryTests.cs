@@ -188,6 +188,11 @@ namespace Mitavel.Zenderel.PMR.Tests
 					"values (@id, 7, @seq, 12, 40, 40, 2, @q, @q, 3, 5, 45, 45, 1, 1, 100, 101, @a, null)", "@id", id, "@seq", seq, "@q", seq % 2, "@a", CgiA);
 			TestSupport.Exec("insert into CTR_EVENT_DATA (PMR_ID, ConId, SequenceNo, RecType, Time, EventCode, CauseCode) values (@id, 7, 5, 11, @t, 4, 0)",
 				"@id", id, "@t", new DateTime(2009, 3, 5, 13, 10, 0));
+			// Another recording's rows must not count in the summary of this one.
+			int other = Recording("CTR", "郊区测试", new DateTime(2009, 3, 6, 13, 0, 0));
+			TestSupport.Exec(adm.Replace("1, 0, 30", "1, 2, 30"), "@id", other, "@seq", 0, "@time", new DateTime(2009, 3, 6, 13, 0, 0), "@clock", "13:00:00", "@cgi", CgiA);
+			TestSupport.Exec("insert into CTR_MEA_DATA (PMR_ID, ConId, SequenceNo, RecType) values (@id, 9, 1, 12)", "@id", other);
+			TestSupport.Exec("insert into CTR_EVENT_DATA (PMR_ID, ConId, SequenceNo, RecType, EventCode, CauseCode) values (@id, 9, 2, 11, 4, 0)", "@id", other);
 
 			ENossHost.MainForm host = TestSupport.NewHost();
 			Control grid = TestSupport.QueryRecordings(host, 1);

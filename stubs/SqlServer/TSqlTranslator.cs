@@ -279,7 +279,7 @@ namespace SqlServerStandIn
 					}
 					if (term == null)
 					{
-						Tx t = TranslateExpr(o.Value, firstScope, true);
+						Tx t = TranslateExpr(o.Value, firstScope);
 						term = t.Sql;
 						if (t.Type.IsString) term += " COLLATE NOCASE";
 					}
@@ -424,13 +424,13 @@ namespace SqlServerStandIn
 
 		// ------------------------------------------------------------ expressions
 
-		public Tx TranslateExpr(Expr e, Scope scope, bool orderBy = false)
+		public Tx TranslateExpr(Expr e, Scope scope)
 		{
 			switch (e)
 			{
 				case LiteralExpr lit: return TranslateLiteral(lit);
 				case VarExpr v: return TranslateVariable(v.Name);
-				case ColumnExpr c: return TranslateColumn(c, scope, orderBy);
+				case ColumnExpr c: return TranslateColumn(c, scope);
 				case ParenExpr pe:
 				{
 					Tx inner = TranslateExpr(pe.Inner, scope);
@@ -531,7 +531,7 @@ namespace SqlServerStandIn
 			return Const(v.Value, v.Type, false);
 		}
 
-		Tx TranslateColumn(ColumnExpr c, Scope scope, bool orderBy)
+		Tx TranslateColumn(ColumnExpr c, Scope scope)
 		{
 			List<string> parts = c.Parts;
 			string col = parts[parts.Count - 1];
