@@ -5,6 +5,9 @@
 set -u
 cd "$(dirname "$0")"
 root=$(pwd)
+if ! command -v mono >/dev/null || ! command -v xvfb-run >/dev/null || ! fc-list 2>/dev/null | grep -q "CJK"; then
+	apt-get update -qq && DEBIAN_FRONTEND=noninteractive apt-get install -y -qq mono-complete xvfb xauth fonts-noto-cjk >/dev/null
+fi
 dotnet build PMR.sln -nologo -v q || exit 1
 dotnet stubs/SqlServer/bin/Debug/net10.0/SqlServer.dll --port 14330 --db "$root/pmr.db" --schema sql/schema.sql &
 sqlpid=$!
