@@ -11,19 +11,22 @@ fi
 
 dotnet build PMR.sln -nologo -v q || { echo "0 passed, 1 failed"; exit 1; }
 
-# The SQL Server stand-in on a new database, unless one already listens on the port.
+# The SQL Server stand-in on a new database; the tests delete rows, so they never use a running one.
 port=14330
-if ! (exec 3<>/dev/tcp/127.0.0.1/$port) 2>/dev/null; then
-	db=$(mktemp -d)/pmr.db
-	dotnet stubs/SqlServer/bin/Debug/net10.0/SqlServer.dll --port $port --db "$db" --schema sql/schema.sql > "$db.log" 2>&1 &
-	sqlpid=$!
-	trap 'kill $sqlpid 2>/dev/null' EXIT
-	for i in $(seq 1 100); do grep -q listening "$db.log" 2>/dev/null && break; sleep 0.2; done
+if (exec 3<>/dev/tcp/127.0.0.1/$port) 2>/dev/null; then
+	echo "port $port is in use: stop the SQL Server stand-in that runs there first"
+	echo "0 passed, 1 failed"
+	exit 1
 fi
+db=$(mktemp -d)/pmr.db
+dotnet stubs/SqlServer/bin/Debug/net10.0/SqlServer.dll --port $port --db "$db" --schema sql/schema.sql > "$db.log" 2>&1 &
+sqlpid=$!
+trap 'kill $sqlpid 2>/dev/null; rm -rf "$(dirname "$db")"' EXIT
+for i in $(seq 1 100); do grep -q listening "$db.log" 2>/dev/null && break; sleep 0.2; done
 
 export MONO_IOMAP=all
 export PATH="$root/stubs/bcp/bin/Debug/net48:$PATH"
-runner=$(ls -d ~/.nuget/packages/nunit.consolerunner/3.16.3/tools)/nunit3-console.exe
+runner=${NUGET_PACKAGES:-$HOME/.nuget/packages}/nunit.consolerunner/3.16.3/tools/nunit3-console.exe
 out=$(mktemp)
 xvfb-run -a -s "-screen 0 1280x1024x24" mono "$runner" tests/bin/Debug/net48/PMR.Tests.dll --inprocess --noresult "$@" 2>&1 | tee "$out"
 passed=$(grep -oP 'Test Count: \d+, Passed: \K\d+' "$out" | tail -1)
