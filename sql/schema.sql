@@ -244,13 +244,13 @@ CREATE TABLE cdd_RLDEP_EXT (
 )
 GO
 
--- cell name, BCCH and BSIC by CGI
+-- cell name, BCCH and BSIC by CGI; a CDD log imported again adds the same rows again, DISTINCT keeps one
 CREATE VIEW T_WY_CELL_BCCH_BSIC AS
-SELECT CELL AS Cell, CGI, BCCHNO, BSIC FROM cdd_RLDEP
+SELECT DISTINCT CELL AS Cell, CGI, BCCHNO, BSIC FROM cdd_RLDEP
 GO
 
 CREATE VIEW App_CELL_INFO_RES AS
-SELECT CGI, CELL AS name FROM cdd_RLDEP
+SELECT DISTINCT CGI, CELL AS name FROM cdd_RLDEP
 GO
 
 -- per CTR recording: each translated cell pointer (as the CTR tables store it: its CGI), its name and the BSC

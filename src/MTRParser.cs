@@ -501,31 +501,38 @@ namespace Mitavel.Zenderel.PMR
 			row["Time"] = time;
 			row["EventCode"] = e.EvCdlow | (e.EvCdhigh << 8);
 			row["CauseCode"] = e.CseCdlow | (e.CseCdhigh << 8);
-			row["ChanDesS"] = e.ChDValSC;
+			// ChanDesS/ChanDesT按事件报告的读法：0为信道描述有效，1为无效；无效时该侧的信道列为NULL。
+			row["ChanDesS"] = e.ChDValSC == 1 ? 0 : 1;
 			row["CellPS"] = Cell(e.B28 | (e.B29 << 8));
-			row["SlotS"] = e.TNSubChNOSC & 7;
-			row["SubChanNoS"] = e.TNSubChNOSC >> 3;
-			row["HOPS"] = e.B16 >> 7;
-			row["TSCS"] = (e.B16 >> 4) & 7;
-			if ((e.B16 & 0x80) != 0)
+			if (e.ChDValSC == 1)
 			{
-				row["MAIOS"] = e.B16 & 0x0F;
-				row["ArfcnHsnS"] = e.B17;
+				row["SlotS"] = e.TNSubChNOSC & 7;
+				row["SubChanNoS"] = e.TNSubChNOSC >> 3;
+				row["HOPS"] = e.B16 >> 7;
+				row["TSCS"] = (e.B16 >> 4) & 7;
+				if ((e.B16 & 0x80) != 0)
+				{
+					row["MAIOS"] = e.B16 & 0x0F;
+					row["ArfcnHsnS"] = e.B17;
+				}
+				else
+					row["ArfcnHsnS"] = ((e.B16 & 0x0F) << 8) | e.B17;
 			}
-			else
-				row["ArfcnHsnS"] = ((e.B16 & 0x0F) << 8) | e.B17;
-			row["ChanDesT"] = e.ChDValTC;
+			row["ChanDesT"] = e.ChDValTC == 1 ? 0 : 1;
 			row["CellPT"] = Cell(e.B30 | (e.B31 << 8));
-			row["SlotT"] = e.TNSubChNOTC & 7;
 			row["ChannTypeS"] = e.Filter1;
-			row["ChannTypeT"] = e.Filter1;
-			row["SpeechVer"] = e.Speech_version;
-			row["HOPT"] = e.B24 >> 7;
-			row["TSCT"] = (e.B24 >> 4) & 7;
-			row["ArfcnHsnT"] = (e.B24 & 0x80) != 0 ? e.B25 : ((e.B24 & 0x0F) << 8) | e.B25;
+			if (e.ChDValTC == 1)
+			{
+				row["SlotT"] = e.TNSubChNOTC & 7;
+				row["ChannTypeT"] = e.Filter1;
+				row["SpeechVer"] = e.Speech_version;
+				row["HOPT"] = e.B24 >> 7;
+				row["TSCT"] = (e.B24 >> 4) & 7;
+				row["ArfcnHsnT"] = (e.B24 & 0x80) != 0 ? e.B25 : ((e.B24 & 0x0F) << 8) | e.B25;
+				row["MulAllocT"] = BitString(e.UniMultiSlotAllocT, e.BiMultiSlotAllocT);
+			}
 			row["MsLevel"] = e.RevLevelMs;
 			row["MsFreq"] = e.FreqCapabilityMs;
-			row["MulAllocT"] = BitString(e.UniMultiSlotAllocT, e.BiMultiSlotAllocT);
 		}
 
 		private void CtrMeasurement(MesurementRecord m, int sequence)
@@ -560,11 +567,7 @@ namespace Mitavel.Zenderel.PMR
 				row["bcc" + k] = b[2] & 7;
 				row["BCCH" + k] = Bcch(b);
 			}
-			// 第6个邻区只有排队值，CTR_MEA_DATA没有该列。
-			row["RxLevN6"] = -1;
-			row["BCCH6"] = -1;
-			row["bcc6"] = -1;
-			row["ncc6"] = -1;
+			// 第6个邻区只有排队值，CTR_MEA_DATA没有该列；其余各列为NULL，回放把NULL当作没有该邻区。
 		}
 		#endregion
 

@@ -463,6 +463,11 @@ namespace Mitavel.Zenderel.PMR
 		private void btnCddImport_Click(object sender, System.EventArgs e)
 		{
 			this.lblCddResult.Text = "";
+			if (!File.Exists(this.txtCddFile.Text))
+			{
+				ShowInfo("请选择要导入的CDD文件!");
+				return;
+			}
 			try
 			{
 				using (WaitCursor.Begin())

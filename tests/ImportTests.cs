@@ -148,9 +148,10 @@ namespace Mitavel.Zenderel.PMR.Tests
 				TestSupport.Query("select SequenceNo, BSC, CellP, RecTrigEvent from CTR_ADM_DATA where PMR_ID = @id order by SequenceNo", "@id", id).Rows[0].ItemArray);
 			Assert.AreEqual(new object[] { "460-00-9340-12345", "BSC1" },
 				TestSupport.Query("select CGI, BSC from T_WY_CTR_TRANS_ALL where PMR_ID = @id", "@id", id).Rows[0].ItemArray);
-			Assert.AreEqual(new object[] { 7, 1, 4, 0, 1, "460-00-9340-12345", 2, 0, 100 },
+			Assert.AreEqual(new object[] { 7, 1, 4, 0, 0, "460-00-9340-12345", 2, 0, 100 },
 				TestSupport.Query("select ConId, SequenceNo, EventCode, CauseCode, ChanDesS, CellPS, SlotS, HOPS, ArfcnHsnS from CTR_EVENT_DATA where PMR_ID = @id", "@id", id).Rows[0].ItemArray);
-			Assert.AreEqual(new object[] { 7, 2, 12, 40, 38, 3, 1, "UNDEFINED 3 7 45", 45, -1 },
+			// Neighbour 6 has no level: NULL, which the call playback reads as no neighbour.
+			Assert.AreEqual(new object[] { 7, 2, 12, 40, 38, 3, 1, "UNDEFINED 3 7 45", 45, DBNull.Value },
 				TestSupport.Query("select ConId, SequenceNo, RecType, RXLevFulU, RXLevFulS, RXQFulS, DLDTX, CellP1, BCCH1, BCCH6 from CTR_MEA_DATA where PMR_ID = @id", "@id", id).Rows[0].ItemArray);
 		}
 

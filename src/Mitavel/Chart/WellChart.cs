@@ -84,8 +84,8 @@ namespace Mitavel.Chart
 		/// <summary>
 		/// Adds a pie of valueColumn, one slice per row labelled by labelColumn, and shows caption
 		/// as the header. Column names are matched without regard to case; values are read with
-		/// Convert.ToDouble, so text such as "12.5" is accepted, and rows whose value is DBNull
-		/// are left out. Pie is the only style.
+		/// Convert.ToDouble, so text such as "12.5" is accepted; a DBNull value is a slice of 0, so
+		/// every pie of a chart has the same slices as the legend. Pie is the only style.
 		/// </summary>
 		public void ShowChart(DataTable data, string caption, string labelColumn, string valueColumn, WellChartStyle style)
 		{
@@ -95,9 +95,7 @@ namespace Mitavel.Chart
 			pie.Title = valueColumn;
 			foreach (DataRow row in data.Rows)
 			{
-				if (row[value] == DBNull.Value)
-					continue;
-				pie.Add(Convert.ToDouble(row[value]), row[label].ToString());
+				pie.Add(row[value] == DBNull.Value ? 0 : Convert.ToDouble(row[value]), row[label].ToString());
 			}
 			this.tChart1.Series.Add(pie);
 			this.Caption = caption;

@@ -12,6 +12,11 @@ namespace ENossHost
 		[STAThread]
 		private static void Main()
 		{
+			// An exception in a plug-in's handler is shown, as the host does, instead of ending the host.
+			Application.ThreadException += delegate(object sender, System.Threading.ThreadExceptionEventArgs e)
+			{
+				MessageBox.Show(e.Exception.ToString(), "错误", MessageBoxButtons.OK, MessageBoxIcon.Error);
+			};
 			Application.Run(new MainForm());
 		}
 	}

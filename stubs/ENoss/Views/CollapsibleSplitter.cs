@@ -123,9 +123,14 @@ namespace Dalvonor2.eNoss.Views
 		/// </summary>
 		protected override void OnMouseUp(MouseEventArgs e)
 		{
+			// Mono's Splitter sizes the hidden control to 0 on a click; its size is kept across it.
+			Size size = controlToHide == null ? Size.Empty : controlToHide.Size;
 			base.OnMouseUp(e);
 			if (e.Button == MouseButtons.Left && e.Location == mouseDownPoint)
+			{
 				ToggleState();
+				controlToHide.Size = size;
+			}
 		}
 
 		protected override void OnPaint(PaintEventArgs e)
