@@ -68,10 +68,7 @@ namespace Mitavel.Zenderel.PMR.Tests
 			TChart chart = TestSupport.Find<TChart>(form, "tchartMTRPlaying");
 			Assert.AreEqual(3, chart.Series[0].Count, "DL levels");
 			Assert.AreEqual(-70, chart.Series[0].YValues[0]);
-			List<ColorLine> lines = new List<ColorLine>();
-			foreach (Tool tool in chart.Tools)
-				if (tool is ColorLine)
-					lines.Add((ColorLine)tool);
+			List<ColorLine> lines = TestSupport.ColorLines(chart);
 			Assert.AreEqual(2, lines.Count, "colour lines");
 			Assert.AreEqual(Color.Black, lines[0].Pen.Color, "handover line");
 			Assert.AreEqual(2, lines[0].Value, "handover after the second measurement");

@@ -81,10 +81,7 @@ namespace Mitavel.Zenderel.PMR.Tests
 			Assert.AreEqual(-70, chart.Series[0].YValues[0], "DL level of the first measurement");
 			Assert.AreEqual(-82, chart.Series[0].YValues[3], "DL level of the last measurement");
 
-			List<ColorLine> lines = new List<ColorLine>();
-			foreach (Tool tool in chart.Tools)
-				if (tool is ColorLine)
-					lines.Add((ColorLine)tool);
+			List<ColorLine> lines = TestSupport.ColorLines(chart);
 			Assert.AreEqual(2, lines.Count, "colour lines");
 			Assert.AreEqual(Color.Black, lines[0].Pen.Color, "handover line");
 			Assert.AreEqual(2, lines[0].Value, "handover after the second measurement");

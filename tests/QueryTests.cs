@@ -48,6 +48,15 @@ namespace Mitavel.Zenderel.PMR.Tests
 			return ((PELNOTEC.ENoss.UILibrary.GridControl)grid).GetSelectedRowCellValue(caption);
 		}
 
+		/// <summary>Waits for the detail panel's property grid and reads its properties by name.</summary>
+		private static Func<string, string> Details(Control host)
+		{
+			PropertyGrid details = TestSupport.Find<PropertyGrid>(host, "propertyGrid1");
+			TestSupport.PumpUntil(() => details.SelectedObject != null);
+			object setting = details.SelectedObject;
+			return name => (string)setting.GetType().GetProperty(name).GetValue(setting, null);
+		}
+
 		[Test]
 		public void QueryListsTheRecordingsOfACategoryThatMatchTheFilters()
 		{
@@ -197,10 +206,7 @@ namespace Mitavel.Zenderel.PMR.Tests
 			ENossHost.MainForm host = TestSupport.NewHost();
 			Control grid = TestSupport.QueryRecordings(host, 1);
 			TestSupport.Select(grid, 0);
-			PropertyGrid summary = TestSupport.Find<PropertyGrid>(host, "propertyGrid1");
-			TestSupport.PumpUntil(() => summary.SelectedObject != null);
-			object setting = summary.SelectedObject;
-			Func<string, string> field = name => (string)setting.GetType().GetProperty(name).GetValue(setting, null);
+			Func<string, string> field = Details(host);
 			Assert.AreEqual("GZA001A,CGI=" + CgiA, field("AccessCell"));
 			Assert.AreEqual("BSC01", field("NetworkElement"));
 			Assert.AreEqual("Handover", field("StartCriterion"));
@@ -241,10 +247,7 @@ namespace Mitavel.Zenderel.PMR.Tests
 			ENossHost.MainForm host = TestSupport.NewHost();
 			Control grid = TestSupport.QueryRecordings(host, 2);
 			TestSupport.Select(grid, 0);
-			PropertyGrid details = TestSupport.Find<PropertyGrid>(host, "propertyGrid1");
-			TestSupport.PumpUntil(() => details.SelectedObject != null);
-			object setting = details.SelectedObject;
-			Func<string, string> field = name => (string)setting.GetType().GetProperty(name).GetValue(setting, null);
+			Func<string, string> field = Details(host);
 			Assert.AreEqual("信道记录", field("RecordingName"));
 			Assert.AreEqual("BSC02", field("NetworkElement"));
 			Assert.AreEqual("CHANNEL", field("RecordingCategory"));

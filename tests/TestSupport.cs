@@ -7,6 +7,8 @@ using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using NUnit.Framework;
+using Steema.TeeChart;
+using Steema.TeeChart.Tools;
 
 namespace Mitavel.Zenderel.PMR.Tests
 {
@@ -155,6 +157,16 @@ namespace Mitavel.Zenderel.PMR.Tests
 				if (c is DataGridView)
 					return ((DataGridView)c).Rows.Count;
 			return 0;
+		}
+
+		/// <summary>The colour lines a player drew on its chart, in the order drawn.</summary>
+		public static List<ColorLine> ColorLines(TChart chart)
+		{
+			List<ColorLine> lines = new List<ColorLine>();
+			foreach (Tool tool in chart.Tools)
+				if (tool is ColorLine)
+					lines.Add((ColorLine)tool);
+			return lines;
 		}
 
 		/// <summary>Makes row the current row of a GridControl's inner grid, as a click would.</summary>
