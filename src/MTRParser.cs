@@ -40,11 +40,12 @@ namespace Mitavel.Zenderel.PMR
 	///   bit0-2 BCC)；BCCH低字节；bit0-5 BA索引、bit6-7 BCCH高位。60服务小区指针，62-63连接号。
 	///   邻区小区是BA索引相同的翻译条目，没有则写"UNDEFINED ncc bcc bcch"。
 	///   DTX在MTR中写ON/OFF，在CTR中写1/0。
-	/// - 文件没有给出的值: MTR写NULL，CTR测量列写-1。
+	/// - 文件没有给出的值: MTR写NULL，CTR测量列写-1；CTR的邻区列(第6个邻区除排队值外)写NULL，回放把NULL当作没有该邻区。
 	/// 入库的表: MTR为MTR_DATA(RecordType 1事件、2测量；连接号变化时SequenceNO从1重新计数；Datetime是
 	/// 记录的时间，测量记录取之前最近的文件头或事件的时间；信道描述无效时该侧信道列为NULL)；CTR为
 	/// CTR_ADM_DATA、CTR_TRANS_DATA、CTR_CELL_TRANS(每个非空翻译条目一行)、CTR_MEA_DATA(RecType 12)、
-	/// CTR_EVENT_DATA(RecType 11)，SequenceNo是事件和测量共同的顺序号；CER为CER_ADMINISTRATIVE(每个文件头
+	/// CTR_EVENT_DATA(RecType 11；ChanDesS/ChanDesT按事件报告的读法0为有效、1为无效，无效时该侧信道列为NULL)，
+	/// SequenceNo是事件和测量共同的顺序号；CER为CER_ADMINISTRATIVE(每个文件头
 	/// 一行)和CER_CHANNEL_ADMINISTRATION_EVENT。
 	/// </remarks>
 	public partial class MTRParser
