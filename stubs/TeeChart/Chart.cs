@@ -48,6 +48,8 @@ namespace Steema.TeeChart
 	{
 		internal readonly List<Axis> items = new List<Axis>();
 
+		internal System.Windows.Forms.Control owner;
+
 		internal CustomAxes()
 		{
 		}
@@ -55,6 +57,7 @@ namespace Steema.TeeChart
 		public void Add(Axis axis)
 		{
 			items.Add(axis);
+			axis.owner = owner;
 		}
 	}
 
@@ -90,7 +93,15 @@ namespace Steema.TeeChart
 			Maximum = max;
 		}
 
-		public bool Visible { get; set; } = true;
+		internal System.Windows.Forms.Control owner;
+
+		private bool visible = true;
+
+		public bool Visible
+		{
+			get { return visible; }
+			set { visible = value; if (owner != null) owner.Invalidate(); }
+		}
 
 		public ChartPen Grid { get; } = new ChartPen();
 
@@ -143,7 +154,15 @@ namespace Steema.TeeChart
 
 		public LegendTextStyles TextStyle { get; set; }
 
-		public bool Visible { get; set; } = true;
+		internal System.Windows.Forms.Control owner;
+
+		private bool visible = true;
+
+		public bool Visible
+		{
+			get { return visible; }
+			set { visible = value; if (owner != null) owner.Invalidate(); }
+		}
 	}
 
 	public class LegendSymbol
