@@ -1,13 +1,10 @@
 using System;
-using System.Collections.Generic;
-using System.Drawing;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using NUnit.Framework;
 using PELNOTEC.ENoss.UILibrary;
 using Steema.TeeChart;
-using Steema.TeeChart.Tools;
 
 namespace Mitavel.Zenderel.PMR.Tests
 {
@@ -68,12 +65,7 @@ namespace Mitavel.Zenderel.PMR.Tests
 			TChart chart = TestSupport.Find<TChart>(form, "tchartMTRPlaying");
 			Assert.AreEqual(3, chart.Series[0].Count, "DL levels");
 			Assert.AreEqual(-70, chart.Series[0].YValues[0]);
-			List<ColorLine> lines = TestSupport.ColorLines(chart);
-			Assert.AreEqual(2, lines.Count, "colour lines");
-			Assert.AreEqual(Color.Black, lines[0].Pen.Color, "handover line");
-			Assert.AreEqual(2, lines[0].Value, "handover after the second measurement");
-			Assert.AreEqual(Color.Red, lines[1].Pen.Color, "drop line");
-			Assert.AreEqual(3, lines[1].Value, "drop after the third measurement");
+			TestSupport.AssertHandoverAndDropLines(chart, 2, 3);
 			ListBox reasons = TestSupport.Find<ListBox>(form, "lstboxReason");
 			Assert.AreEqual(3, reasons.Items.Count, "listed events");
 			Assert.AreEqual("20090305 13:05:21.3\t切换成功\t", reasons.GetItemText(reasons.Items[1]));

@@ -1,11 +1,8 @@
 using System;
-using System.Collections.Generic;
-using System.Drawing;
 using System.Threading;
 using System.Windows.Forms;
 using NUnit.Framework;
 using Steema.TeeChart;
-using Steema.TeeChart.Tools;
 
 namespace Mitavel.Zenderel.PMR.Tests
 {
@@ -81,12 +78,7 @@ namespace Mitavel.Zenderel.PMR.Tests
 			Assert.AreEqual(-70, chart.Series[0].YValues[0], "DL level of the first measurement");
 			Assert.AreEqual(-82, chart.Series[0].YValues[3], "DL level of the last measurement");
 
-			List<ColorLine> lines = TestSupport.ColorLines(chart);
-			Assert.AreEqual(2, lines.Count, "colour lines");
-			Assert.AreEqual(Color.Black, lines[0].Pen.Color, "handover line");
-			Assert.AreEqual(2, lines[0].Value, "handover after the second measurement");
-			Assert.AreEqual(Color.Red, lines[1].Pen.Color, "drop line");
-			Assert.AreEqual(4, lines[1].Value, "drop after the fourth measurement");
+			TestSupport.AssertHandoverAndDropLines(chart, 2, 4);
 
 			ListBox reasons = TestSupport.Find<ListBox>(form, "lstboxReason");
 			Assert.AreEqual(3, reasons.Items.Count, "listed events");

@@ -159,14 +159,21 @@ namespace Mitavel.Zenderel.PMR.Tests
 			return 0;
 		}
 
-		/// <summary>The colour lines a player drew on its chart, in the order drawn.</summary>
-		public static List<ColorLine> ColorLines(TChart chart)
+		/// <summary>
+		/// A player's chart holds exactly two colour lines: the black handover line after measurement
+		/// handoverAt, then the red drop line after measurement dropAt.
+		/// </summary>
+		public static void AssertHandoverAndDropLines(TChart chart, int handoverAt, int dropAt)
 		{
 			List<ColorLine> lines = new List<ColorLine>();
 			foreach (Tool tool in chart.Tools)
 				if (tool is ColorLine)
 					lines.Add((ColorLine)tool);
-			return lines;
+			Assert.AreEqual(2, lines.Count, "colour lines");
+			Assert.AreEqual(System.Drawing.Color.Black, lines[0].Pen.Color, "handover line");
+			Assert.AreEqual(handoverAt, lines[0].Value, "handover line position");
+			Assert.AreEqual(System.Drawing.Color.Red, lines[1].Pen.Color, "drop line");
+			Assert.AreEqual(dropAt, lines[1].Value, "drop line position");
 		}
 
 		/// <summary>Makes row the current row of a GridControl's inner grid, as a click would.</summary>
