@@ -265,10 +265,10 @@ CREATE VIEW T_WY_CTR_TRANS AS
 SELECT DISTINCT CellP, name FROM T_WY_CTR_TRANS_ALL
 GO
 
--- CTR events with serving (P) and target (T) cell: name, CGI and the stored pointer
+-- CTR events with serving (P) and target (T) cell: name (else the CGI), CGI and the stored pointer
 CREATE VIEW T_WY_CTR_CELL_TRANS AS
 SELECT e.PMR_ID, e.ConId, e.SequenceNo AS SequenceNO, e.Time, e.RecType, e.EventCode, e.CauseCode,
-	s.name AS CellP, t.name AS CellT, s.CGI AS CGIP, t.CGI AS CGIT, e.CellPS, e.CellPT, e.ConnRef,
+	coalesce(s.name, s.CGI) AS CellP, coalesce(t.name, t.CGI) AS CellT, s.CGI AS CGIP, t.CGI AS CGIT, e.CellPS, e.CellPT, e.ConnRef,
 	e.ChanDesS, e.SlotS, e.SubChanNoS, e.ChannTypeS, e.HOPS, e.TSCS, e.ArfcnHsnS, e.MAIOS,
 	e.ChanDesT, e.SlotT, e.ChannTypeT, e.SpeechVer, e.HOPT, e.TSCT, e.ArfcnHsnT,
 	e.MsFreq, e.MsLevel, e.MulAllocT

@@ -397,6 +397,7 @@ namespace Mitavel.Zenderel.PMR
 			else if (this.lbHopVal.Text.Equals("OFF"))
 			{
 				lblARFCN.Text="ARFCN:";
+				lblARFCNVal.Text=arfcn;
 				this.lblMultislotAllocationServingval.Text=dt.Rows[row]["MultislotAllocationtargetcell"].ToString();
 				if( this.lblMultislotAllocationServingval.Text==null||this.lblMultislotAllocationServingval.Text==string.Empty)
 				{

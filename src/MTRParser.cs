@@ -36,11 +36,12 @@ namespace Mitavel.Zenderel.PMR
 	///   跳频在MTR中写ON/OFF，在CTR中写1/0。
 	/// - 测量: 6/7上行全/子集电平，8 BS功率，9 bit0-2上行全集质量、bit3-5子集质量、bit6上行DTX，
 	///   10 TA，11 MS功率，12/13下行全/子集电平，14 下行质量和DTX(同9)，15 SQI，16-17 locating，
-	///   20/21 全/子集路损；邻区k(1..6)的排队值在28+6(k-1)，其后4字节(k=1..5): 电平；BSIC(bit3-5 NCC,
-	///   bit0-2 BCC)；BCCH低字节；bit0-5 BA索引、bit6-7 BCCH高位。60服务小区指针，62-63连接号。
+	///   20/21 全/子集路损，22-23测到的邻区数n(0-6)；邻区k(1..6)的排队值在28+6(k-1)，其后4字节(k=1..5):
+	///   电平；BSIC(bit3-5 NCC, bit0-2 BCC)；BCCH低字节；bit0-5 BA索引、bit6-7 BCCH高位。60服务小区指针，
+	///   62-63连接号。前n个邻区以后的邻区不存在，各列(MTR含排队值)写NULL。
 	///   邻区小区是BA索引相同的翻译条目，没有则写"UNDEFINED ncc bcc bcch"。
 	///   DTX在MTR中写ON/OFF，在CTR中写1/0。
-	/// - 文件没有给出的值: MTR写NULL，CTR测量列写-1；CTR的邻区列(第6个邻区除排队值外)写NULL，回放把NULL当作没有该邻区。
+	/// - 文件没有给出的值: MTR写NULL，CTR测量列写-1；不存在的邻区和CTR的第6个邻区(只有排队值)写NULL，回放把NULL当作没有该邻区。
 	/// 入库的表: MTR为MTR_DATA(RecordType 1事件、2测量；连接号变化时SequenceNO从1重新计数；Datetime是
 	/// 记录的时间，测量记录取之前最近的文件头或事件的时间；信道描述无效时该侧信道列为NULL)；CTR为
 	/// CTR_ADM_DATA、CTR_TRANS_DATA、CTR_CELL_TRANS(每个非空翻译条目一行)、CTR_MEA_DATA(RecType 12)、
@@ -351,6 +352,14 @@ namespace Mitavel.Zenderel.PMR
 		}
 
 		/// <summary>
+		/// 测到的邻区数n，前n个邻区存在。
+		/// </summary>
+		private static int Measured(MesurementRecord m)
+		{
+			return m.measuredCcellsLP | (m.measuredCcellsHP << 8);
+		}
+
+		/// <summary>
 		/// 邻区小区: BA索引相同的翻译条目，没有则为"UNDEFINED ncc bcc bcch"。
 		/// </summary>
 		private string NeighbourCell(byte[] block)
@@ -458,7 +467,7 @@ namespace Mitavel.Zenderel.PMR
 			row["PathLossRXLEVsub"] = m.PassLossRXLEVSUB;
 			row["cellpointerServing"] = Cell(m.CellPointStaus);
 			byte[][] blocks = Neighbours(m);
-			for (int k = 1; k <= 5; k++)
+			for (int k = 1; k <= 5 && k <= Measured(m); k++)
 			{
 				byte[] b = blocks[k - 1];
 				row["RankingvalueNCell" + k] = b[0];
@@ -468,7 +477,8 @@ namespace Mitavel.Zenderel.PMR
 				row["BCCHNCell" + k] = Bcch(b);
 				row["CellpointerNCell" + k] = NeighbourCell(b);
 			}
-			row["RankingvalueNCell6"] = m.Ranking_value6;
+			if (Measured(m) >= 6)
+				row["RankingvalueNCell6"] = m.Ranking_value6;
 		}
 		#endregion
 
@@ -559,7 +569,7 @@ namespace Mitavel.Zenderel.PMR
 			row["PathLssFu"] = m.PassLossRXLEVFULL;
 			row["PathLssSu"] = m.PassLossRXLEVSUB;
 			byte[][] blocks = Neighbours(m);
-			for (int k = 1; k <= 5; k++)
+			for (int k = 1; k <= 5 && k <= Measured(m); k++)
 			{
 				byte[] b = blocks[k - 1];
 				row["CellP" + k] = NeighbourCell(b);

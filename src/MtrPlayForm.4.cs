@@ -390,6 +390,7 @@ namespace Mitavel.Zenderel.PMR
 			else if(lbHopVal.Text.Equals("OFF"))
 			{
 				lblARFCN.Text = "ARFCN:";
+				lblARFCNVal.Text = strArfcn;
 				lblMultislotAllocationServingval.Text = dt.Rows[position]["MultislotAllocationtargetcell"].ToString();
 				// A fallback multislot value must be 16 characters long and not all zeros. It is
 				// split into two halves of 8 characters, one for each label.

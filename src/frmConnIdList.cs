@@ -225,7 +225,7 @@ namespace Mitavel.Zenderel.PMR
 (case when CellP4 is null then null else cdd_CELL_TRANS4.CGI end) as CellpointerNCell4,
 (case when CellP5 is null then null else cdd_CELL_TRANS5.CGI end) as CellpointerNCell5,
 (case when CellP6 is null then null else cdd_CELL_TRANS6.CGI end) as CellpointerNCell6,
-null as MAIOServing,null as SubChannelNoServing,null as MScapability, null as MSrevisionlevel,null as MultislotAllocationtargetcell,cdd_RLDEP1.BSIC,cdd_RLDEP1.bcchno,ConID as ConnId,SequenceNO,null as date, null as Time,null as Event,null as Cause,
+null as MAIOServing,null as SubChannelNoServing,null as MScapability, null as MSrevisionlevel,null as MultislotAllocationtargetcell,cdd_RLDEP1.BSIC as BSICNCell1,cdd_RLDEP1.bcchno as BCCHNONCell1,ConID as ConnId,SequenceNO,null as date, null as Time,null as Event,null as Cause,
 null as ServingCellID,null as TargetCellID,  null as CGI,null as BCCHNO,null as BSIC,null as HoppingServing,null as TSCServing,null as ARFCNServing,null as HSNServing,null as TimeslotServing, 
 (RxLevFulS - 110) as RXlevelfullDown,(RxLevSubS - 110) as RXlevelsubDown,
 (RXLevFulU - 110) as RXlevelfullUp,(RXLevSubU - 110) as RXlevelsubUp,
@@ -284,8 +284,8 @@ where T_MTR.PMR_ID =" + PMR_ID + " and ConId = @ConId" +
 					" T_WY_CELL_BCCH_BSIC.BCCHNO as BCCHNO," +
 					" T_WY_CELL_BCCH_BSIC.BSIC as BSIC," +
 					" (case HOPS when 0 then 'OFF' when 1 then 'ON' end) ,TSCS," +
-					" (case when T_CTR.HOPS = 1 then T_CTR.ArfcnHsnS else null end) as ArfcnHsnS," +
-					" (case when T_CTR.HOPS = 0 then T_CTR.ArfcnHsnS else null end) as HSNServing,Slots," +
+					" (case when T_CTR.HOPS = 0 then T_CTR.ArfcnHsnS else null end) as ArfcnHsnS," +
+					" (case when T_CTR.HOPS = 1 then T_CTR.ArfcnHsnS else null end) as HSNServing,Slots," +
 					" null,null,null,null,null,null,null,null,null,null,null,null,null,null,null,null," +
 					" null,null,null,null,null,null,null,null,null,null,null,null,null,null,null," +
 					" null,null,null,null,null,null,null,null,null,null,null,null,null,null,null," +

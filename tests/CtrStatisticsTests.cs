@@ -48,6 +48,8 @@ namespace Mitavel.Zenderel.PMR.Tests
 			Event(PmrId, 2, 7, 30.0, 14, 0, null);
 			// the same connection number in another recording, earlier
 			Event(PmrId + 1, 1, 1, 1.0, 14, 0, null);
+			// CELLB has no CDD name
+			TestSupport.Exec("delete from cdd_RLDEP where CELL = 'CELLB'");
 
 			frmCTRStastics stat = OpenStatistics();
 			GridControl list = TestSupport.Find<GridControl>(stat, "gridControl2");
@@ -71,7 +73,10 @@ namespace Mitavel.Zenderel.PMR.Tests
 			Assert.AreEqual("20090305 13:05:21.3\t切换成功\t", reasons.GetItemText(reasons.Items[1]));
 			// the panels show the last measurement, in the cell handed over to
 			Assert.AreEqual("-80", TestSupport.Find<Label>(form, "lblRxLevFDLVal").Text, "DL level of the last measurement");
-			Assert.AreEqual("CELLB", TestSupport.Find<Label>(form, "lblSCellVal").Text, "serving cell after the handover");
+			Assert.AreEqual(CgiB, TestSupport.Find<Label>(form, "lblSCellVal").Text, "unnamed serving cell after the handover");
+			Assert.AreEqual("37", TestSupport.Find<Label>(form, "lblBSICValue").Text, "BSIC of the serving cell the events name (CELLA)");
+			Assert.AreEqual("62", TestSupport.Find<Label>(form, "lblARFCNServingval").Text, "serving ARFCN of the events, hopping OFF");
+			Assert.AreEqual("not valid", TestSupport.Find<Label>(form, "lblARFCNVal").Text, "ARFCN slot");
 		}
 
 		[Test]
@@ -225,8 +230,8 @@ namespace Mitavel.Zenderel.PMR.Tests
 		private static void Event(int pmrId, int conId, int seq, double seconds, int eventCode, int causeCode, string targetCgi,
 			int connRef = 0, int hopping = 0, int arfcn = 62)
 		{
-			TestSupport.Exec("insert into CTR_EVENT_DATA (PMR_ID, ConId, SequenceNo, RecType, Time, EventCode, CauseCode, ConnRef, ChanDesS, CellPS, ChanDesT, CellPT, HOPS, HOPT, ArfcnHsnT)" +
-				" values (@id, @con, @seq, 11, @time, @event, @cause, @ref, 0, @cell, 0, @target, 0, @hop, @arfcn)",
+			TestSupport.Exec("insert into CTR_EVENT_DATA (PMR_ID, ConId, SequenceNo, RecType, Time, EventCode, CauseCode, ConnRef, ChanDesS, CellPS, ChanDesT, CellPT, HOPS, ArfcnHsnS, HOPT, ArfcnHsnT)" +
+				" values (@id, @con, @seq, 11, @time, @event, @cause, @ref, 0, @cell, 0, @target, 0, @arfcn, @hop, @arfcn)",
 				"@id", pmrId, "@con", conId, "@seq", seq, "@time", At(seconds), "@event", eventCode, "@cause", causeCode, "@ref", connRef,
 				"@cell", CgiA, "@target", targetCgi, "@hop", hopping, "@arfcn", arfcn);
 		}

@@ -70,11 +70,12 @@ namespace Mitavel.Zenderel.PMR.Tests
 
 		/// <summary>
 		/// Measurement on connection 7: RXLEV UL 40, DL 38, RXQUAL DL 3 with DTX, TA 2, serving pointer 1;
-		/// neighbour 1 at level 30 with NCC 3, BCC 7, BCCH 45 and BA index 9, which no translation names.
+		/// one measured neighbour: neighbour 1 at level 30 with NCC 3, BCC 7, BCCH 45 and BA index 9, which
+		/// no translation names. The other neighbour blocks are absent.
 		/// </summary>
 		private static byte[] Measurement(int type)
 		{
-			return Rec(type, 6, 40, 10, 2, 12, 38, 14, 0x43, 29, 30, 30, 0x1F, 31, 45, 32, 9, 60, 1, 62, 7);
+			return Rec(type, 6, 40, 10, 2, 12, 38, 14, 0x43, 22, 1, 29, 30, 30, 0x1F, 31, 45, 32, 9, 60, 1, 62, 7);
 		}
 
 		private void Write(params byte[][] records)
@@ -123,13 +124,13 @@ namespace Mitavel.Zenderel.PMR.Tests
 			Assert.AreEqual("13800138000", grid.GetSelectedRowCellValue("手机号"));
 			Assert.AreEqual("A601.pmr", grid.GetSelectedRowCellValue("文件名"));
 			DataTable rows = TestSupport.Query("select RecordType, SequenceNO, ConnID, Date, Time, Event, Cause, cellpointerServing, ARFCNServing, HoppingServing," +
-				" RXlevelfullUp, RXqualfullDown, DTXDown, TA, CellpointerNCell1 from MTR_DATA where MTR_ID = @id order by SequenceNO",
+				" RXlevelfullUp, RXqualfullDown, DTXDown, TA, CellpointerNCell1, CellpointerNCell2 from MTR_DATA where MTR_ID = @id order by SequenceNO",
 				"@id", grid.GetSelectedRowCellValue("PMR_ID"));
 			Assert.AreEqual(2, rows.Rows.Count);
 			Assert.AreEqual(new object[] { 1, 1, 7, "090305", "14302610", "[4]切换成功", "[0]", "460-00-9340-12345", 100, "OFF",
-				DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value }, rows.Rows[0].ItemArray);
+				DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value }, rows.Rows[0].ItemArray);
 			Assert.AreEqual(new object[] { 2, 2, 7, DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value, "460-00-9340-12345", DBNull.Value, DBNull.Value,
-				40, 3, "ON", 2, "UNDEFINED 3 7 45" }, rows.Rows[1].ItemArray);
+				40, 3, "ON", 2, "UNDEFINED 3 7 45", DBNull.Value }, rows.Rows[1].ItemArray);
 		}
 
 		[Test]
@@ -150,9 +151,9 @@ namespace Mitavel.Zenderel.PMR.Tests
 				TestSupport.Query("select CGI, BSC from T_WY_CTR_TRANS_ALL where PMR_ID = @id", "@id", id).Rows[0].ItemArray);
 			Assert.AreEqual(new object[] { 7, 1, 4, 0, 0, "460-00-9340-12345", 2, 0, 100 },
 				TestSupport.Query("select ConId, SequenceNo, EventCode, CauseCode, ChanDesS, CellPS, SlotS, HOPS, ArfcnHsnS from CTR_EVENT_DATA where PMR_ID = @id", "@id", id).Rows[0].ItemArray);
-			// Neighbour 6 has no level: NULL, which the call playback reads as no neighbour.
-			Assert.AreEqual(new object[] { 7, 2, 12, 40, 38, 3, 1, "UNDEFINED 3 7 45", 45, DBNull.Value },
-				TestSupport.Query("select ConId, SequenceNo, RecType, RXLevFulU, RXLevFulS, RXQFulS, DLDTX, CellP1, BCCH1, BCCH6 from CTR_MEA_DATA where PMR_ID = @id", "@id", id).Rows[0].ItemArray);
+			// Neighbour 2 is absent and neighbour 6 has no level: NULL, which the call playback reads as no neighbour.
+			Assert.AreEqual(new object[] { 7, 2, 12, 40, 38, 3, 1, "UNDEFINED 3 7 45", 45, DBNull.Value, DBNull.Value },
+				TestSupport.Query("select ConId, SequenceNo, RecType, RXLevFulU, RXLevFulS, RXQFulS, DLDTX, CellP1, BCCH1, CellP2, BCCH6 from CTR_MEA_DATA where PMR_ID = @id", "@id", id).Rows[0].ItemArray);
 		}
 
 		[Test]

@@ -65,6 +65,7 @@ namespace Mitavel.Zenderel.PMR.Tests
 			Measurement(mtrId, 5, 22, 30, "460-00-9340-22222");
 			Measurement(mtrId, 6, 23, 28, "460-00-9340-22222");
 			Event(7, "13052305", "[15]信道释放", "[2]无线链路失败", "460-00-9340-22222", null);
+			TestSupport.Exec("insert into cdd_RLDEP (CELL, CGI, BSIC, BCCHNO) values ('GZ002A', '460-00-9340-22222', 14, 60)");
 
 			Control grid = OpenMtrGrid();
 			TestSupport.Menu(grid, "MTR回放");
@@ -86,9 +87,12 @@ namespace Mitavel.Zenderel.PMR.Tests
 			Assert.AreEqual("090305 13:05:21.17\t切换成功\tCause:正常", reasons.GetItemText(reasons.Items[1]));
 			Assert.AreEqual("090305 13:05:23.05\t信道释放\tCause:无线链路失败", reasons.GetItemText(reasons.Items[2]));
 
-			// The frame panels show the last measurement, in the cell handed over to.
+			// The frame panels show the last measurement, in the cell handed over to, with its BSIC from the CDD.
 			Assert.AreEqual("23", TestSupport.Find<Label>(form, "lblSQIval").Text, "SQI of the last measurement");
-			Assert.AreEqual("460-00-9340-22222", TestSupport.Find<Label>(form, "lblSCellVal").Text, "serving cell after the handover");
+			Assert.AreEqual("GZ002A", TestSupport.Find<Label>(form, "lblSCellVal").Text, "serving cell after the handover");
+			Assert.AreEqual("14", TestSupport.Find<Label>(form, "lblBSICValue").Text, "serving cell's BSIC");
+			// Hopping OFF (from the events): the ARFCN slot shows what the player works out for a measurement.
+			Assert.AreEqual("not valid", TestSupport.Find<Label>(form, "lblARFCNVal").Text, "ARFCN slot");
 		}
 
 		/// <summary>
@@ -114,8 +118,8 @@ namespace Mitavel.Zenderel.PMR.Tests
 
 		private void Event(int sequenceNo, string time, string eventText, string cause, string servingCell, string targetCell)
 		{
-			TestSupport.Exec("insert into MTR_DATA (MTR_ID, Recordtype, SequenceNO, Datetime, Date, Time, Event, Cause, cellpointerServing, cellpointerTarget)" +
-				" values (@id, 1, @seq, @time, '090305', @t, @event, @cause, @cell, @target)",
+			TestSupport.Exec("insert into MTR_DATA (MTR_ID, Recordtype, SequenceNO, Datetime, Date, Time, Event, Cause, cellpointerServing, cellpointerTarget, HoppingServing, ARFCNServing)" +
+				" values (@id, 1, @seq, @time, '090305', @t, @event, @cause, @cell, @target, 'OFF', 62)",
 				"@id", mtrId, "@seq", sequenceNo, "@time", new DateTime(2009, 3, 5, 14, 0, 0), "@t", time, "@event", eventText, "@cause", cause,
 				"@cell", servingCell, "@target", targetCell);
 		}
