@@ -77,7 +77,10 @@ namespace Mitavel.Zenderel.PMR
 			int j = 0;
 			System.Collections.ArrayList arr = new System.Collections.ArrayList();
 			System.Collections.ArrayList arr2 = new System.Collections.ArrayList();
-			
+			int RxlevelFullULPowerSum = 0;
+			int RxlevelSubULPowerSum = 0;
+			int RxlevelFullDLPowerSum = 0;
+			int RxlevelSubDLPowerSum = 0;
 
 			if (dt != null)
 			{
@@ -86,27 +89,22 @@ namespace Mitavel.Zenderel.PMR
 					#region meatrge
 					if(dt.Rows[k]["RecordType"].ToString().Trim()=="2")
 					{
-						// DTX "YES" maps to 0 and anything else to 1, so 0 selects the full-set
+						// DTX "OFF" maps to 0 and anything else to 1, so 0 selects the full-set
 						// values and 1 the sub-set values in the checks below.
-						DcTxUL = dt.Rows[k]["DTXUp"].ToString().Trim()=="YES"?0:1;
+						DcTxUL = dt.Rows[k]["DTXUp"].ToString().Trim()=="OFF"?0:1;
 						// Empty cells count as 0; any other non-numeric text makes int.Parse
-						// throw, which nothing here catches.
+						// throw, which nothing here catches. Levels are stored raw (0-63) and read in dBm.
 						RxQFlUL = dt.Rows[k]["RXQualfullUp"].ToString().Trim()==""?0:int.Parse(dt.Rows[k]["RXQualfullUp"].ToString().Trim());
 						RxQSbUL = dt.Rows[k]["RXQualsubUp"].ToString().Trim()==""?0:int.Parse(dt.Rows[k]["RXQualsubUp"].ToString().Trim());
-						RxLFlUL = dt.Rows[k]["RXlevelfullUp"].ToString().Trim()==""?0:int.Parse(dt.Rows[k]["RXlevelfullUp"].ToString().Trim());
-						RxLSbUL = dt.Rows[k]["RXlevelSubUp"].ToString().Trim()==""?0:int.Parse(dt.Rows[k]["RXlevelSubUp"].ToString().Trim());
-						DcTxDL = dt.Rows[k]["DTXDown"].ToString().Trim()=="YES"?0:1;
+						RxLFlUL = dt.Rows[k]["RXlevelfullUp"].ToString().Trim()==""?0:int.Parse(dt.Rows[k]["RXlevelfullUp"].ToString().Trim())-110;
+						RxLSbUL = dt.Rows[k]["RXlevelSubUp"].ToString().Trim()==""?0:int.Parse(dt.Rows[k]["RXlevelSubUp"].ToString().Trim())-110;
+						DcTxDL = dt.Rows[k]["DTXDown"].ToString().Trim()=="OFF"?0:1;
 						RxQFlDL = dt.Rows[k]["RXqualfullDown"].ToString().Trim()==""?0:int.Parse(dt.Rows[k]["RXqualfullDown"].ToString().Trim());
 						RxQSbDL = dt.Rows[k]["RXqualsubDown"].ToString().Trim()==""?0:int.Parse(dt.Rows[k]["RXqualsubDown"].ToString().Trim());
-						RxLFlDL = dt.Rows[k]["RXlevelfullDown"].ToString().Trim()==""?0:int.Parse(dt.Rows[k]["RXlevelfullDown"].ToString().Trim());
-						RxLSbDL = dt.Rows[k]["RXlevelsubDown"].ToString().Trim()==""?0:int.Parse(dt.Rows[k]["RXlevelsubDown"].ToString().Trim());
+						RxLFlDL = dt.Rows[k]["RXlevelfullDown"].ToString().Trim()==""?0:int.Parse(dt.Rows[k]["RXlevelfullDown"].ToString().Trim())-110;
+						RxLSbDL = dt.Rows[k]["RXlevelsubDown"].ToString().Trim()==""?0:int.Parse(dt.Rows[k]["RXlevelsubDown"].ToString().Trim())-110;
 						i++;
 						//calculate ul bq
-						int RxlevelFullULPowerSum = 0;
-						int RxlevelSubULPowerSum = 0;
-						int RxlevelFullDLPowerSum = 0;
-						int RxlevelSubDLPowerSum = 0;
-
 						j++;
 						#region caculate UL bq
 							

@@ -895,12 +895,10 @@ namespace Mitavel.Zenderel.PMR
                     DataRow dr;
 
                     dt6 = dataService.EndQuery();
-                    string strBsCountSum = "select sum(a.BsReduceMeasure)as sum from (select d.BsPwrLev*(-2) as  BsPwrLev,count(d.BsPwrLev) as BsReduceMeasure from (select  * from ctr_mea_data where PMR_ID=" + PMR_ID + ")d group by d.BsPwrLev)a";
+                    string strBsCountSum = "select isnull(sum(a.BsReduceMeasure), 0)as sum from (select d.BsPwrLev*(-2) as  BsPwrLev,count(d.BsPwrLev) as BsReduceMeasure from (select  * from ctr_mea_data where PMR_ID=" + PMR_ID + ")d group by d.BsPwrLev)a";
                     SqlCommand cmd4 = new SqlCommand(strBsCountSum, conn);
-                    // The cast to int throws when ExecuteScalar returns DBNull, which happens when
-                    // the recording has no measurement rows; SUM of nothing is NULL.
                     sumBPow = (int)cmd4.ExecuteScalar();
-                    string strMsCountSum = "select  sum(a.MsReduceMeasure)as sum from (select  (c.MsPowLev-5)*(-2) as MsPowLev,count(c.MsPowLev) as MsReduceMeasure from (select  * from ctr_mea_data where PMR_ID=" + PMR_ID + ")c group by c.MsPowLev )a";
+                    string strMsCountSum = "select  isnull(sum(a.MsReduceMeasure), 0)as sum from (select  (c.MsPowLev-5)*(-2) as MsPowLev,count(c.MsPowLev) as MsReduceMeasure from (select  * from ctr_mea_data where PMR_ID=" + PMR_ID + ")c group by c.MsPowLev )a";
                     SqlCommand cmd5 = new SqlCommand(strMsCountSum, conn);
                     sumMPow = (int)cmd5.ExecuteScalar();
                     for (int i = 0; i < d1.Length; i++)

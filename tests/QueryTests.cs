@@ -154,17 +154,22 @@ namespace Mitavel.Zenderel.PMR.Tests
 			}
 		}
 
+		/// <summary>
+		/// 40 measurements with DTX off: 1-20 at raw level 5 (-105 dBm), 21-40 at 55; measurement 21 has full
+		/// quality 6 (sub 0). Then a handover, an event that is neither, and a drop.
+		/// </summary>
 		[Test]
-		public void ProblemMtrRecordsListTheBadQualityHandoverAndDropRows()
+		public void ProblemMtrRecordsListTheBadQualityWeakCoverageLevelJumpHandoverAndDropRows()
 		{
 			int id = MtrRecording("城区测试", "13800138000", new DateTime(2009, 3, 5, 13, 0, 0));
-			string insert = "insert into MTR_DATA (MTR_ID, RecordType, SequenceNO, Event, Cause, DTXUp, DTXDown, RXQualsubUp, RXqualsubDown, Time) " +
-				"values (@id, @type, @seq, @event, @cause, 'OFF', 'OFF', @qual, 0, @time)";
-			TestSupport.Exec(insert, "@id", id, "@type", 2, "@seq", 1, "@event", null, "@cause", null, "@qual", 2, "@time", "13000000");
-			TestSupport.Exec(insert, "@id", id, "@type", 2, "@seq", 2, "@event", null, "@cause", null, "@qual", 6, "@time", "13000050");
-			TestSupport.Exec(insert, "@id", id, "@type", 1, "@seq", 3, "@event", "[4]切换成功", "@cause", "[0]", "@qual", null, "@time", "13000100");
-			TestSupport.Exec(insert, "@id", id, "@type", 1, "@seq", 4, "@event", "[9]", "@cause", "[0]", "@qual", null, "@time", "13000150");
-			TestSupport.Exec(insert, "@id", id, "@type", 1, "@seq", 5, "@event", "[15]信道释放", "@cause", "[2]", "@qual", null, "@time", "13000200");
+			string insert = "insert into MTR_DATA (MTR_ID, RecordType, SequenceNO, Event, Cause, DTXUp, DTXDown, RXQualfullUp, RXQualsubUp, RXqualfullDown, RXqualsubDown, " +
+				"RXlevelfullUp, RXlevelSubUp, RXlevelfullDown, RXlevelsubDown, Time) values (@id, @type, @seq, @event, @cause, 'OFF', 'OFF', @qual, 0, 0, 0, @level, @level, @level, @level, @time)";
+			for (int seq = 1; seq <= 40; seq++)
+				TestSupport.Exec(insert, "@id", id, "@type", 2, "@seq", seq, "@event", null, "@cause", null, "@qual", seq == 21 ? 6 : 0,
+					"@level", seq <= 20 ? 5 : 55, "@time", "130000" + seq.ToString("00"));
+			TestSupport.Exec(insert, "@id", id, "@type", 1, "@seq", 41, "@event", "[4]切换成功", "@cause", "[0]", "@qual", null, "@level", null, "@time", "13000100");
+			TestSupport.Exec(insert, "@id", id, "@type", 1, "@seq", 42, "@event", "[9]", "@cause", "[0]", "@qual", null, "@level", null, "@time", "13000150");
+			TestSupport.Exec(insert, "@id", id, "@type", 1, "@seq", 43, "@event", "[15]信道释放", "@cause", "[2]", "@qual", null, "@level", null, "@time", "13000200");
 
 			ENossHost.MainForm host = TestSupport.NewHost();
 			Control grid = TestSupport.QueryRecordings(host, 0);
@@ -173,11 +178,16 @@ namespace Mitavel.Zenderel.PMR.Tests
 
 			MTRErrorResult result = TestSupport.Find<MTRErrorResult>(host, "MTRErrorResult");
 			Control problems = TestSupport.Find<Control>(result, "gridControl1");
-			Assert.AreEqual(3, TestSupport.RowCount(problems));
-			string[] times = new string[3];
-			for (int i = 0; i < 3; i++)
+			// Weak coverage UL and DL on each of 1-20, the first window's UL and DL on 20; bad quality on 21;
+			// the level jump between the two windows, UL and DL, on 40; the handover and the drop.
+			System.Collections.Generic.List<string> expected = new System.Collections.Generic.List<string>();
+			for (int seq = 1; seq <= 20; seq++)
+				expected.AddRange(new[] { "130000" + seq.ToString("00"), "130000" + seq.ToString("00") });
+			expected.AddRange(new[] { "13000020", "13000020", "13000021", "13000040", "13000040", "13000100", "13000200" });
+			string[] times = new string[TestSupport.RowCount(problems)];
+			for (int i = 0; i < times.Length; i++)
 				times[i] = Cell(problems, i, "Time");
-			CollectionAssert.AreEqual(new[] { "13000050", "13000100", "13000200" }, times);
+			CollectionAssert.AreEqual(expected, times);
 		}
 
 		[Test]
@@ -202,6 +212,11 @@ namespace Mitavel.Zenderel.PMR.Tests
 			TestSupport.Exec(adm.Replace("1, 0, 30", "1, 2, 30"), "@id", other, "@seq", 0, "@time", new DateTime(2009, 3, 6, 13, 0, 0), "@clock", "13:00:00", "@cgi", CgiA);
 			TestSupport.Exec("insert into CTR_MEA_DATA (PMR_ID, ConId, SequenceNo, RecType) values (@id, 9, 1, 12)", "@id", other);
 			TestSupport.Exec("insert into CTR_EVENT_DATA (PMR_ID, ConId, SequenceNo, RecType, EventCode, CauseCode) values (@id, 9, 2, 11, 4, 0)", "@id", other);
+			// An events-only recording (TypeofRec 0): no measurements for the power-reduction chart.
+			int eventsOnly = Recording("CTR", "事件记录", new DateTime(2009, 3, 7, 13, 0, 0));
+			TestSupport.Exec(adm.Replace("2, 1, 0", "2, 0, 0"), "@id", eventsOnly, "@seq", 0, "@time", new DateTime(2009, 3, 7, 13, 0, 0), "@clock", "13:00:00", "@cgi", CgiA);
+			TestSupport.Exec("insert into CTR_TRANS_DATA (PMR_ID, CellCount) values (@id, 1)", "@id", eventsOnly);
+			TestSupport.Exec("insert into CTR_EVENT_DATA (PMR_ID, ConId, SequenceNo, RecType, EventCode, CauseCode) values (@id, 3, 1, 11, 4, 0)", "@id", eventsOnly);
 
 			ENossHost.MainForm host = TestSupport.NewHost();
 			Control grid = TestSupport.QueryRecordings(host, 1);
@@ -232,6 +247,15 @@ namespace Mitavel.Zenderel.PMR.Tests
 			}
 			TChart quality = TestSupport.Find<Mitavel.Chart.WellChart>(host, "wellChart1").TChart;
 			Assert.AreEqual(2, quality.Series[0].Count, "RXQ values 0 and 1");
+
+			Assert.AreEqual(eventsOnly.ToString(), Cell(grid, 2, "PMR_ID"));
+			Func<bool> ended = () => frmPMRQuery.statusControl.Panels[1].Text == Application.StatusTextEnd;
+			TestSupport.PumpUntil(ended);
+			tabs.SelectedIndex = 2;
+			TestSupport.PumpUntil(ended);
+			charts.SelectedIndex = 5;
+			TestSupport.PumpUntil(ended);
+			Assert.AreEqual("Events only", Details(host)("RecordingType"));
 		}
 
 		[Test]
