@@ -350,11 +350,11 @@ namespace Mitavel.Zenderel.PMR
 			{
 				for(int pos=row-1;pos>=0;pos--)
 				{
-					if(dt.Rows[pos]["HoppingServing"]!=System.DBNull.Value||dt.Rows[pos]["HoppingServing"]!=null)
+					if(dt.Rows[pos]["HoppingServing"]!=System.DBNull.Value&&dt.Rows[pos]["HoppingServing"]!=null)
 					{
 						// A borrowed hopping value is normalised to ON or OFF. The row's own value
 						// on line 321 is shown exactly as stored.
-						this.lbHopVal.Text=dt.Rows[pos]["HoppingServing"].ToString().Trim()=="YES"?"ON":"OFF";
+						this.lbHopVal.Text=dt.Rows[pos]["HoppingServing"].ToString().Trim()=="ON"?"ON":"OFF";
 						hsn=dt.Rows[pos]["HSNServing"].ToString();
 						if(hopping=="0")
 							arfcn=dt.Rows[pos]["ARFCNServing"].ToString();	
@@ -373,7 +373,7 @@ namespace Mitavel.Zenderel.PMR
 				{
 					if(dt.Rows[pos]["HoppingServing"]!=System.DBNull.Value)
 					{
-						this.lbHopVal.Text=dt.Rows[pos]["HoppingServing"].ToString().Trim()=="YES"?"ON":"OFF";
+						this.lbHopVal.Text=dt.Rows[pos]["HoppingServing"].ToString().Trim()=="ON"?"ON":"OFF";
 						hsn=dt.Rows[pos]["HSNServing"].ToString();
 						if(hopping=="0")
 							arfcn=dt.Rows[pos]["ARFCNServing"].ToString();	

@@ -339,7 +339,7 @@ namespace Mitavel.Zenderel.PMR
 			string strArfcn =  dt.Rows[position]["ARFCNServing"].ToString();
 			string hop = dt.Rows[position]["ARFCNServing"].ToString();
 
-			// Only the fallback rows map "YES" to "ON" and anything else to "OFF". The current
+			// A borrowed value is "ON" only where the found row stores "ON", else "OFF". The current
 			// row's raw text is shown unchanged, so only "ON" or "OFF" text reaches the branches
 			// below.
 			if(lbHopVal.Text == null || lbHopVal.Text == string.Empty)
@@ -348,7 +348,7 @@ namespace Mitavel.Zenderel.PMR
 				{
 					if(dt.Rows[i]["HoppingServing"] != System.DBNull.Value && dt.Rows[i]["HoppingServing"] != null )
 					{
-						lbHopVal.Text =  dt.Rows[i]["HoppingServing"].ToString().Trim() == "YES"?"ON":"OFF";
+						lbHopVal.Text =  dt.Rows[i]["HoppingServing"].ToString().Trim() == "ON"?"ON":"OFF";
 						strHsn = dt.Rows[i]["HSNServing"].ToString();
 					
 						if(hop == "0")
@@ -366,7 +366,7 @@ namespace Mitavel.Zenderel.PMR
 				{
 					if(dt.Rows[i]["HoppingServing"] != System.DBNull.Value)
 					{
-						lbHopVal.Text =  dt.Rows[i]["HoppingServing"].ToString().Trim() == "YES"?"ON":"OFF";
+						lbHopVal.Text =  dt.Rows[i]["HoppingServing"].ToString().Trim() == "ON"?"ON":"OFF";
 						strHsn = dt.Rows[i]["HSNServing"].ToString();
 					
 						if(hop == "0")

@@ -39,7 +39,8 @@ namespace Mitavel.Zenderel.PMR.Tests
 		public void ConnectionListReplaysOneCall()
 		{
 			Recording();
-			Event(PmrId, 1, 1, 20.0, 14, 0, null);
+			// hopping ON (HSN 60) at the call set-up, OFF at the handover
+			Event(PmrId, 1, 1, 20.0, 14, 0, null, 0, 0, 60, 1);
 			Measurement(PmrId, 1, 2, 40);
 			Measurement(PmrId, 1, 3, 38);
 			Event(PmrId, 1, 4, 21.3, 4, 0, CgiB);
@@ -76,7 +77,10 @@ namespace Mitavel.Zenderel.PMR.Tests
 			Assert.AreEqual(CgiB, TestSupport.Find<Label>(form, "lblSCellVal").Text, "unnamed serving cell after the handover");
 			Assert.AreEqual("37", TestSupport.Find<Label>(form, "lblBSICValue").Text, "BSIC of the serving cell the events name (CELLA)");
 			Assert.AreEqual("62", TestSupport.Find<Label>(form, "lblARFCNServingval").Text, "serving ARFCN of the events, hopping OFF");
-			Assert.AreEqual("not valid", TestSupport.Find<Label>(form, "lblARFCNVal").Text, "ARFCN slot");
+			TestSupport.AssertHopping(form, "OFF", "ARFCN:", "not valid");
+			// The handover's frame borrows hopping ON from the set-up event, past the measurement before it.
+			reasons.SelectedIndex = 1;
+			TestSupport.AssertHopping(form, "ON", "HSN:", "60");
 		}
 
 		[Test]
@@ -225,15 +229,16 @@ namespace Mitavel.Zenderel.PMR.Tests
 		}
 
 		/// <summary>
-		/// An event in cell CELLA at 13:05:seconds on 5 March 2009, handed over to targetCgi when given.
+		/// An event in cell CELLA at 13:05:seconds on 5 March 2009, handed over to targetCgi when given. hopping and
+		/// servingHopping are the target's and the serving channel's flags; arfcn is either channel's ARFCN, or HSN when it hops.
 		/// </summary>
 		private static void Event(int pmrId, int conId, int seq, double seconds, int eventCode, int causeCode, string targetCgi,
-			int connRef = 0, int hopping = 0, int arfcn = 62)
+			int connRef = 0, int hopping = 0, int arfcn = 62, int servingHopping = 0)
 		{
 			TestSupport.Exec("insert into CTR_EVENT_DATA (PMR_ID, ConId, SequenceNo, RecType, Time, EventCode, CauseCode, ConnRef, ChanDesS, CellPS, ChanDesT, CellPT, HOPS, ArfcnHsnS, HOPT, ArfcnHsnT)" +
-				" values (@id, @con, @seq, 11, @time, @event, @cause, @ref, 0, @cell, 0, @target, 0, @arfcn, @hop, @arfcn)",
+				" values (@id, @con, @seq, 11, @time, @event, @cause, @ref, 0, @cell, 0, @target, @hops, @arfcn, @hop, @arfcn)",
 				"@id", pmrId, "@con", conId, "@seq", seq, "@time", At(seconds), "@event", eventCode, "@cause", causeCode, "@ref", connRef,
-				"@cell", CgiA, "@target", targetCgi, "@hop", hopping, "@arfcn", arfcn);
+				"@cell", CgiA, "@target", targetCgi, "@hop", hopping, "@arfcn", arfcn, "@hops", servingHopping);
 		}
 
 		/// <summary>

@@ -58,7 +58,8 @@ namespace Mitavel.Zenderel.PMR.Tests
 		[Test]
 		public void PlaybackPlotsMeasurementsAndListsHandoverAndDrop()
 		{
-			Event(1, "13052000", "[1]呼叫建立", "[0]正常", "460-00-9340-11111", null);
+			// hopping ON (HSN 60) at the call set-up, OFF at the handover
+			Event(1, "13052000", "[1]呼叫建立", "[0]正常", "460-00-9340-11111", null, true);
 			Measurement(mtrId, 2, 20, 40, "460-00-9340-11111");
 			Measurement(mtrId, 3, 21, 42, "460-00-9340-11111");
 			Event(4, "13052117", "[4]切换成功", "[0]正常", "460-00-9340-11111", "460-00-9340-22222");
@@ -92,7 +93,10 @@ namespace Mitavel.Zenderel.PMR.Tests
 			Assert.AreEqual("GZ002A", TestSupport.Find<Label>(form, "lblSCellVal").Text, "serving cell after the handover");
 			Assert.AreEqual("14", TestSupport.Find<Label>(form, "lblBSICValue").Text, "serving cell's BSIC");
 			// Hopping OFF (from the events): the ARFCN slot shows what the player works out for a measurement.
-			Assert.AreEqual("not valid", TestSupport.Find<Label>(form, "lblARFCNVal").Text, "ARFCN slot");
+			TestSupport.AssertHopping(form, "OFF", "ARFCN:", "not valid");
+			// The handover's frame borrows hopping ON from the set-up event: the slot shows the HSN.
+			reasons.SelectedIndex = 1;
+			TestSupport.AssertHopping(form, "ON", "HSN:", "60");
 		}
 
 		/// <summary>
@@ -116,12 +120,15 @@ namespace Mitavel.Zenderel.PMR.Tests
 				"@id", recording, "@seq", sequenceNo, "@time", new DateTime(2009, 3, 5, 14, 0, 0), "@cell", servingCell, "@level", level, "@sqi", sqi);
 		}
 
-		private void Event(int sequenceNo, string time, string eventText, string cause, string servingCell, string targetCell)
+		/// <summary>
+		/// An event row whose serving channel is ARFCN 62, or hops with HSN 60.
+		/// </summary>
+		private void Event(int sequenceNo, string time, string eventText, string cause, string servingCell, string targetCell, bool hopping = false)
 		{
-			TestSupport.Exec("insert into MTR_DATA (MTR_ID, Recordtype, SequenceNO, Datetime, Date, Time, Event, Cause, cellpointerServing, cellpointerTarget, HoppingServing, ARFCNServing)" +
-				" values (@id, 1, @seq, @time, '090305', @t, @event, @cause, @cell, @target, 'OFF', 62)",
+			TestSupport.Exec("insert into MTR_DATA (MTR_ID, Recordtype, SequenceNO, Datetime, Date, Time, Event, Cause, cellpointerServing, cellpointerTarget, HoppingServing, ARFCNServing, HSNServing)" +
+				" values (@id, 1, @seq, @time, '090305', @t, @event, @cause, @cell, @target, @hop, @arfcn, @hsn)",
 				"@id", mtrId, "@seq", sequenceNo, "@time", new DateTime(2009, 3, 5, 14, 0, 0), "@t", time, "@event", eventText, "@cause", cause,
-				"@cell", servingCell, "@target", targetCell);
+				"@cell", servingCell, "@target", targetCell, "@hop", hopping ? "ON" : "OFF", "@arfcn", hopping ? null : (object)62, "@hsn", hopping ? (object)60 : null);
 		}
 	}
 }

@@ -176,6 +176,16 @@ namespace Mitavel.Zenderel.PMR.Tests
 			Assert.AreEqual(dropAt, lines[1].Value, "drop line position");
 		}
 
+		/// <summary>
+		/// The hopping label and the ARFCN slot's caption and value, as MTR回放 and CTR call playback show them.
+		/// </summary>
+		public static void AssertHopping(Form form, string hopping, string caption, string value)
+		{
+			Assert.AreEqual(hopping, Find<Label>(form, "lbHopVal").Text, "跳频");
+			Assert.AreEqual(caption, Find<Label>(form, "lblARFCN").Text, "ARFCN slot caption");
+			Assert.AreEqual(value, Find<Label>(form, "lblARFCNVal").Text, "ARFCN slot");
+		}
+
 		/// <summary>Makes row the current row of a GridControl's inner grid, as a click would.</summary>
 		public static void Select(Control grid, int row)
 		{
