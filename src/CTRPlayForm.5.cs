@@ -18,7 +18,7 @@ namespace Mitavel.Zenderel.PMR
 		/// any parenthesised suffix, so "1234(56)" becomes "1234". Both arguments must be non-null
 		/// because Trim runs before the null check.
 		/// </summary>
-		private string FilterInvalidCell(string old_cell, string cell)
+		internal static string FilterInvalidCell(string old_cell, string cell)
 		{
 			old_cell = old_cell.Trim();
 			cell = cell.Trim();

@@ -402,7 +402,7 @@ namespace Mitavel.Zenderel.PMR
 		/// <param name="eventCode">事件类型</param>
 		/// <param name="CauseCode">掉话类型</param>
 		/// <returns></returns>
-		public bool IsDropCall(int eventCode,int CauseCode)
+		public static bool IsDropCall(int eventCode,int CauseCode)
 		{
 			// Events 15, 17, 18, 20 and 24 are drops whatever the cause; 12, 13, 14, 16, 21 and 22
 			// count only for the cause codes listed.
@@ -427,7 +427,7 @@ namespace Mitavel.Zenderel.PMR
 		/// </summary>
 		/// <param name="eventCode">事件类型</param>
 		/// <returns></returns>
-		public bool IsHandoverEvent(int eventCode)
+		public static bool IsHandoverEvent(int eventCode)
 		{
 			// Only event codes 4, 8, 44 and 48 are treated as handovers.
 			bool isHO = false;

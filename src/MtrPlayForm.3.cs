@@ -103,7 +103,7 @@ namespace Mitavel.Zenderel.PMR
                             if (c1 != -1 && c2 != -1)
                                 cid1 = Convert.ToInt32(cause1.Substring(c1 + 1, c2 - c1 - 1));
 
-                            if (IsDropCall(eid1, cid1))
+                            if (MTRErrorResult.IsDropCall(eid1, cid1))
                             {
                                 this.alSNo++;
                                 // This stores k + 1, which is a 1-based row number. tmrPlay_Tick
@@ -525,7 +525,7 @@ namespace Mitavel.Zenderel.PMR
                         Event = Event.Substring(After + 1, Event.Length - After - 1);
                         // Handovers are drawn as black vertical lines at the current measurement
                         // number. A drop call is drawn as a red line.
-                        if (IsHandoverEvent(eid))
+                        if (MTRErrorResult.IsHandoverEvent(eid))
                         {
                             inHandover++;
                             ColorLine cline = new Steema.TeeChart.Tools.ColorLine(this.tchartMTRPlaying.Chart);
@@ -565,7 +565,7 @@ namespace Mitavel.Zenderel.PMR
                                 // alSequence. alSNo2 only advances when the event reaches the row
                                 // that InitializeForm stored, so other drop events in the same
                                 // call draw no red line.
-                                if (IsDropCall(eid, cid) && flag && alSequence[alSNo2].ToString().Trim() == i.ToString().Trim())
+                                if (MTRErrorResult.IsDropCall(eid, cid) && flag && alSequence[alSNo2].ToString().Trim() == i.ToString().Trim())
                                 {
                                     ColorLine cline = new Steema.TeeChart.Tools.ColorLine(this.tchartMTRPlaying.Chart);
                                     tchartMTRPlaying.Tools.Add(cline);

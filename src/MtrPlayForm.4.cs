@@ -672,7 +672,7 @@ namespace Mitavel.Zenderel.PMR
 
 			if(dt.Rows[position]["CellpointerNCell1"].ToString().Trim() != "")
 			{
-				lblNCell1Val.Text = string.Format("{0}({1})",FilterInvalidCell(this.lblNCell1Val.Text,dt.Rows[position]["CellpointerNCell1"].ToString()) ,dt.Rows[position]["RXlevelNCell1"].ToString());
+				lblNCell1Val.Text = string.Format("{0}({1})",CTRPlayForm.FilterInvalidCell(this.lblNCell1Val.Text,dt.Rows[position]["CellpointerNCell1"].ToString()) ,dt.Rows[position]["RXlevelNCell1"].ToString());
 			}
 			else
 			{
@@ -694,7 +694,7 @@ namespace Mitavel.Zenderel.PMR
 
 			if(dt.Rows[position]["CellpointerNCell2"].ToString().Trim() != "")
 			{
-				lblNCell2Val.Text = string.Format("{0}({1})",FilterInvalidCell(this.lblNCell2Val.Text,dt.Rows[position]["CellpointerNCell2"].ToString()) , dt.Rows[position]["RXlevelNCell2"].ToString());
+				lblNCell2Val.Text = string.Format("{0}({1})",CTRPlayForm.FilterInvalidCell(this.lblNCell2Val.Text,dt.Rows[position]["CellpointerNCell2"].ToString()) , dt.Rows[position]["RXlevelNCell2"].ToString());
 			}
 			else
 			{
@@ -714,7 +714,7 @@ namespace Mitavel.Zenderel.PMR
 			
 			if(dt.Rows[position]["CellpointerNCell3"].ToString().Trim() != "")
 			{
-				lblNCell3Val.Text = string.Format("{0}({1})",FilterInvalidCell(this.lblNCell3Val.Text,dt.Rows[position]["CellpointerNCell3"].ToString()) , dt.Rows[position]["RXlevelNCell3"].ToString());
+				lblNCell3Val.Text = string.Format("{0}({1})",CTRPlayForm.FilterInvalidCell(this.lblNCell3Val.Text,dt.Rows[position]["CellpointerNCell3"].ToString()) , dt.Rows[position]["RXlevelNCell3"].ToString());
 			}
 			else
 			{
@@ -734,7 +734,7 @@ namespace Mitavel.Zenderel.PMR
 
 			if(dt.Rows[position]["CellpointerNCell4"].ToString().Trim() != "")
 			{
-                lblNCell4Val.Text = string.Format("{0}({1})",FilterInvalidCell(this.lblNCell4Val.Text,dt.Rows[position]["CellpointerNCell4"].ToString()) , dt.Rows[position]["RXlevelNCell4"].ToString());
+                lblNCell4Val.Text = string.Format("{0}({1})",CTRPlayForm.FilterInvalidCell(this.lblNCell4Val.Text,dt.Rows[position]["CellpointerNCell4"].ToString()) , dt.Rows[position]["RXlevelNCell4"].ToString());
 			}
 			else if(dt.Rows[position]["NCCNCell4"].ToString() != "")
 			{
@@ -751,7 +751,7 @@ namespace Mitavel.Zenderel.PMR
 			
 			if(dt.Rows[position]["CellpointerNCell5"].ToString().Trim() != "")
 			{
-				lblNCell5Val.Text = string.Format("{0}({1})",FilterInvalidCell(this.lblNCell5Val.Text,dt.Rows[position]["CellpointerNCell5"].ToString()) , dt.Rows[position]["RXlevelNCell5"].ToString());
+				lblNCell5Val.Text = string.Format("{0}({1})",CTRPlayForm.FilterInvalidCell(this.lblNCell5Val.Text,dt.Rows[position]["CellpointerNCell5"].ToString()) , dt.Rows[position]["RXlevelNCell5"].ToString());
 			}
 			else
 			{
@@ -771,7 +771,7 @@ namespace Mitavel.Zenderel.PMR
 
 			if(dt.Rows[position]["CellpointerNCell6"].ToString().Trim() != "")
 			{
-				lblNCell6Val.Text = string.Format("{0}({1})",FilterInvalidCell(this.lblNCell6Val.Text,dt.Rows[position]["CellpointerNCell6"].ToString()) , dt.Rows[position]["RXlevelNCell6"].ToString());
+				lblNCell6Val.Text = string.Format("{0}({1})",CTRPlayForm.FilterInvalidCell(this.lblNCell6Val.Text,dt.Rows[position]["CellpointerNCell6"].ToString()) , dt.Rows[position]["RXlevelNCell6"].ToString());
 			}
 			else
 			{

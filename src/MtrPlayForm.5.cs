@@ -14,34 +14,6 @@ namespace Mitavel.Zenderel.PMR
 
 		#region 声明器件
 		/// <summary>
-		/// Keeps the previous serving cell when the new value starts with "I-" or "E-", then cuts
-		/// any parenthesised suffix, so "1234(56)" becomes "1234". Both arguments must be non-null
-		/// because Trim runs before the null check.
-		/// </summary>
-		private string FilterInvalidCell(string old_cell, string cell)
-		{
-			old_cell = old_cell.Trim();
-			cell = cell.Trim();
-			if(cell == null)
-				return old_cell;
-
-			string new_cell = cell;
-			if(cell.StartsWith("I-"))
-				new_cell = old_cell;
-			else if(cell.StartsWith("E-"))
-				new_cell = old_cell;
-		
-			// Without a "(" the cell text comes back whole.
-			int pos = new_cell.IndexOf("(", 0);
-			if(pos == -1)
-				return new_cell;
-			else
-				return new_cell.Substring(0, pos);
-			
-		}
-
-
-		/// <summary>
 		/// Clicking a chart point moves the progress bar to that point's X value; this is ignored
 		/// while replay is running.
 		/// </summary>
@@ -85,66 +57,6 @@ namespace Mitavel.Zenderel.PMR
 				if(result != null)
 					lbl.Text = string.Format("{0}({1})", result, bsic);
 			}
-		}
-		#endregion
-
-		#region 回放时接口状态检查
-		/// <summary>
-		/// Event codes 15, 17, 18, 20 and 24 always count as a drop. Codes 12, 13, 14, 16, 21 and
-		/// 22 count only for the cause codes listed; any other event code returns false.
-		/// </summary>
-		public bool IsDropCall(int eventCode, int CauseCode)
-		{
-			bool retVal = false;
-			switch(eventCode)
-			{
-				case 15: // 信道释放
-				case 17: // 主叫挂机
-				case 18: // 被叫挂机
-				case 20: // 移动台发起清除
-				case 24: // 基站发起清楚：OML链路被切断或基站设备故障
-					retVal = true;
-					break;
-				case 12: // 鉴权失败
-				case 13: // 用户密钥失败
-				case 21: // 请求管理事务
-					// ---- 这些是呼叫失败的原因
-					if(CauseCode < 9 || CauseCode > 13)
-						retVal = true;
-					break;
-				case 14: // 业务发起
-					if(CauseCode != 0) // 由第五版本产生
-						retVal = true;
-					break;
-				case 16: //MS Capability 
-					if(CauseCode == 1 || CauseCode == 3 || CauseCode == 4 || CauseCode == 5 || CauseCode == 6 || CauseCode == 7) // 第五版本产生 
-						retVal = true;
-					break;
-				case 22: // 资源不可用
-					if(CauseCode == 1 || CauseCode == 2 || CauseCode == 3 || CauseCode == 4)
-						retVal = true;
-					break;
-
-			}
-			return retVal;
-		}
-
-		/// <summary>
-		/// Only codes 4, 8, 44 and 48 are treated as handovers.
-		/// </summary>
-		public bool IsHandoverEvent(int eventCode)
-		{
-			bool retVal = false;
-			switch(eventCode)
-			{
-				case 4: // 切换成功
-				case 8: // 基站要求切换
-				case 44: // 切换到基站允许的时隙
-				case 48: // 切换到协议栈允许的信道/时隙
-					retVal = true;
-					break;
-			}
-			return retVal;
 		}
 		#endregion
 
