@@ -120,10 +120,10 @@ namespace Mitavel.Zenderel.PMR
 			statusControl.setOnePanelText(1, Application.StatusTextBegin);
 			// 每个事件代码的发生次数及其占全部事件的百分比。
 			string sql = "select EventCode, count(*) as Occurrences, " +
-				"cast(count(*) * 100.0 / (select count(*) from CER_CHANNEL_ADMINISTRATION_EVENT where PMR_ID = " + PMR_ID + ") as numeric(5,1)) as Percentage " +
-				"from CER_CHANNEL_ADMINISTRATION_EVENT where PMR_ID = " + PMR_ID +
-				" group by EventCode order by EventCode";
-			dataService.BeginQuery(sql);
+				"cast(count(*) * 100.0 / (select count(*) from CER_CHANNEL_ADMINISTRATION_EVENT where PMR_ID = @id) as numeric(5,1)) as Percentage " +
+				"from CER_CHANNEL_ADMINISTRATION_EVENT where PMR_ID = @id " +
+				"group by EventCode order by EventCode";
+			dataService.BeginQuery(sql, "@id", PMR_ID);
 			FormIcon.GetNewImage();
 		}
 

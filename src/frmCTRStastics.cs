@@ -229,12 +229,11 @@ namespace Mitavel.Zenderel.PMR
 			FormIcon = new frmIcon(tabbedDocumentName);
 			statusControl.setOnePanelText(1, Application.StatusTextBegin);
 			// 按事件代码和原因代码统计该记录的事件次数，事件和原因的文字取自CTR_EVENT_CAUSE_DATA。
-			// PMR_ID为int，拼入SQL的只能是数字。
 			string sql = "select e.EventCode as [事件代码], r.EventCodeBackup as [事件], e.CauseCode as [原因代码], r.CauseCodeBackup as [原因], count(*) as [次数] " +
 				"from CTR_EVENT_DATA e left outer join CTR_EVENT_CAUSE_DATA r on r.Relation = e.EventCode * 1000 + e.CauseCode " +
-				"where e.PMR_ID = " + PMR_ID +
-				" group by e.EventCode, e.CauseCode, r.EventCodeBackup, r.CauseCodeBackup order by e.EventCode, e.CauseCode";
-			dataService.BeginQuery(sql);
+				"where e.PMR_ID = @id " +
+				"group by e.EventCode, e.CauseCode, r.EventCodeBackup, r.CauseCodeBackup order by e.EventCode, e.CauseCode";
+			dataService.BeginQuery(sql, "@id", PMR_ID);
 			FormIcon.GetNewImage();
 		}
 

@@ -24,12 +24,15 @@ namespace Mitavel.DataService
 		{
 		}
 
-		public void BeginQuery(string sql)
+		/// <summary>
+		/// parameters为参数名和值交替，如 "@id", 1。
+		/// </summary>
+		public void BeginQuery(string sql, params object[] parameters)
 		{
 			SynchronizationContext context = SynchronizationContext.Current;
 			lastQuery = lastQuery.ContinueWith(delegate
 			{
-				DataTable table = Query(sql);
+				DataTable table = Query(sql, parameters);
 				if (context == null)
 					Finish(table);
 				else
@@ -52,7 +55,7 @@ namespace Mitavel.DataService
 				GetDataFinished(this, EventArgs.Empty);
 		}
 
-		private static DataTable Query(string sql)
+		private static DataTable Query(string sql, object[] parameters)
 		{
 			DataTable table = new DataTable();
 			try
@@ -61,6 +64,8 @@ namespace Mitavel.DataService
 				{
 					SqlDataAdapter adapter = new SqlDataAdapter(sql, conn);
 					adapter.SelectCommand.CommandTimeout = 600;
+					for (int i = 0; i + 1 < parameters.Length; i += 2)
+						adapter.SelectCommand.Parameters.AddWithValue((string)parameters[i], parameters[i + 1]);
 					adapter.Fill(table);
 				}
 			}
