@@ -172,12 +172,13 @@ namespace Mitavel.Zenderel.PMR
 			}
 			using (p)
 			{
-				// Output is read only after exit. If cdd2txt fills the output pipe before it
-				// exits, WaitForExit can block indefinitely.
+				// Standard error is drained in the background and standard output is read to the
+				// end before WaitForExit, so a full pipe cannot block cdd2txt before it exits.
+				p.BeginErrorReadLine();
+				string stdOut = p.StandardOutput.ReadToEnd();
 				p.WaitForExit();
 				if (p.ExitCode != 0)
 				{
-					string stdOut = p.StandardOutput.ReadToEnd();
 					throw new CDDCommandException(string.Format("cdd2txt.EXE 返回错误:{0}\r\n{1}", p.ExitCode, stdOut));
 				}
 				p.Close();

@@ -171,13 +171,12 @@ namespace Mitavel.Zenderel.PMR
 		#region 右键，矩形统计
 		private void menuItem1_Click(object sender, System.EventArgs e)
 		{
-			tabbedDocumentName = "CER统计分析";
+			// One tab per recording: the tab of another recording is not reused.
+			tabbedDocumentName = "CER统计分析(" + this.PMR_ID + ")";
 			PELNOTEC.ENoss.Framework.Services.LayoutService mgr = (PELNOTEC.ENoss.Framework.Services.LayoutService)PELNOTEC.ENoss.Framework.Services.ServiceManager.Services.GetService(typeof(PELNOTEC.ENoss.Framework.Services.LayoutService));
 			//如果未打开表格数据文档，则创建一个表格文档
 			if (!mgr.HasTabbedDocument(tabbedDocumentName))
 			{
-				// The statistics view is built only when no tab with this name exists. After that
-				// the existing tab is shown, still bound to the PMR_ID it was built with.
 				this.CERStatistics = new CERStatistics(Convert.ToInt32(this.PMR_ID)); 
 				mgr.CreateTabbedDocument(this.CERStatistics, tabbedDocumentName, imgPath, tabbedDocumentName);
 			}
@@ -238,10 +237,8 @@ namespace Mitavel.Zenderel.PMR
 					this.gridInit.InitControl(InitGridXmlPath, dt);
 
 					//如果结果面板是隐藏的的话，显示结果面板
-					if(!this.collapsibleSplitter2.IsCollapsed)
+					if(this.collapsibleSplitter2.IsCollapsed)
 					{
-						// The grid is toggled only when the splitter is not collapsed, so every
-						// non-empty result flips the panel's collapsed state.
 						this.collapsibleSplitter2.ToggleState();
 					}
 					

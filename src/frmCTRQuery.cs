@@ -33,6 +33,9 @@ namespace Mitavel.Zenderel.PMR
         /// 执行SQL类型
         /// </summary>
         private int flag = 0;
+        // The kind of each query started, in order; the service answers the queries in the order
+        // they were started.
+        private System.Collections.Queue flags = new System.Collections.Queue();
         private bool flag1 = true, flag2 = true, flag3 = true, flag4 = true;
         private bool flag5 = true, flag6 = true, flag8=true, flag9=true;
         private int PMR_ID;
@@ -674,7 +677,7 @@ namespace Mitavel.Zenderel.PMR
                                  "select @EventNum = Count(EventCode),@ConIdNum = Max(ConId) from CTR_EVENT_DATA where PMR_ID = " + this.PMR_ID + "; select distinct @EventNum As EventNum,@MeaNum As MeaNum,@ConIdNum As ConIdNum, " +
                                  "@StartTime as StartTime,@StopTime As StopTime,a.TimeWin,a.DurTime,a.RecArea, a.TypeofRec,@Cell as Cell,@CGI as CGI,@BSC as bsc,@TrigEvent as TrigEvent,@CellCount as AvgNoOfReportedNCells from CTR_ADM_DATA a where a.PMR_ID = " + this.PMR_ID;
 
-                    this.flag = 8;
+                    this.flags.Enqueue(8);
                     this.flag8 = false;
                     frmPMRQuery.statusControl.setOnePanelText(1, Application.StatusTextBegin);
                     dataService.BeginQuery(sql);
@@ -708,6 +711,7 @@ namespace Mitavel.Zenderel.PMR
         private void dataService_GetDataFinished(object sender, EventArgs e)
         {
             FormIcon.GetOldImage();
+            this.flag = (int)this.flags.Dequeue();
             // A recording list with no rows clears every per-recording view and cached table, so
             // nothing from the previously selected recording stays on screen.
             if (this.flag == 7)
@@ -739,9 +743,8 @@ namespace Mitavel.Zenderel.PMR
                 else
                 {
                     gridInit.InitControl(this.InitGridXmlPath, tempDataTable);
-                    // After a list arrives, the splitter is toggled only while it is expanded, so
-                    // the detail panel ends up collapsed however it was left.
-                    if (!collapsibleSplitter2.IsCollapsed)
+                    // After a list arrives, a collapsed detail panel is shown again.
+                    if (collapsibleSplitter2.IsCollapsed)
                         collapsibleSplitter2.ToggleState();
                     if (QueryEnd != null)
                         QueryEnd(this, new EventArgs());
@@ -771,12 +774,11 @@ namespace Mitavel.Zenderel.PMR
                     else
                         CellByCGI = CGI;
 
-                    // int.Parse and float.Parse throw when the summary query returns NULL, because
-                    // DBNull.ToString() gives an empty string. This happens when the recording has
-                    // no event rows or no cell-count rows.
-                    connIdNum = int.Parse(dt8.Rows[0]["ConIdNum"].ToString());
+                    // The summary query returns NULL when the recording has no event rows or no
+                    // cell-count rows; DBNull.ToString() gives an empty string, which counts as 0.
+                    int.TryParse(dt8.Rows[0]["ConIdNum"].ToString(), out connIdNum);
 
-                    AvgNoOfReportedNCells = float.Parse(dt8.Rows[0]["AvgNoOfReportedNCells"].ToString());
+                    float.TryParse(dt8.Rows[0]["AvgNoOfReportedNCells"].ToString(), out AvgNoOfReportedNCells);
 
                     // RecTrigEvent values 0, 1 and 2 map to fixed labels, and any other value,
                     // including a negative one, falls through to "Trace invocation".
@@ -968,7 +970,7 @@ namespace Mitavel.Zenderel.PMR
                                  "select @EventNum = Count(EventCode),@ConIdNum = Max(ConId) from CTR_EVENT_DATA where PMR_ID = " + this.PMR_ID + "; select distinct @EventNum As EventNum,@MeaNum As MeaNum,@ConIdNum As ConIdNum, " +
                                  "@StartTime as StartTime,@StopTime As StopTime,a.TimeWin,a.DurTime,a.RecArea, a.TypeofRec,@Cell as Cell,@CGI as CGI,@BSC as bsc,@TrigEvent as TrigEvent,@CellCount as AvgNoOfReportedNCells from CTR_ADM_DATA a where a.PMR_ID = " + this.PMR_ID;
 
-                this.flag = 8;
+                this.flags.Enqueue(8);
                 this.flag8 = false;
                 frmPMRQuery.statusControl.setOnePanelText(1, Application.StatusTextBegin);
                 this.dataService.BeginQuery(sql1);
@@ -980,7 +982,7 @@ namespace Mitavel.Zenderel.PMR
                 // removes duplicate names.
                 string sql1 = "select name from T_WY_CTR_TRANS_All where name is not null and PMR_ID =" + this.PMR_ID.ToString() +
                     " union select 'Undefined=' + CGI from T_WY_CTR_TRANS_ALL where name is null and PMR_ID = " + this.PMR_ID.ToString();
-                flag = 9;
+                this.flags.Enqueue(9);
                 this.dataService.BeginQuery(sql1);
                 this.flag9 = false;
                 frmPMRQuery.statusControl.setOnePanelText(1, Application.StatusTextBegin);
@@ -1027,7 +1029,7 @@ namespace Mitavel.Zenderel.PMR
                                  "(select RXQSubS,count(RXQSubS) as RXQSubSNum from CTR_MEA_DATA  where RXQSubS <> -1 and PMR_ID = " + this.PMR_ID.ToString() + " group by RXQSubS) W on S.RXQSubUp = W.RXQSubS " +
                                  "union select W.RXQSubS,S.RXQSubUpNum,W.RXQSubSNum from (select RXQSubUp,count(RXQSubUp) as RXQSubUpNum from CTR_MEA_DATA where RXQSubUp <> -1 and PMR_Id = " + this.PMR_ID.ToString() + " group by RXQSubUp) S right join " +
                                  "(select RXQSubS,count(RXQSubS) as RXQSubSNum from CTR_MEA_DATA where RXQSubS <> -1 and PMR_ID = " + this.PMR_ID.ToString() + " group by RXQSubS) W on S.RXQSubUp = W.RXQSubS) W on S.RXQFulUp = W.RXQSubUp";
-                this.flag = 1;
+                this.flags.Enqueue(1);
                 frmPMRQuery.statusControl.setOnePanelText(1, Application.StatusTextBegin);
                 dataService.BeginQuery(sql1);
                 this.flag1 = false;
@@ -1062,7 +1064,7 @@ namespace Mitavel.Zenderel.PMR
                                  "(select RXLevSubS,count(RXLevSubS) as RXLevSubSNum from CTR_MEA_DATA  where RXLevSubS <> -1 and PMR_ID = " + this.PMR_ID.ToString() + " group by RXLevSubS) W on S.RXLevSubU = W.RXLevSubS " +
                                  "union select W.RXLevSubS,S.RXLevSubUNum,W.RXLevSubSNum from (select RXLevSubU,count(RXLevSubU) as RXLevSubUNum from CTR_MEA_DATA  where RXLevSubU <> -1 and PMR_Id = " + this.PMR_ID.ToString() + " group by RXLevSubU) S right join " +
                                  "(select RXLevSubS,count(RXLevSubS) as RXLevSubSNum from CTR_MEA_DATA  where RXLevSubS <> -1 and PMR_ID = " + this.PMR_ID.ToString() + " group by RXLevSubS) W on S.RXLevSubU = W.RXLevSubS) W on S.RXLevFulU = W.RXLevSubU";
-                this.flag = 2;
+                this.flags.Enqueue(2);
                 frmPMRQuery.statusControl.setOnePanelText(1, Application.StatusTextBegin);
                 dataService.BeginQuery(sql2);
                 this.flag2 = false;
@@ -1073,7 +1075,7 @@ namespace Mitavel.Zenderel.PMR
             {
                 frmPMRQuery.statusControl.setOnePanelText(1, Application.StatusTextBegin);
                 string sql3 = "select ActualTA,count(ActualTA) as ActualTANum from CTR_MEA_DATA where ActualTA <> -1 and PMR_ID = " + this.PMR_ID.ToString() + " group by ActualTA order by ActualTA";
-                this.flag = 3;
+                this.flags.Enqueue(3);
                 frmPMRQuery.statusControl.setOnePanelText(1, Application.StatusTextBegin);
                 dataService.BeginQuery(sql3);
                 this.flag3 = false;
@@ -1091,7 +1093,7 @@ namespace Mitavel.Zenderel.PMR
                                 " union select MsPowLev,BsPwrLevNum,MsPowLevNum from " +
                                 "(select BsPwrLev,count(BsPwrLev) as BsPwrLevNum from CTR_MEA_DATA where BsPwrLev <> -1 and PMR_ID = " + this.PMR_ID.ToString() + " group by BsPwrLev) S right join " +
                                 "(select MsPowLev,count(MsPowLev) as MsPowLevNum from CTR_MEA_DATA where MsPowLev <> -1 and PMR_ID = " + this.PMR_ID.ToString() + " group by MsPowLev) W on S.BsPwrLev = W.MsPowLev";
-                this.flag = 4;
+                this.flags.Enqueue(4);
                 frmPMRQuery.statusControl.setOnePanelText(1, Application.StatusTextBegin);
                 dataService.BeginQuery(sql4);
                 this.flag4 = false;
@@ -1107,7 +1109,7 @@ namespace Mitavel.Zenderel.PMR
                                 " union select PathLssSu as path,PathLssFuNum,PathLssSuNum from (select PathLssFu,count(PathLssFu) as PathLssFuNum from CTR_MEA_DATA where PathLssFu <> -1 and PMR_ID = " + this.PMR_ID.ToString() + " group by PathLssFu) S right join" +
                                 " (select PathLssSu,count(PathLssSu) as PathLssSuNum from CTR_MEA_DATA where PathLssSu <> -1 and PMR_ID = " + this.PMR_ID.ToString() + " group by PathLssSu) W on S.PathLssFu = W.PathLssSu" +
                                 " order by Path";
-                this.flag = 5;
+                this.flags.Enqueue(5);
                 frmPMRQuery.statusControl.setOnePanelText(1, Application.StatusTextBegin);
                 dataService.BeginQuery(sql5);
                 this.flag5 = false;
@@ -1120,7 +1122,7 @@ namespace Mitavel.Zenderel.PMR
                 // handler. If the two differ, the percentages no longer add up to 100.
                 string sql6 = "select * from (select  (c.MsPowLev-5)*(-2) as MsPowLev,count(c.MsPowLev) as MsReduceMeasure from (select  * from ctr_mea_data where PMR_ID=" + this.PMR_ID.ToString() + ")c group by c.MsPowLev)a full "
                               + "join (select d.BsPwrLev*(-2) as  BsPwrLev,count(d.BsPwrLev) as BsReduceMeasure from (select  * from ctr_mea_data where PMR_ID=" + this.PMR_ID.ToString() + ")d group by d.BsPwrLev)b on a.MsPowLev=b.BsPwrLev ";
-                flag = 6;
+                this.flags.Enqueue(6);
                 frmPMRQuery.statusControl.setOnePanelText(1, Application.StatusTextBegin);
                 dataService.BeginQuery(sql6);
                 this.flag6 = false;
@@ -1151,9 +1153,9 @@ namespace Mitavel.Zenderel.PMR
                 FormIcon.GetNewImage();
                 frmPMRQuery.statusControl.setOnePanelText(1, Application.StatusTextBegin);
                 dataService.BeginQuery(this.sql);
-                // The query-kind code is set after BeginQuery, so the completion handler depends
-                // on GetDataFinished arriving only after this assignment has run.
-                this.flag = 7;
+                // The query-kind code is queued after BeginQuery, so the completion handler depends
+                // on GetDataFinished arriving only after this line has run.
+                this.flags.Enqueue(7);
             }
         }
     }

@@ -263,10 +263,10 @@ namespace Mitavel.Zenderel.PMR
 		private void dataService_GetDataFinished(object sender, System.EventArgs e)
 		{
 			// Runs when the background query completes; with no rows nothing is listed and the
-			// list box stays empty.
+			// list box stays empty. A page chosen before the rows arrived is listed now.
 			dt=dataService.EndQuery();
 			if(dt.Rows.Count!=0)
-				list(0);
+				list(num-1);
 		}
 		/// <summary>
 		/// Fills the list box with one occurrence: the fixed event header from the constructor
@@ -275,6 +275,8 @@ namespace Mitavel.Zenderel.PMR
 		/// </summary>
 		private void list(int i)
 		{
+			if(dt==null)
+				return;
 			listBox1.Items.Add("\tEVENT DATA");
 			listBox1.Items.Add("\t-------------");
 			listBox1.Items.Add("\tRecoding Name:\t\t\t\t\t"+RecordName);

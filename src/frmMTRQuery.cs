@@ -233,12 +233,11 @@ namespace Mitavel.Zenderel.PMR
 		private void menuItem4_Click(object sender, System.EventArgs e)
 		{
 			//判断选项卡是否已经存在
-			tabbedDocumentName = "MTR问题数据";
+			// One tab per recording: the tab of another recording is not reused.
+			tabbedDocumentName = "MTR问题数据(" + gridInit.GetSelectedRowCellValue("PMR_ID") + ")";
 			LayoutService  layoutService = (LayoutService)ServiceManager.Services.GetService(typeof (LayoutService)) ;
 			if(! layoutService.HasTabbedDocument(this.tabbedDocumentName) )
 			{
-				// The tab is built only on first open, so it keeps the PMR_ID that was selected
-				// then.
 				mtrEForm = new MTRErrorResult(gridInit.GetSelectedRowCellValue("PMR_ID"));
 
 				layoutService.CreateTabbedDocument(mtrEForm,tabbedDocumentName , imgPath ,tabbedDocumentName);

@@ -350,19 +350,18 @@ namespace Mitavel.Zenderel.PMR
 
         private void btnQuery_Click(object sender, System.EventArgs e)
         {
-            // An over-long task name stops the query, but the creator and file-name checks below
-            // only show a message and still run the query.
+            // An over-long task name, creator or file name stops the query.
             if (this.txtTaskName.Text.Length > 255)
                 ShowInfo("任务名称长度超过255个字符的限制!");
             else
             {
                 if (this.txtTaskCreator.Text.Length > 255)
                     ShowInfo("测试人员名称长度超过255个字符的限制!");
-                if (this.txtTaskFileName.Text.Length > 255)
+                else if (this.txtTaskFileName.Text.Length > 255)
                     ShowInfo("文件名称长度超过255个字符的限制!");
                 // The time range counts only when both pickers are checked; one checked alone is
                 // refused, and neither checked means no time filter.
-                if (dtpBegin.Checked == true && dtpEnd.Checked == false)
+                else if (dtpBegin.Checked == true && dtpEnd.Checked == false)
                     ShowInfo("请选择结束时间");
                 else
                     if (dtpBegin.Checked == false && dtpEnd.Checked == true)

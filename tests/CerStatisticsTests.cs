@@ -28,12 +28,15 @@ namespace Mitavel.Zenderel.PMR.Tests
 			foreach (int code in new[] { 3, 1, 3, 3 })
 				TestSupport.Exec("insert into CER_CHANNEL_ADMINISTRATION_EVENT (PMR_ID, Time, EventCode, CauseCode) values (@id, @t, @code, 0)",
 					"@id", id, "@t", new DateTime(2009, 3, 5, 13, 1, 0), "@code", code);
+			TestSupport.Exec("insert into PMR_FILE (PMR_TYPE, TaskName, Creator, FILENAME, TestTime) values ('CER', '信道记录二', '李四', 'b.cer', @t)",
+				"@t", new DateTime(2009, 3, 6, 13, 0, 0));
 			TestSupport.Exec("insert into CER_CHANNEL_ADMINISTRATION_EVENT (PMR_ID, Time, EventCode, CauseCode) values (@id, @t, 1, 0)",
-				"@id", id + 1, "@t", new DateTime(2009, 3, 5, 13, 1, 0));
+				"@id", id + 1, "@t", new DateTime(2009, 3, 6, 13, 1, 0));
 
 			ENossHost.MainForm host = TestSupport.NewHost();
 			Control grid = TestSupport.QueryRecordings(host, 2);
 			TestSupport.Select(grid, 0);
+			Assert.AreEqual(id.ToString(), ((PELNOTEC.ENoss.UILibrary.GridControl)grid).GetSelectedRowCellValue("PMR_ID"));
 			TestSupport.Menu(grid, "CER统计分析");
 
 			CERStatistics statistics = TestSupport.Find<CERStatistics>(host, "CERStatistics");
@@ -50,6 +53,14 @@ namespace Mitavel.Zenderel.PMR.Tests
 			TChart chart = TestSupport.Find<Mitavel.Chart.WellChart>(statistics, "wellChart1").TChart;
 			Assert.AreEqual(1, chart.Series[0].YValues[0]);
 			Assert.AreEqual(3, chart.Series[0].YValues[1]);
+
+			// The other recording gets a tab of its own.
+			TestSupport.Select(grid, 1);
+			TestSupport.Menu(grid, "CER统计分析");
+			counts = TestSupport.Find<PELNOTEC.ENoss.UILibrary.GridControl>(host.Tabs.SelectedTab, "gridControl1");
+			TestSupport.PumpUntil(() => TestSupport.RowCount(counts) == 1);
+			TestSupport.Select(counts, 0);
+			Assert.AreEqual("1", counts.GetSelectedRowCellValue("EventCode"));
 		}
 	}
 }

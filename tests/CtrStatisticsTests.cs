@@ -102,7 +102,13 @@ namespace Mitavel.Zenderel.PMR.Tests
 			TestSupport.Menu(events, "查看事件报告");
 			frmConnIdReport report = TestSupport.OpenForm<frmConnIdReport>();
 			ListBox text = TestSupport.Find<ListBox>(report, "listBox1");
+			// 尾页 before the occurrences arrived: the last page is listed once they do.
+			TestSupport.Find<Button>(report, "button4").PerformClick();
 			TestSupport.PumpUntil(() => text.Items.Count > 0);
+			Assert.AreEqual("2", TestSupport.Find<Label>(report, "label1").Text, "page");
+			Assert.Contains("\tConnection Reference:\t\t\t\t102", text.Items);
+
+			TestSupport.Find<Button>(report, "button3").PerformClick();
 			Assert.Contains("\tEvent Type:\t\t\t\t\t[4]切换成功", text.Items);
 			Assert.Contains("\tConnection Reference:\t\t\t\t101", text.Items);
 			Assert.Contains("\tCell:\t\t\t\t\t\tCELLB", text.Items, "target cell");

@@ -170,10 +170,13 @@ namespace Mitavel.Zenderel.PMR.Tests
 			TestSupport.Exec(insert, "@id", id, "@type", 1, "@seq", 41, "@event", "[4]切换成功", "@cause", "[0]", "@qual", null, "@level", null, "@time", "13000100");
 			TestSupport.Exec(insert, "@id", id, "@type", 1, "@seq", 42, "@event", "[9]", "@cause", "[0]", "@qual", null, "@level", null, "@time", "13000150");
 			TestSupport.Exec(insert, "@id", id, "@type", 1, "@seq", 43, "@event", "[15]信道释放", "@cause", "[2]", "@qual", null, "@level", null, "@time", "13000200");
+			int other = MtrRecording("郊区测试", "13900139000", new DateTime(2009, 3, 6, 13, 0, 0));
+			TestSupport.Exec(insert, "@id", other, "@type", 1, "@seq", 1, "@event", "[15]信道释放", "@cause", "[2]", "@qual", null, "@level", null, "@time", "13000300");
 
 			ENossHost.MainForm host = TestSupport.NewHost();
 			Control grid = TestSupport.QueryRecordings(host, 0);
-			TestSupport.Select(grid, 0);
+			int row = Cell(grid, 0, "PMR_ID") == id.ToString() ? 0 : 1;
+			TestSupport.Select(grid, row);
 			TestSupport.Menu(grid, "问题MTR文件");
 
 			MTRErrorResult result = TestSupport.Find<MTRErrorResult>(host, "MTRErrorResult");
@@ -188,6 +191,13 @@ namespace Mitavel.Zenderel.PMR.Tests
 			for (int i = 0; i < times.Length; i++)
 				times[i] = Cell(problems, i, "Time");
 			CollectionAssert.AreEqual(expected, times);
+
+			// The other recording gets a tab of its own.
+			TestSupport.Select(grid, 1 - row);
+			TestSupport.Menu(grid, "问题MTR文件");
+			problems = TestSupport.Find<Control>(host.Tabs.SelectedTab, "gridControl1");
+			Assert.AreEqual(1, TestSupport.RowCount(problems));
+			Assert.AreEqual("13000300", Cell(problems, 0, "Time"));
 		}
 
 		[Test]
@@ -212,16 +222,16 @@ namespace Mitavel.Zenderel.PMR.Tests
 			TestSupport.Exec(adm.Replace("1, 0, 30", "1, 2, 30"), "@id", other, "@seq", 0, "@time", new DateTime(2009, 3, 6, 13, 0, 0), "@clock", "13:00:00", "@cgi", CgiA);
 			TestSupport.Exec("insert into CTR_MEA_DATA (PMR_ID, ConId, SequenceNo, RecType) values (@id, 9, 1, 12)", "@id", other);
 			TestSupport.Exec("insert into CTR_EVENT_DATA (PMR_ID, ConId, SequenceNo, RecType, EventCode, CauseCode) values (@id, 9, 2, 11, 4, 0)", "@id", other);
-			// An events-only recording (TypeofRec 0): no measurements for the power-reduction chart.
+			// An events-only recording (TypeofRec 0): no measurements for the power-reduction chart, no cell counts.
 			int eventsOnly = Recording("CTR", "事件记录", new DateTime(2009, 3, 7, 13, 0, 0));
 			TestSupport.Exec(adm.Replace("2, 1, 0", "2, 0, 0"), "@id", eventsOnly, "@seq", 0, "@time", new DateTime(2009, 3, 7, 13, 0, 0), "@clock", "13:00:00", "@cgi", CgiA);
-			TestSupport.Exec("insert into CTR_TRANS_DATA (PMR_ID, CellCount) values (@id, 1)", "@id", eventsOnly);
 			TestSupport.Exec("insert into CTR_EVENT_DATA (PMR_ID, ConId, SequenceNo, RecType, EventCode, CauseCode) values (@id, 3, 1, 11, 4, 0)", "@id", eventsOnly);
 
 			ENossHost.MainForm host = TestSupport.NewHost();
 			Control grid = TestSupport.QueryRecordings(host, 1);
 			TestSupport.Select(grid, 0);
 			Func<string, string> field = Details(host);
+			Assert.IsTrue(TestSupport.Find<PropertyGrid>(host, "propertyGrid1").Visible, "detail panel shown");
 			Assert.AreEqual("GZA001A,CGI=" + CgiA, field("AccessCell"));
 			Assert.AreEqual("BSC01", field("NetworkElement"));
 			Assert.AreEqual("Handover", field("StartCriterion"));
@@ -231,13 +241,14 @@ namespace Mitavel.Zenderel.PMR.Tests
 			Assert.AreEqual("1", field("NoOfEvents"));
 
 			TabControl tabs = TestSupport.Find<TabControl>(host, "tabControl1");
+			// The cell list and the first chart are both asked for before either arrives.
 			tabs.SelectedIndex = 1;
+			tabs.SelectedIndex = 2;
 			Control cells = TestSupport.Find<Control>(host, "gridCellInfo");
 			TestSupport.PumpUntil(() => TestSupport.RowCount(cells) == 2);
 			Assert.AreEqual("GZA001A", Cell(cells, 0, "name"));
 			Assert.AreEqual("Undefined=460-00-9340-99999", Cell(cells, 1, "name"));
 
-			tabs.SelectedIndex = 2;
 			TabControl charts = TestSupport.Find<TabControl>(host, "tabControl2");
 			for (int page = 0; page < 6; page++)
 			{
@@ -272,6 +283,7 @@ namespace Mitavel.Zenderel.PMR.Tests
 			Control grid = TestSupport.QueryRecordings(host, 2);
 			TestSupport.Select(grid, 0);
 			Func<string, string> field = Details(host);
+			Assert.IsTrue(TestSupport.Find<PropertyGrid>(host, "propertyGrid1").Visible, "detail panel shown");
 			Assert.AreEqual("信道记录", field("RecordingName"));
 			Assert.AreEqual("BSC02", field("NetworkElement"));
 			Assert.AreEqual("CHANNEL", field("RecordingCategory"));
