@@ -342,8 +342,11 @@ namespace Mitavel.Zenderel.PMR
                     current.Clear();
                 }
             }
-            // This clears every tool on the chart, not only the handover and drop ColorLines.
+            // This clears every tool on the chart and puts the cursor and page number back, so only
+            // the handover and drop ColorLines are gone.
             this.tchartMTRPlaying.Tools.Clear();
+            this.tchartMTRPlaying.Tools.Add(this.cursortoolPlaying);
+            this.tchartMTRPlaying.Tools.Add(this.pageNumber1);
             this.ContralClear();
             this.tchartMTRPlaying.Refresh();
             this.cursortoolPlaying.XValue = 1.0;
@@ -461,9 +464,9 @@ namespace Mitavel.Zenderel.PMR
                         if ((this.dt.Rows[index]["RXQualfullUp"] != null) && (this.dt.Rows[index]["RXQualfullUp"] != DBNull.Value))
                         {
                             int num8;
-                            // This compares the untrimmed DTXUp text with "ON". The full value is
-                            // used only on an exact match, otherwise the sub value.
-                            if (this.dt.Rows[index]["DTXUp"].ToString() == "ON")
+                            // As for the downlink: with uplink DTX "OFF" the full value is plotted,
+                            // otherwise the sub value.
+                            if (this.dt.Rows[index]["DTXUp"].ToString().Trim() == "OFF")
                             {
                                 num8 = Convert.ToInt16(this.dt.Rows[index]["RXQualfullUp"]);
                             }

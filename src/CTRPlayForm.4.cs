@@ -146,14 +146,14 @@ namespace Mitavel.Zenderel.PMR
 			}
 			// The date is shown as year, month and day, with leading zeros dropped from month and
 			// day. The date is expected to be an 8-digit yyyyMMdd string.
-			if(date.Length>=6)
+			if(date.Length>=8)
 				this.lblDateVal.Text=date.Substring(0,4)+"年"+date.Substring(4,2).TrimStart('0')+"月"+date.Substring(6,2).TrimStart('0')+"日";
 			else
 				this.lblDateVal.Text=date;
 			logger.Debug(string.Format("{0}={1}", this.lblDate.Text, this.lblDateVal.Text));
   
 			// The time is shown as HH:mm:ss followed by the seventh character in brackets.
-			if(Time.Trim().Length>=6)
+			if(Time.Trim().Length>=7)
 				this.lblTimeVal.Text=Time.Substring(0,2)+":"+Time.Substring(2,2)+":"+Time.Substring(4,2)+"("+Time.Substring(6,1)+")";
 			else
 				this.lblTimeVal.Text=Time;

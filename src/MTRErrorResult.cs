@@ -75,6 +75,7 @@ namespace Mitavel.Zenderel.PMR
 			dt2.Clear();
 			int i = 0;
 			int j = 0;
+			int measurements = dt.Select("RecordType = 2").Length;
 			System.Collections.ArrayList arr = new System.Collections.ArrayList();
 			System.Collections.ArrayList arr2 = new System.Collections.ArrayList();
 			int RxlevelFullULPowerSum = 0;
@@ -214,11 +215,10 @@ namespace Mitavel.Zenderel.PMR
 								BadSigUL = 0;
 								BadSigDL = 0;
 
-								// Integer division before widening to double: with param 20 the
-								// divisor is 40, so a sum of -150 gives -3, not -3.75.
-								double AvgULRxLevPower = (RxlevelFullULPowerSum + RxlevelSubULPowerSum)/(param*2);
+								// With param 20 the divisor is 40, so a sum of -150 gives -3.75.
+								double AvgULRxLevPower = (RxlevelFullULPowerSum + RxlevelSubULPowerSum)/(param*2.0);
 								arr.Add(AvgULRxLevPower);
-								double AvgDLRxLevPower = (RxlevelFullDLPowerSum + RxlevelSubDLPowerSum)/(param*2);
+								double AvgDLRxLevPower = (RxlevelFullDLPowerSum + RxlevelSubDLPowerSum)/(param*2.0);
 								arr2.Add(AvgDLRxLevPower);
 						
 								RxlevelFullULPowerSum = 0;
@@ -275,7 +275,7 @@ namespace Mitavel.Zenderel.PMR
 									return;
 								}
 							}
-							else if(dt.Rows.Count - 1 == j && j % param >0)
+							else if(measurements == j && j % param >0)
 							{
 								int yu = j % param;
 								double am;
@@ -388,7 +388,7 @@ namespace Mitavel.Zenderel.PMR
 			}
 
 
-			if(dt2!=null || dt2.Rows.Count>0)
+			if(dt2!=null && dt2.Rows.Count>0)
 				gridControl1.InitControl(dt2);
 			else
 				MessageBox.Show("未找到于该任务明匹配的MTR文件！","提示",MessageBoxButtons.OK,MessageBoxIcon.Information);
@@ -449,7 +449,7 @@ namespace Mitavel.Zenderel.PMR
 				+"[BCCHNCell2],[NCCNCell2],[BCCNCell2],[RXlevelNCell2],[RankingvalueNCell2],[CellpointerNCell3],[BCCHNCell3],[NCCNCell3],[BCCNCell3],"
 				+"[RXlevelNCell3],[RankingvalueNCell3],[CellpointerNCell4],[BCCHNCell4],[NCCNCell4],[BCCNCell4],[RXlevelNCell4],[RankingvalueNCell4],"
 				+"[CellpointerNCell5],[BCCHNCell5],[NCCNCell5],[BCCNCell5],[RXlevelNCell5],[RankingvalueNCell5],[CellpointerNCell6],[BCCHNCell6],[NCCNCell6],"
-				+"[BCCNCell6],[RXlevelNCell6][RankingvalueNCell6] from MTR_DATA where MTR_ID = @taskid";
+				+"[BCCNCell6],[RXlevelNCell6],[RankingvalueNCell6] from MTR_DATA where MTR_ID = @taskid";
 
 			SqlConnection conn;
 			try

@@ -358,8 +358,11 @@ namespace Mitavel.Zenderel.PMR
                 if(s.Count>0)
                     s.Clear();
             }
-            // Stop removes every chart tool, not only the handover and drop lines.
+            // Stop removes every chart tool and puts the cursor and page number back, so only the
+            // handover and drop lines are gone.
             tchartMTRPlaying.Tools.Clear();
+            tchartMTRPlaying.Tools.Add(cursortoolPlaying);
+            tchartMTRPlaying.Tools.Add(pageNumber1);
             ContralClear();
             tchartMTRPlaying.Refresh();
             cursortoolPlaying.XValue=1;
@@ -483,7 +486,7 @@ namespace Mitavel.Zenderel.PMR
                     if (dt.Rows[serial]["RXQualfullUp"] != null && dt.Rows[serial]["RXQualfullUp"] != System.DBNull.Value)
                     {
                         int RXQualfullUp;
-                        if (dt.Rows[serial]["DTXUp"].ToString() == "ON")
+                        if (dt.Rows[serial]["DTXUp"].ToString().Trim() == "OFF")
                             RXQualfullUp = Convert.ToInt16(dt.Rows[serial]["RXQualfullUp"]);
                         else
                             RXQualfullUp = Convert.ToInt16(dt.Rows[serial]["RXQualsubUp"]);

@@ -153,7 +153,7 @@ namespace Mitavel.Zenderel.PMR
 
 			logger.Debug(string.Format("{0}={1}",lblDate.Text,lblDateVal.Text));
 			
-			if(strTimes.Trim().Length >=6)
+			if(strTimes.Trim().Length >=8)
 			{
 				// The formatted form reads the time as hhmmss plus two more characters shown in
 				// brackets. For example, "14302512" becomes 14:30:25(12).

@@ -68,6 +68,7 @@ namespace Mitavel.Zenderel.PMR.Tests
 			TChart chart = TestSupport.Find<TChart>(form, "tchartMTRPlaying");
 			Assert.AreEqual(3, chart.Series[0].Count, "DL levels");
 			Assert.AreEqual(-70, chart.Series[0].YValues[0]);
+			Assert.AreEqual(3, chart.Series[4].YValues[0], "UL quality: the full value with DTX off");
 			TestSupport.AssertHandoverAndDropLines(chart, 2, 3);
 			ListBox reasons = TestSupport.Find<ListBox>(form, "lstboxReason");
 			Assert.AreEqual(3, reasons.Items.Count, "listed events");
@@ -81,6 +82,9 @@ namespace Mitavel.Zenderel.PMR.Tests
 			// The handover's frame borrows hopping ON from the set-up event, past the measurement before it.
 			reasons.SelectedIndex = 1;
 			TestSupport.AssertHopping(form, "ON", "HSN:", "60");
+
+			TestSupport.Find<Button>(form, "btnStop").PerformClick();
+			Assert.IsTrue(System.Linq.Enumerable.Any(chart.Tools, t => t is Steema.TeeChart.Tools.CursorTool), "cursor after Stop");
 		}
 
 		[Test]
@@ -248,13 +252,13 @@ namespace Mitavel.Zenderel.PMR.Tests
 		}
 
 		/// <summary>
-		/// A measurement with the raw level in every level column (shown less 110), qualities 1, DTX off.
+		/// A measurement with the raw level in every level column (shown less 110), full UL quality 3, other qualities 1, DTX off.
 		/// </summary>
 		private static void Measurement(int pmrId, int conId, int seq, int level, int ta = 2)
 		{
 			TestSupport.Exec("insert into CTR_MEA_DATA (PMR_ID, ConId, SequenceNo, RecType, RXLevFulU, RXLevSubU, RXLevFulS, RXLevSubS, RXQFulUp, RXQSubUp, RXQFulS, RXQSubS," +
 				" DtxUsed, DLDTX, ActualTA, BsPwrLev, MsPowLev, SpeechQIndex, PathLssFu, PathLssSu)" +
-				" values (@id, @con, @seq, 12, @level, @level, @level, @level, 1, 1, 1, 1, 0, 0, @ta, 3, 5, 20, 100, 100)",
+				" values (@id, @con, @seq, 12, @level, @level, @level, @level, 3, 1, 1, 1, 0, 0, @ta, 3, 5, 20, 100, 100)",
 				"@id", pmrId, "@con", conId, "@seq", seq, "@level", level, "@ta", ta);
 		}
 

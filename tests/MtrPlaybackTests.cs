@@ -79,6 +79,7 @@ namespace Mitavel.Zenderel.PMR.Tests
 				Assert.AreEqual(4, chart.Series[s].Count, "points of series " + s);
 			Assert.AreEqual(-70, chart.Series[0].YValues[0], "DL level of the first measurement");
 			Assert.AreEqual(-82, chart.Series[0].YValues[3], "DL level of the last measurement");
+			Assert.AreEqual(2, chart.Series[4].YValues[0], "UL quality: the full value with DTX off");
 
 			TestSupport.AssertHandoverAndDropLines(chart, 2, 4);
 
@@ -97,6 +98,9 @@ namespace Mitavel.Zenderel.PMR.Tests
 			// The handover's frame borrows hopping ON from the set-up event: the slot shows the HSN.
 			reasons.SelectedIndex = 1;
 			TestSupport.AssertHopping(form, "ON", "HSN:", "60");
+
+			TestSupport.Find<Button>(form, "btnStop").PerformClick();
+			Assert.IsTrue(System.Linq.Enumerable.Any(chart.Tools, t => t is Steema.TeeChart.Tools.CursorTool), "cursor after Stop");
 		}
 
 		/// <summary>
@@ -110,13 +114,13 @@ namespace Mitavel.Zenderel.PMR.Tests
 		}
 
 		/// <summary>
-		/// A measurement row: raw levels (the playback shows them less 110), DTX off, SQI as given.
+		/// A measurement row: raw levels (the playback shows them less 110), DTX off, UL quality full 2 and sub 6, SQI as given.
 		/// </summary>
 		private static void Measurement(int recording, int sequenceNo, int? sqi, int level = 40, string servingCell = null)
 		{
 			TestSupport.Exec("insert into MTR_DATA (MTR_ID, Recordtype, SequenceNO, Datetime, cellpointerServing, RXlevelfullDown, RXlevelsubDown, RXlevelfullUp, RXlevelsubUp," +
 				" RXQualfullDown, RXQualsubDown, RXQualfullUp, RXQualsubUp, DTXUp, DTXDown, TA, BSpowerlevel, MSpowerlevel, SQI, RXlevelNCell1, RXlevelNCell2)" +
-				" values (@id, 2, @seq, @time, @cell, @level, @level, @level, @level, 1, 1, 2, 2, 'OFF', 'OFF', 3, 4, 5, @sqi, 35, 30)",
+				" values (@id, 2, @seq, @time, @cell, @level, @level, @level, @level, 1, 1, 2, 6, 'OFF', 'OFF', 3, 4, 5, @sqi, 35, 30)",
 				"@id", recording, "@seq", sequenceNo, "@time", new DateTime(2009, 3, 5, 14, 0, 0), "@cell", servingCell, "@level", level, "@sqi", sqi);
 		}
 
