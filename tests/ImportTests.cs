@@ -10,7 +10,7 @@ using PELNOTEC.ENoss.UILibrary;
 namespace Mitavel.Zenderel.PMR.Tests
 {
 	/// <summary>
-	/// PMR数据导入: recording files made as pmr-format.md lays them out go in through the import window
+	/// PMR数据导入: recording files laid out as in MTRParser's header comment go in through the import window
 	/// (file, 任务名, 测试人员, 导入) and are then listed by the PMR数据查询 query.
 	/// </summary>
 	[TestFixture, Apartment(ApartmentState.STA)]

@@ -7,7 +7,7 @@ using Steema.TeeChart;
 namespace Mitavel.Zenderel.PMR.Tests
 {
 	/// <summary>
-	/// The two jobs on an MTR recording's context menu: SQI信号质量统计 and MTR回放.
+	/// The two views on an MTR recording's context menu: SQI信号质量统计 and MTR回放.
 	/// </summary>
 	[TestFixture, Apartment(ApartmentState.STA)]
 	public class MtrPlaybackTests

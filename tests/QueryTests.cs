@@ -8,7 +8,7 @@ using Steema.TeeChart;
 namespace Mitavel.Zenderel.PMR.Tests
 {
 	/// <summary>
-	/// The jobs of the PMR数据查询 tab on the database: listing recordings, MTR数据清理, 问题MTR文件,
+	/// What the PMR数据查询 tab does on the database: listing recordings, MTR数据清理, 问题MTR文件,
 	/// the CTR summary, cell list and charts, and the CER details.
 	/// </summary>
 	[TestFixture, Apartment(ApartmentState.STA)]
