@@ -83,12 +83,12 @@ namespace Cdd2Txt
 			if (i == log.Length)
 				return false;
 			// Skip the title and the blank lines around it up to the column names.
-			int text = 0;
-			for (i++; i < log.Length && text < 2; i++)
+			int textLines = 0;
+			for (i++; i < log.Length && textLines < 2; i++)
 			{
 				if (log[i].Trim().Length == 0)
 					continue;
-				if (++text == 2)
+				if (++textLines == 2)
 					names = Split(log[i].ToUpperInvariant());
 			}
 			if (names == null)
