@@ -22,7 +22,7 @@ namespace Mitavel.Zenderel.PMR
 		/// <summary>
 		/// Backing delegate for QueryEnd; raised only when a query returns at least one row.
 		/// </summary>
-		private System.EventHandler g;
+		private System.EventHandler queryEnd;
 		private readonly string MTRXmlPath = AppDomain.CurrentDomain.BaseDirectory + @"Resources\MetaDefines\MTR数据查询.XML";
 		private readonly string imgPath = AppDomain.CurrentDomain.BaseDirectory + @"Resources\BitmapResources\CTR数据查询.ico";
 
@@ -44,11 +44,11 @@ namespace Mitavel.Zenderel.PMR
 		{
 			add
 			{
-				this.g += value;
+				this.queryEnd += value;
 			}
 			remove
 			{
-				this.g -= value;
+				this.queryEnd -= value;
 			}
 		}
 
@@ -249,9 +249,9 @@ namespace Mitavel.Zenderel.PMR
 		private void menuItem5_Click(object sender, System.EventArgs e)
 		{
 			//查询数据的SQI数目
-			 int count,countUp16,countIn,countUnCer;
-			int count_Under=0;
-			int count_sqi_Up16 =0,count_sqi_In = 0,count_sqi_Under=0;
+			 int count,countUp16,countIn,countUnder;
+			int sumUnder=0;
+			int sumUp16 =0,sumIn = 0,sumAll=0;
 			string testDate = gridInit.GetSelectedRowCellValue("测试时间").ToString();
 
 			if (testDate == string.Empty)
@@ -299,7 +299,7 @@ namespace Mitavel.Zenderel.PMR
 						SqlDataAdapter sda4 = new SqlDataAdapter(strSQLUn16,sqlConnection);
 						sda4.SelectCommand.Parameters.AddWithValue("@mtrId", gridInit.GetSelectedRowCellValue("PMR_ID"));
 						sda4.Fill(table);
-						countUnCer = System.Convert.ToInt32(table.Rows[0][0]);
+						countUnder = System.Convert.ToInt32(table.Rows[0][0]);
 						table.Clear();
 
 						//SQI统计
@@ -310,9 +310,8 @@ namespace Mitavel.Zenderel.PMR
 						// count and the select, indexing can run past the table.
 						for(int i=0;i<count;i++)
 						{
-							// Despite its name, count_sqi_Under holds the sum of SQI over all
-							// non-null rows, not a count.
-							count_sqi_Under += System.Convert.ToInt32(table.Rows[i]["SQI"]);
+							// sumAll holds the sum of SQI over all non-null rows.
+							sumAll += System.Convert.ToInt32(table.Rows[i]["SQI"]);
 						}
 						table.Clear();
 						SqlDataAdapter sdas2 = new SqlDataAdapter(strSQLsqiUp16,sqlConnection);
@@ -320,7 +319,7 @@ namespace Mitavel.Zenderel.PMR
 						sdas2.Fill(table);
 						for(int i=0;i<countUp16;i++)
 						{
-							count_sqi_Up16 += System.Convert.ToInt32(table.Rows[i]["SQI"]);
+							sumUp16 += System.Convert.ToInt32(table.Rows[i]["SQI"]);
 						}
 						table.Clear();
 						SqlDataAdapter sdas3 = new SqlDataAdapter(strSQLsqiIn16,sqlConnection);
@@ -328,15 +327,15 @@ namespace Mitavel.Zenderel.PMR
 						sdas3.Fill(table);
 						for(int i=0;i<countIn;i++)
 						{
-							count_sqi_In += System.Convert.ToInt32(table.Rows[i]["SQI"]);
+							sumIn += System.Convert.ToInt32(table.Rows[i]["SQI"]);
 						}
 						table.Clear();
 						SqlDataAdapter sdas4 = new SqlDataAdapter(strSQLsqiUn16,sqlConnection);
 						sdas4.SelectCommand.Parameters.AddWithValue("@mtrId", gridInit.GetSelectedRowCellValue("PMR_ID"));
 						sdas4.Fill(table);
-						for(int i=0;i<countUnCer;i++)
+						for(int i=0;i<countUnder;i++)
 						{
-							count_Under += System.Convert.ToInt32(table.Rows[i]["SQI"]);
+							sumUnder += System.Convert.ToInt32(table.Rows[i]["SQI"]);
 						}
 						table.Clear();
 					}
@@ -351,7 +350,7 @@ namespace Mitavel.Zenderel.PMR
 				sqiForm.Show();
 				// Arguments are passed as total, high, middle and low counts, followed by the sums
 				// for all, high, middle and low.
-				sqiForm.InitializeForm(count,countUp16,countIn,countUnCer,count_sqi_Under,count_sqi_Up16,count_sqi_In,count_Under);
+				sqiForm.InitializeForm(count,countUp16,countIn,countUnder,sumAll,sumUp16,sumIn,sumUnder);
 			}
 		}
 		#endregion
@@ -386,9 +385,9 @@ namespace Mitavel.Zenderel.PMR
                 //绑定GridControl控件
                 gridInit.InitControl(MTRXmlPath, dt);
 
-                if (this.g != null)
+                if (this.queryEnd != null)
                 {
-                    this.g(this, new EventArgs());
+                    this.queryEnd(this, new EventArgs());
                 }
             }
 
