@@ -177,7 +177,7 @@ namespace Mitavel.Zenderel.PMR
 			//如果未打开表格数据文档，则创建一个表格文档
 			if (!mgr.HasTabbedDocument(tabbedDocumentName))
 			{
-				this.CERStatistics = new CERStatistics(Convert.ToInt32(this.PMR_ID)); 
+				this.CERStatistics = new CERStatistics(this.PMR_ID); 
 				mgr.CreateTabbedDocument(this.CERStatistics, tabbedDocumentName, imgPath, tabbedDocumentName);
 			}
 
