@@ -10,7 +10,7 @@ namespace Mitavel.Zenderel.PMR
         /// </summary>
         public delegate void ValueChanged(ProgressBar bar, Label progressValue);
 
-        public static int i = 0;
+        public static int step = 0;
 
         /// <summary>
         /// Adds 25 on each call. From 0 the bar reads 25, 50, 75, 100. The text changes only below
@@ -19,8 +19,8 @@ namespace Mitavel.Zenderel.PMR
         /// </summary>
         public static void progress(ProgressBar bar, Label progressValue)
         {
-            i = 25;
-            bar.Value += i;//bar.Value自动加
+            step = 25;
+            bar.Value += step;//bar.Value自动加
             if (bar.Value < 30)
                 progressValue.Text = bar.Value + "%...文件压缩已完成";
             else if (bar.Value < 60)
