@@ -574,7 +574,7 @@ namespace SqlServerStandIn
 		public SelectStmt ParseSelect()
 		{
 			SelectStmt s = new SelectStmt();
-			s.Cores.Add(ParseCoreOrParen(s));
+			s.Cores.Add(ParseCoreOrParen());
 			while (true)
 			{
 				string op;
@@ -583,7 +583,7 @@ namespace SqlServerStandIn
 				else if (Cur.Is("intersect")) { p++; op = "INTERSECT"; }
 				else break;
 				s.Ops.Add(op);
-				s.Cores.Add(ParseCoreOrParen(s));
+				s.Cores.Add(ParseCoreOrParen());
 			}
 			if (Cur.Is("order") && Peek(1).Is("by"))
 			{
@@ -598,7 +598,7 @@ namespace SqlServerStandIn
 			return s;
 		}
 
-		SelectCore ParseCoreOrParen(SelectStmt owner)
+		SelectCore ParseCoreOrParen()
 		{
 			if (Cur.IsOp("("))
 			{
