@@ -8,7 +8,6 @@
 //   --schema  T-SQL schema file (default sql/schema.sql in the current directory, i.e. run from the repository root)
 // Prints "listening on 127.0.0.1:N" once it accepts connections; runs until killed.
 using System;
-using System.Collections.Generic;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
