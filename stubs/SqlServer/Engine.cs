@@ -502,8 +502,8 @@ namespace SqlServerStandIn
 						// integer types: a real must be whole, text must be an integer
 						long l;
 						if (v is long x) l = x;
-						else if (v is double d2 && d2 == Math.Floor(d2) && Math.Abs(d2) < 9.2e18) l = (long)d2;
-						else if (v is string s2 && long.TryParse(s2.Trim(), NumberStyles.Integer, Inv, out long y)) l = y;
+						else if (v is double d && d == Math.Floor(d) && Math.Abs(d) < 9.2e18) l = (long)d;
+						else if (v is string s && long.TryParse(s.Trim(), NumberStyles.Integer, Inv, out long y)) l = y;
 						else return false;
 						if (clr == typeof(int)) outv[i] = l >= int.MinValue && l <= int.MaxValue ? (int)l : throw new EngineException("Arithmetic overflow error converting expression to data type int.", 8115);
 						else if (clr == typeof(short)) outv[i] = checked((short)l);
