@@ -75,7 +75,6 @@ namespace SqlServerStandIn
 			TypeSpec ts = new TypeSpec();
 			int i = decl.IndexOf('(');
 			ts.Name = (i < 0 ? decl : decl.Substring(0, i)).Trim().ToLowerInvariant();
-			if (ts.Name == "integer") ts.Name = "int";
 			if (i >= 0)
 			{
 				string[] args = decl.Substring(i + 1).TrimEnd(')', ' ').Split(',');
