@@ -31,7 +31,6 @@ namespace SqlServerStandIn
 				}
 			}
 			Engine engine = new Engine(db, schema);
-			object engineLock = new object();
 			TcpListener listener = new TcpListener(IPAddress.Loopback, port);
 			listener.Start();
 			Console.WriteLine("listening on 127.0.0.1:" + port);
@@ -39,7 +38,7 @@ namespace SqlServerStandIn
 			{
 				TcpClient client = listener.AcceptTcpClient();
 				client.NoDelay = true;
-				Thread t = new Thread(() => new TdsSession(client, engine, engineLock).Run());
+				Thread t = new Thread(() => new TdsSession(client, engine).Run());
 				t.IsBackground = true;
 				t.Start();
 			}

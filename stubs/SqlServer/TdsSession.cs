@@ -16,15 +16,13 @@ namespace SqlServerStandIn
 		readonly TcpClient client;
 		readonly Stream net;
 		readonly Engine engine;
-		readonly object engineLock;
 		int packetSize = 4096;
 
-		public TdsSession(TcpClient client, Engine engine, object engineLock)
+		public TdsSession(TcpClient client, Engine engine)
 		{
 			this.client = client;
 			net = client.GetStream();
 			this.engine = engine;
-			this.engineLock = engineLock;
 		}
 
 		public void Run()
@@ -208,9 +206,7 @@ namespace SqlServerStandIn
 			TdsWriter w = new TdsWriter();
 			try
 			{
-				List<StatementResult> results;
-				lock (engineLock)
-					results = engine.Execute(sql, parameters);
+				List<StatementResult> results = engine.Execute(sql, parameters);
 				for (int i = 0; i < results.Count; i++)
 				{
 					StatementResult sr = results[i];
