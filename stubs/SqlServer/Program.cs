@@ -8,7 +8,6 @@
 //   --schema  T-SQL schema file (default sql/schema.sql in the current directory, i.e. run from the repository root)
 // Prints "listening on 127.0.0.1:N" once it accepts connections; runs until killed.
 using System;
-using System.Collections.Generic;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
@@ -32,7 +31,6 @@ namespace SqlServerStandIn
 				}
 			}
 			Engine engine = new Engine(db, schema);
-			object engineLock = new object();
 			TcpListener listener = new TcpListener(IPAddress.Loopback, port);
 			listener.Start();
 			Console.WriteLine("listening on 127.0.0.1:" + port);
@@ -40,7 +38,7 @@ namespace SqlServerStandIn
 			{
 				TcpClient client = listener.AcceptTcpClient();
 				client.NoDelay = true;
-				Thread t = new Thread(() => new TdsSession(client, engine, engineLock).Run());
+				Thread t = new Thread(() => new TdsSession(client, engine).Run());
 				t.IsBackground = true;
 				t.Start();
 			}
