@@ -32,10 +32,8 @@ namespace Mitavel.Zenderel.PMR
 			if(hsbProgress.Value > lMesurement)
 				return;
 
-			int position = 0;
-
 			// The scroll value is a measurement number; chageValue maps it to its table row.
-			position = chageValue[hsbProgress.Value];
+			int position = chageValue[hsbProgress.Value];
 
 			// The bar shows the level shifted by 110. For example, a level of -75 is shown as 35.
 			if (dt.Rows[position]["RXlevelNCell1"]!=null && dt.Rows[position]["RXlevelNCell1"]!=System.DBNull.Value)
@@ -163,8 +161,7 @@ namespace Mitavel.Zenderel.PMR
 				lblTimeVal.Text = strTimes;
 
 			// The serving cell is looked up through chageValue on the scroll value, like position.
-			int di = hsbProgress.Value;
-			di = chageValue[di];
+			int di = chageValue[hsbProgress.Value];
 			if(isplaying)
 			{
 				// blHandover is only set after this block, so the first frame after play starts

@@ -237,7 +237,7 @@ namespace Mitavel.Zenderel.PMR
 
         private void btnPlay_Click(object sender, System.EventArgs e)
         {
-            logger.Info(String.Format("重新开始播放"));
+            logger.Info("重新开始播放");
             btnPlay.Enabled = false;
             // Resuming from pause keeps the plotted points, list and position. A fresh start
             // clears series, marker lines and the list, and restarts measurement numbering from
@@ -284,7 +284,7 @@ namespace Mitavel.Zenderel.PMR
 
         private void btnPause_Click(object sender, System.EventArgs e)
         {
-            logger.Info(String.Format("暂停播放"));
+            logger.Info("暂停播放");
             tmrPlay.Enabled = false;
             isPaused = true;
             btnPlay.Enabled = true;
@@ -346,7 +346,7 @@ namespace Mitavel.Zenderel.PMR
 
         private void btnStop_Click(object sender, System.EventArgs e)
         {
-            logger.Info(String.Format("停止播放"));
+            logger.Info("停止播放");
             tmrPlay.Enabled = false;
             i = 0;
             eventindex = 0;
@@ -500,10 +500,8 @@ namespace Mitavel.Zenderel.PMR
                     }
                     // The bottom axis shows a sliding window of the last 200 measurements. For
                     // example, at measurement 250 it shows 50 to 250.
-                    int mintemp = -201;
-                    int maxtemp = -1;
-                    mintemp = lMesurement - 200;
-                    maxtemp = lMesurement ;
+                    int mintemp = lMesurement - 200;
+                    int maxtemp = lMesurement ;
                     tchartMTRPlaying.Axes.Bottom.SetMinMax(mintemp,maxtemp);
                     isplaying = true;
                     chageValue[lMesurement] = serial;
@@ -546,8 +544,7 @@ namespace Mitavel.Zenderel.PMR
                             // slot is set to the row count, which marks the end of the known
                             // handovers.
                             intHandover[inHandover] = serial;//存放下一个切换的帧
-                            int aa = inHandover + 1;
-                            intHandover[aa] = dt.Rows.Count;
+                            intHandover[inHandover + 1] = dt.Rows.Count;
                             blHandover = false;
                         }
 
