@@ -26,7 +26,7 @@ namespace Mitavel.Zenderel.PMR
             this.alSNo = -1;
             this.alSNo2 = 0;
 
-            flag = false;
+            dropCallFound = false;
             this.tempdc = 0;
             if (datatable == null || datatable.Rows.Count == 0)
                 return;
@@ -112,7 +112,7 @@ namespace Mitavel.Zenderel.PMR
                                 // when serial is 41 and i is 42.
                                 this.alSequence.Add(k + 1);
                                 tempdc = k;
-                                flag = true;
+                                dropCallFound = true;
                                 break;
                             }
                         }
@@ -395,13 +395,13 @@ namespace Mitavel.Zenderel.PMR
 
         private void tmrPlay_Tick(object sender, System.EventArgs e)
         {
-            double d = 0;
+            double frame = 0;
 
             // Once all rows have been played, the timer stops and only Play can start playback
             // again.
             if (i >= dt.Rows.Count)
             {
-                d = i;
+                frame = i;
                 tmrPlay.Stop();
                 tmrPlay.Enabled = false;
                 eventindex = 0;
@@ -422,11 +422,11 @@ namespace Mitavel.Zenderel.PMR
                 // serial + 1.
                 int serial = i++;
                 string recordType = dt.Rows[serial]["Recordtype"].ToString().Trim();
-                logger.Info(String.Format("播放帧,帧号码为{0}", d));
+                logger.Info(String.Format("播放帧,帧号码为{0}", frame));
                 if (Convert.ToInt16(recordType) == 2)
                 {
                     lMesurement++;
-                    d = serial + 1;
+                    frame = serial + 1;
                     
                     if (dt.Rows[serial]["RXlevelfullDown"] != null && dt.Rows[serial]["RXlevelfullDown"] != System.DBNull.Value)
                     {
@@ -565,7 +565,7 @@ namespace Mitavel.Zenderel.PMR
                                 // alSequence. alSNo2 only advances when the event reaches the row
                                 // that InitializeForm stored, so other drop events in the same
                                 // call draw no red line.
-                                if (MTRErrorResult.IsDropCall(eid, cid) && flag && alSequence[alSNo2].ToString().Trim() == i.ToString().Trim())
+                                if (MTRErrorResult.IsDropCall(eid, cid) && dropCallFound && alSequence[alSNo2].ToString().Trim() == i.ToString().Trim())
                                 {
                                     ColorLine cline = new Steema.TeeChart.Tools.ColorLine(this.tchartMTRPlaying.Chart);
                                     tchartMTRPlaying.Tools.Add(cline);

@@ -197,7 +197,7 @@ namespace Mitavel.Zenderel.PMR
         private int tempdc = 0;
         private int lMesurement = 0;
 
-        private bool flag = false;
+        private bool dropCallFound = false;
         /// <summary>
         /// Starts true, so handover handling is on until code sets it otherwise.
         /// </summary>
