@@ -26,7 +26,7 @@ namespace Mitavel.Zenderel.PMR
             this.alSNo = -1;
             this.alSNo2 = 0;
 
-            flag = false;
+            dropCallFound = false;
             this.tempdc = 0;
             if (datatable == null || datatable.Rows.Count == 0)
                 return;
@@ -112,7 +112,7 @@ namespace Mitavel.Zenderel.PMR
                                 // when serial is 41 and i is 42.
                                 this.alSequence.Add(k + 1);
                                 tempdc = k;
-                                flag = true;
+                                dropCallFound = true;
                                 break;
                             }
                         }
@@ -237,7 +237,7 @@ namespace Mitavel.Zenderel.PMR
 
         private void btnPlay_Click(object sender, System.EventArgs e)
         {
-            logger.Info(String.Format("重新开始播放"));
+            logger.Info("重新开始播放");
             btnPlay.Enabled = false;
             // Resuming from pause keeps the plotted points, list and position. A fresh start
             // clears series, marker lines and the list, and restarts measurement numbering from
@@ -284,7 +284,7 @@ namespace Mitavel.Zenderel.PMR
 
         private void btnPause_Click(object sender, System.EventArgs e)
         {
-            logger.Info(String.Format("暂停播放"));
+            logger.Info("暂停播放");
             tmrPlay.Enabled = false;
             isPaused = true;
             btnPlay.Enabled = true;
@@ -346,7 +346,7 @@ namespace Mitavel.Zenderel.PMR
 
         private void btnStop_Click(object sender, System.EventArgs e)
         {
-            logger.Info(String.Format("停止播放"));
+            logger.Info("停止播放");
             tmrPlay.Enabled = false;
             i = 0;
             eventindex = 0;
@@ -395,13 +395,13 @@ namespace Mitavel.Zenderel.PMR
 
         private void tmrPlay_Tick(object sender, System.EventArgs e)
         {
-            double d = 0;
+            double frame = 0;
 
             // Once all rows have been played, the timer stops and only Play can start playback
             // again.
             if (i >= dt.Rows.Count)
             {
-                d = i;
+                frame = i;
                 tmrPlay.Stop();
                 tmrPlay.Enabled = false;
                 eventindex = 0;
@@ -422,11 +422,11 @@ namespace Mitavel.Zenderel.PMR
                 // serial + 1.
                 int serial = i++;
                 string recordType = dt.Rows[serial]["Recordtype"].ToString().Trim();
-                logger.Info(String.Format("播放帧,帧号码为{0}", d));
+                logger.Info(String.Format("播放帧,帧号码为{0}", frame));
                 if (Convert.ToInt16(recordType) == 2)
                 {
                     lMesurement++;
-                    d = serial + 1;
+                    frame = serial + 1;
                     
                     if (dt.Rows[serial]["RXlevelfullDown"] != null && dt.Rows[serial]["RXlevelfullDown"] != System.DBNull.Value)
                     {
@@ -500,10 +500,8 @@ namespace Mitavel.Zenderel.PMR
                     }
                     // The bottom axis shows a sliding window of the last 200 measurements. For
                     // example, at measurement 250 it shows 50 to 250.
-                    int mintemp = -201;
-                    int maxtemp = -1;
-                    mintemp = lMesurement - 200;
-                    maxtemp = lMesurement ;
+                    int mintemp = lMesurement - 200;
+                    int maxtemp = lMesurement ;
                     tchartMTRPlaying.Axes.Bottom.SetMinMax(mintemp,maxtemp);
                     isplaying = true;
                     chageValue[lMesurement] = serial;
@@ -546,8 +544,7 @@ namespace Mitavel.Zenderel.PMR
                             // slot is set to the row count, which marks the end of the known
                             // handovers.
                             intHandover[inHandover] = serial;//存放下一个切换的帧
-                            int aa = inHandover + 1;
-                            intHandover[aa] = dt.Rows.Count;
+                            intHandover[inHandover + 1] = dt.Rows.Count;
                             blHandover = false;
                         }
 
@@ -568,7 +565,7 @@ namespace Mitavel.Zenderel.PMR
                                 // alSequence. alSNo2 only advances when the event reaches the row
                                 // that InitializeForm stored, so other drop events in the same
                                 // call draw no red line.
-                                if (MTRErrorResult.IsDropCall(eid, cid) && flag && alSequence[alSNo2].ToString().Trim() == i.ToString().Trim())
+                                if (MTRErrorResult.IsDropCall(eid, cid) && dropCallFound && alSequence[alSNo2].ToString().Trim() == i.ToString().Trim())
                                 {
                                     ColorLine cline = new Steema.TeeChart.Tools.ColorLine(this.tchartMTRPlaying.Chart);
                                     tchartMTRPlaying.Tools.Add(cline);
