@@ -36,8 +36,8 @@ namespace Mitavel.Zenderel.PMR
         // The kind of each query started, in order; the service answers the queries in the order
         // they were started.
         private System.Collections.Queue flags = new System.Collections.Queue();
-        private bool flag1 = true, flag2 = true, flag3 = true, flag4 = true;
-        private bool flag5 = true, flag6 = true, flag8=true, flag9=true;
+        private bool rxQualQueryDue = true, rxLevQueryDue = true, taQueryDue = true, powerQueryDue = true;
+        private bool pathLossQueryDue = true, powerReductionQueryDue = true, fileInfoQueryDue=true, cellInfoQueryDue=true;
         private int PMR_ID;
         private string fileName, Creator, BSC, Cell, Start, Stop, CellByCGI;
         private int connIdNum;
@@ -652,17 +652,17 @@ namespace Mitavel.Zenderel.PMR
                 this.dt6 = null;
                 this.dt8 = null;
                 this.dt9 = null;
-                this.flag1 = true;
-                this.flag2 = true;
-                this.flag3 = true;
-                this.flag4 = true;
-                this.flag5 = true;
-                this.flag6 = true;
-                this.flag8 = true;
-                this.flag9 = true;
-                // This is always true, because flag8 was reset just above. The details query
+                this.rxQualQueryDue = true;
+                this.rxLevQueryDue = true;
+                this.taQueryDue = true;
+                this.powerQueryDue = true;
+                this.pathLossQueryDue = true;
+                this.powerReductionQueryDue = true;
+                this.fileInfoQueryDue = true;
+                this.cellInfoQueryDue = true;
+                // This is always true, because fileInfoQueryDue was reset just above. The details query
                 // therefore always runs as soon as a new record is selected.
-                if (this.flag8 == true)
+                if (this.fileInfoQueryDue == true)
                 {
                     // Start and stop times come from DataTime here, but
                     // tabControl1_SelectedIndexChanged builds them from Data + ' ' + Time. The two
@@ -678,7 +678,7 @@ namespace Mitavel.Zenderel.PMR
                                  "@StartTime as StartTime,@StopTime As StopTime,a.TimeWin,a.DurTime,a.RecArea, a.TypeofRec,@Cell as Cell,@CGI as CGI,@BSC as bsc,@TrigEvent as TrigEvent,@CellCount as AvgNoOfReportedNCells from CTR_ADM_DATA a where a.PMR_ID = " + this.PMR_ID;
 
                     this.flags.Enqueue(8);
-                    this.flag8 = false;
+                    this.fileInfoQueryDue = false;
                     frmPMRQuery.statusControl.setOnePanelText(1, Application.StatusTextBegin);
                     dataService.BeginQuery(sql);
                     FormIcon.GetNewImage();
@@ -958,7 +958,7 @@ namespace Mitavel.Zenderel.PMR
         {
             // Each tab loads once per record. Its flag is cleared when its query starts and set
             // again only when the row changes.
-            if (this.tabControl1.SelectedIndex == 0 && this.flag8 == true)
+            if (this.tabControl1.SelectedIndex == 0 && this.fileInfoQueryDue == true)
             {
                 string sql1 = " Declare @StartTime varchar(100); Declare @StopTime varchar(100);Declare @MeaNum int; Declare @EventNum int;" +
                                  "Declare @ConIdNum int; Declare @Cell varchar(100); Declare @BSC varchar(100); Declare @CGI varchar(100); Declare @CellCount varchar(100); " +
@@ -971,12 +971,12 @@ namespace Mitavel.Zenderel.PMR
                                  "@StartTime as StartTime,@StopTime As StopTime,a.TimeWin,a.DurTime,a.RecArea, a.TypeofRec,@Cell as Cell,@CGI as CGI,@BSC as bsc,@TrigEvent as TrigEvent,@CellCount as AvgNoOfReportedNCells from CTR_ADM_DATA a where a.PMR_ID = " + this.PMR_ID;
 
                 this.flags.Enqueue(8);
-                this.flag8 = false;
+                this.fileInfoQueryDue = false;
                 frmPMRQuery.statusControl.setOnePanelText(1, Application.StatusTextBegin);
                 this.dataService.BeginQuery(sql1);
                 FormIcon.GetNewImage();
             }
-            if (this.tabControl1.SelectedIndex == 1 && this.flag9 == true)
+            if (this.tabControl1.SelectedIndex == 1 && this.cellInfoQueryDue == true)
             {
                 // Unnamed cells are listed as "Undefined=" followed by the CGI. The UNION also
                 // removes duplicate names.
@@ -984,7 +984,7 @@ namespace Mitavel.Zenderel.PMR
                     " union select 'Undefined=' + CGI from T_WY_CTR_TRANS_ALL where name is null and PMR_ID = " + this.PMR_ID.ToString();
                 this.flags.Enqueue(9);
                 this.dataService.BeginQuery(sql1);
-                this.flag9 = false;
+                this.cellInfoQueryDue = false;
                 frmPMRQuery.statusControl.setOnePanelText(1, Application.StatusTextBegin);
                 FormIcon.GetNewImage();
 
@@ -1000,7 +1000,7 @@ namespace Mitavel.Zenderel.PMR
 
         private void tabControl2_SelectedIndexChanged(object sender, EventArgs e)
         {
-            if (this.tabControl2.SelectedIndex == 0 && this.flag1 == true)
+            if (this.tabControl2.SelectedIndex == 0 && this.rxQualQueryDue == true)
             {
                 frmPMRQuery.statusControl.setOnePanelText(1, Application.StatusTextBegin);
                 // The full-quality and sub-quality counts are merged for each quality value
@@ -1032,11 +1032,11 @@ namespace Mitavel.Zenderel.PMR
                 this.flags.Enqueue(1);
                 frmPMRQuery.statusControl.setOnePanelText(1, Application.StatusTextBegin);
                 dataService.BeginQuery(sql1);
-                this.flag1 = false;
+                this.rxQualQueryDue = false;
                 FormIcon.GetNewImage();
 
             }
-            if (this.tabControl2.SelectedIndex == 1 && this.flag2 == true)
+            if (this.tabControl2.SelectedIndex == 1 && this.rxLevQueryDue == true)
             {
                 frmPMRQuery.statusControl.setOnePanelText(1, Application.StatusTextBegin);
                 // Uplink level values are shifted by -110.5 before display, so level 0 shows as
@@ -1067,22 +1067,22 @@ namespace Mitavel.Zenderel.PMR
                 this.flags.Enqueue(2);
                 frmPMRQuery.statusControl.setOnePanelText(1, Application.StatusTextBegin);
                 dataService.BeginQuery(sql2);
-                this.flag2 = false;
+                this.rxLevQueryDue = false;
                 FormIcon.GetNewImage();
 
             }
-            if (this.tabControl2.SelectedIndex == 2 && this.flag3 == true)
+            if (this.tabControl2.SelectedIndex == 2 && this.taQueryDue == true)
             {
                 frmPMRQuery.statusControl.setOnePanelText(1, Application.StatusTextBegin);
                 string sql3 = "select ActualTA,count(ActualTA) as ActualTANum from CTR_MEA_DATA where ActualTA <> -1 and PMR_ID = " + this.PMR_ID.ToString() + " group by ActualTA order by ActualTA";
                 this.flags.Enqueue(3);
                 frmPMRQuery.statusControl.setOnePanelText(1, Application.StatusTextBegin);
                 dataService.BeginQuery(sql3);
-                this.flag3 = false;
+                this.taQueryDue = false;
                 FormIcon.GetNewImage();
 
             }
-            if (this.tabControl2.SelectedIndex == 3 && this.flag4 == true)
+            if (this.tabControl2.SelectedIndex == 3 && this.powerQueryDue == true)
             {
                 frmPMRQuery.statusControl.setOnePanelText(1, Application.StatusTextBegin);
                 // The BS and MS counts are joined on the raw level value, so BsPwrLev 5 and
@@ -1096,11 +1096,11 @@ namespace Mitavel.Zenderel.PMR
                 this.flags.Enqueue(4);
                 frmPMRQuery.statusControl.setOnePanelText(1, Application.StatusTextBegin);
                 dataService.BeginQuery(sql4);
-                this.flag4 = false;
+                this.powerQueryDue = false;
                 FormIcon.GetNewImage();
 
             }
-            if (this.tabControl2.SelectedIndex == 4 && this.flag5 == true)
+            if (this.tabControl2.SelectedIndex == 4 && this.pathLossQueryDue == true)
             {
                 frmPMRQuery.statusControl.setOnePanelText(1, Application.StatusTextBegin);
                 string sql5 = "select PathLssFu as Path,PathLssFuNum,PathLssSuNum from " +
@@ -1112,10 +1112,10 @@ namespace Mitavel.Zenderel.PMR
                 this.flags.Enqueue(5);
                 frmPMRQuery.statusControl.setOnePanelText(1, Application.StatusTextBegin);
                 dataService.BeginQuery(sql5);
-                this.flag5 = false;
+                this.pathLossQueryDue = false;
                 FormIcon.GetNewImage();
             }
-            if (this.tabControl2.SelectedIndex == 5 && this.flag6 == true)
+            if (this.tabControl2.SelectedIndex == 5 && this.powerReductionQueryDue == true)
             {
                 frmPMRQuery.statusControl.setOnePanelText(1, Application.StatusTextBegin);
                 // The reduction mapping here must stay identical to the sum queries in the result
@@ -1125,7 +1125,7 @@ namespace Mitavel.Zenderel.PMR
                 this.flags.Enqueue(6);
                 frmPMRQuery.statusControl.setOnePanelText(1, Application.StatusTextBegin);
                 dataService.BeginQuery(sql6);
-                this.flag6 = false;
+                this.powerReductionQueryDue = false;
                 FormIcon.GetNewImage();
 
             }
