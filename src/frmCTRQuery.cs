@@ -32,10 +32,10 @@ namespace Mitavel.Zenderel.PMR
         /// <summary>
         /// 执行SQL类型
         /// </summary>
-        private int flag = 0;
+        private int queryKind = 0;
         // The kind of each query started, in order; the service answers the queries in the order
         // they were started.
-        private System.Collections.Queue flags = new System.Collections.Queue();
+        private System.Collections.Queue queryKinds = new System.Collections.Queue();
         private bool rxQualQueryDue = true, rxLevQueryDue = true, taQueryDue = true, powerQueryDue = true;
         private bool pathLossQueryDue = true, powerReductionQueryDue = true, fileInfoQueryDue=true, cellInfoQueryDue=true;
         private int PMR_ID;
@@ -677,7 +677,7 @@ namespace Mitavel.Zenderel.PMR
                                  "select @EventNum = Count(EventCode),@ConIdNum = Max(ConId) from CTR_EVENT_DATA where PMR_ID = " + this.PMR_ID + "; select distinct @EventNum As EventNum,@MeaNum As MeaNum,@ConIdNum As ConIdNum, " +
                                  "@StartTime as StartTime,@StopTime As StopTime,a.TimeWin,a.DurTime,a.RecArea, a.TypeofRec,@Cell as Cell,@CGI as CGI,@BSC as bsc,@TrigEvent as TrigEvent,@CellCount as AvgNoOfReportedNCells from CTR_ADM_DATA a where a.PMR_ID = " + this.PMR_ID;
 
-                    this.flags.Enqueue(8);
+                    this.queryKinds.Enqueue(8);
                     this.fileInfoQueryDue = false;
                     frmPMRQuery.statusControl.setOnePanelText(1, Application.StatusTextBegin);
                     dataService.BeginQuery(sql);
@@ -711,10 +711,10 @@ namespace Mitavel.Zenderel.PMR
         private void dataService_GetDataFinished(object sender, EventArgs e)
         {
             FormIcon.GetOldImage();
-            this.flag = (int)this.flags.Dequeue();
+            this.queryKind = (int)this.queryKinds.Dequeue();
             // A recording list with no rows clears every per-recording view and cached table, so
             // nothing from the previously selected recording stays on screen.
-            if (this.flag == 7)
+            if (this.queryKind == 7)
             {
                 DataTable tempDataTable = dataService.EndQuery();
 
@@ -751,7 +751,7 @@ namespace Mitavel.Zenderel.PMR
                     frmPMRQuery.statusControl.setOnePanelText(1, Application.StatusTextEnd);
                 }
             }
-            if (this.flag == 8)
+            if (this.queryKind == 8)
             {
                 dt8 = dataService.EndQuery();
                 if (dt8.Rows.Count == 0)
@@ -814,7 +814,7 @@ namespace Mitavel.Zenderel.PMR
                     frmPMRQuery.statusControl.setOnePanelText(1, Application.StatusTextEnd);
                 }
             }
-                if (this.flag == 9)
+                if (this.queryKind == 9)
                 {
                     dt9 = dataService.EndQuery();
                     if (dt9.Rows.Count == 0)
@@ -826,7 +826,7 @@ namespace Mitavel.Zenderel.PMR
                     }
                 }
 
-            if (this.flag == 1)
+            if (this.queryKind == 1)
             {
                 this.wellChart1.TChart.Series.Clear();
                 dt1 = dataService.EndQuery();
@@ -836,7 +836,7 @@ namespace Mitavel.Zenderel.PMR
                 wellChart1.ShowChart(dt1, "RXQFull(U/D) VS RXQSub(U/D)", "RXQFULUP", "RXQSubSNum", Mitavel.Chart.WellChartStyle.Pie);
                 frmPMRQuery.statusControl.setOnePanelText(1, Application.StatusTextEnd);
             }
-            if (this.flag == 2)
+            if (this.queryKind == 2)
             {
                 this.wellChart2.TChart.Series.Clear();
                 dt2 = dataService.EndQuery();
@@ -846,14 +846,14 @@ namespace Mitavel.Zenderel.PMR
                 wellChart2.ShowChart(dt2, "RXLevFull(U/D) VS RXLevSub(U/D)", "RXLev", "RXLevSubSNum", Mitavel.Chart.WellChartStyle.Pie);
                 frmPMRQuery.statusControl.setOnePanelText(1, Application.StatusTextEnd);
             }
-            if (this.flag == 3)
+            if (this.queryKind == 3)
             {
                 this.wellChart3.TChart.Series.Clear();
                 dt3 = dataService.EndQuery();
                 wellChart3.ShowChart(dt3, "ActualTA", "ActualTA", "ActualTANum", Mitavel.Chart.WellChartStyle.Pie);
                 frmPMRQuery.statusControl.setOnePanelText(1, Application.StatusTextEnd);
             }
-            if (this.flag == 4)
+            if (this.queryKind == 4)
             {
                 this.wellChart4.TChart.Series.Clear();
                 dt4 = dataService.EndQuery();
@@ -861,7 +861,7 @@ namespace Mitavel.Zenderel.PMR
                 wellChart4.ShowChart(dt4, "Power", "BsPwrLev", "MsPowLevNum", Mitavel.Chart.WellChartStyle.Pie);
                 frmPMRQuery.statusControl.setOnePanelText(1, Application.StatusTextEnd);
             }
-            if (this.flag == 5)
+            if (this.queryKind == 5)
             {
                 this.wellChart5.TChart.Series.Clear();
                 dt5 = dataService.EndQuery();
@@ -869,7 +869,7 @@ namespace Mitavel.Zenderel.PMR
                 wellChart5.ShowChart(dt5, "Path", "Path", "PathLssSuNum", Mitavel.Chart.WellChartStyle.Pie);
                 frmPMRQuery.statusControl.setOnePanelText(1, Application.StatusTextEnd);
             }
-            if (this.flag == 6)
+            if (this.queryKind == 6)
             {
                 this.wellChart6.TChart.Series.Clear();
                 // The power-reduction chart needs two scalar totals besides the async result, so
@@ -970,7 +970,7 @@ namespace Mitavel.Zenderel.PMR
                                  "select @EventNum = Count(EventCode),@ConIdNum = Max(ConId) from CTR_EVENT_DATA where PMR_ID = " + this.PMR_ID + "; select distinct @EventNum As EventNum,@MeaNum As MeaNum,@ConIdNum As ConIdNum, " +
                                  "@StartTime as StartTime,@StopTime As StopTime,a.TimeWin,a.DurTime,a.RecArea, a.TypeofRec,@Cell as Cell,@CGI as CGI,@BSC as bsc,@TrigEvent as TrigEvent,@CellCount as AvgNoOfReportedNCells from CTR_ADM_DATA a where a.PMR_ID = " + this.PMR_ID;
 
-                this.flags.Enqueue(8);
+                this.queryKinds.Enqueue(8);
                 this.fileInfoQueryDue = false;
                 frmPMRQuery.statusControl.setOnePanelText(1, Application.StatusTextBegin);
                 this.dataService.BeginQuery(sql1);
@@ -982,7 +982,7 @@ namespace Mitavel.Zenderel.PMR
                 // removes duplicate names.
                 string sql1 = "select name from T_WY_CTR_TRANS_All where name is not null and PMR_ID =" + this.PMR_ID.ToString() +
                     " union select 'Undefined=' + CGI from T_WY_CTR_TRANS_ALL where name is null and PMR_ID = " + this.PMR_ID.ToString();
-                this.flags.Enqueue(9);
+                this.queryKinds.Enqueue(9);
                 this.dataService.BeginQuery(sql1);
                 this.cellInfoQueryDue = false;
                 frmPMRQuery.statusControl.setOnePanelText(1, Application.StatusTextBegin);
@@ -1029,7 +1029,7 @@ namespace Mitavel.Zenderel.PMR
                                  "(select RXQSubS,count(RXQSubS) as RXQSubSNum from CTR_MEA_DATA  where RXQSubS <> -1 and PMR_ID = " + this.PMR_ID.ToString() + " group by RXQSubS) W on S.RXQSubUp = W.RXQSubS " +
                                  "union select W.RXQSubS,S.RXQSubUpNum,W.RXQSubSNum from (select RXQSubUp,count(RXQSubUp) as RXQSubUpNum from CTR_MEA_DATA where RXQSubUp <> -1 and PMR_Id = " + this.PMR_ID.ToString() + " group by RXQSubUp) S right join " +
                                  "(select RXQSubS,count(RXQSubS) as RXQSubSNum from CTR_MEA_DATA where RXQSubS <> -1 and PMR_ID = " + this.PMR_ID.ToString() + " group by RXQSubS) W on S.RXQSubUp = W.RXQSubS) W on S.RXQFulUp = W.RXQSubUp";
-                this.flags.Enqueue(1);
+                this.queryKinds.Enqueue(1);
                 frmPMRQuery.statusControl.setOnePanelText(1, Application.StatusTextBegin);
                 dataService.BeginQuery(sql1);
                 this.rxQualQueryDue = false;
@@ -1064,7 +1064,7 @@ namespace Mitavel.Zenderel.PMR
                                  "(select RXLevSubS,count(RXLevSubS) as RXLevSubSNum from CTR_MEA_DATA  where RXLevSubS <> -1 and PMR_ID = " + this.PMR_ID.ToString() + " group by RXLevSubS) W on S.RXLevSubU = W.RXLevSubS " +
                                  "union select W.RXLevSubS,S.RXLevSubUNum,W.RXLevSubSNum from (select RXLevSubU,count(RXLevSubU) as RXLevSubUNum from CTR_MEA_DATA  where RXLevSubU <> -1 and PMR_Id = " + this.PMR_ID.ToString() + " group by RXLevSubU) S right join " +
                                  "(select RXLevSubS,count(RXLevSubS) as RXLevSubSNum from CTR_MEA_DATA  where RXLevSubS <> -1 and PMR_ID = " + this.PMR_ID.ToString() + " group by RXLevSubS) W on S.RXLevSubU = W.RXLevSubS) W on S.RXLevFulU = W.RXLevSubU";
-                this.flags.Enqueue(2);
+                this.queryKinds.Enqueue(2);
                 frmPMRQuery.statusControl.setOnePanelText(1, Application.StatusTextBegin);
                 dataService.BeginQuery(sql2);
                 this.rxLevQueryDue = false;
@@ -1075,7 +1075,7 @@ namespace Mitavel.Zenderel.PMR
             {
                 frmPMRQuery.statusControl.setOnePanelText(1, Application.StatusTextBegin);
                 string sql3 = "select ActualTA,count(ActualTA) as ActualTANum from CTR_MEA_DATA where ActualTA <> -1 and PMR_ID = " + this.PMR_ID.ToString() + " group by ActualTA order by ActualTA";
-                this.flags.Enqueue(3);
+                this.queryKinds.Enqueue(3);
                 frmPMRQuery.statusControl.setOnePanelText(1, Application.StatusTextBegin);
                 dataService.BeginQuery(sql3);
                 this.taQueryDue = false;
@@ -1093,7 +1093,7 @@ namespace Mitavel.Zenderel.PMR
                                 " union select MsPowLev,BsPwrLevNum,MsPowLevNum from " +
                                 "(select BsPwrLev,count(BsPwrLev) as BsPwrLevNum from CTR_MEA_DATA where BsPwrLev <> -1 and PMR_ID = " + this.PMR_ID.ToString() + " group by BsPwrLev) S right join " +
                                 "(select MsPowLev,count(MsPowLev) as MsPowLevNum from CTR_MEA_DATA where MsPowLev <> -1 and PMR_ID = " + this.PMR_ID.ToString() + " group by MsPowLev) W on S.BsPwrLev = W.MsPowLev";
-                this.flags.Enqueue(4);
+                this.queryKinds.Enqueue(4);
                 frmPMRQuery.statusControl.setOnePanelText(1, Application.StatusTextBegin);
                 dataService.BeginQuery(sql4);
                 this.powerQueryDue = false;
@@ -1109,7 +1109,7 @@ namespace Mitavel.Zenderel.PMR
                                 " union select PathLssSu as path,PathLssFuNum,PathLssSuNum from (select PathLssFu,count(PathLssFu) as PathLssFuNum from CTR_MEA_DATA where PathLssFu <> -1 and PMR_ID = " + this.PMR_ID.ToString() + " group by PathLssFu) S right join" +
                                 " (select PathLssSu,count(PathLssSu) as PathLssSuNum from CTR_MEA_DATA where PathLssSu <> -1 and PMR_ID = " + this.PMR_ID.ToString() + " group by PathLssSu) W on S.PathLssFu = W.PathLssSu" +
                                 " order by Path";
-                this.flags.Enqueue(5);
+                this.queryKinds.Enqueue(5);
                 frmPMRQuery.statusControl.setOnePanelText(1, Application.StatusTextBegin);
                 dataService.BeginQuery(sql5);
                 this.pathLossQueryDue = false;
@@ -1122,7 +1122,7 @@ namespace Mitavel.Zenderel.PMR
                 // handler. If the two differ, the percentages no longer add up to 100.
                 string sql6 = "select * from (select  (c.MsPowLev-5)*(-2) as MsPowLev,count(c.MsPowLev) as MsReduceMeasure from (select  * from ctr_mea_data where PMR_ID=" + this.PMR_ID.ToString() + ")c group by c.MsPowLev)a full "
                               + "join (select d.BsPwrLev*(-2) as  BsPwrLev,count(d.BsPwrLev) as BsReduceMeasure from (select  * from ctr_mea_data where PMR_ID=" + this.PMR_ID.ToString() + ")d group by d.BsPwrLev)b on a.MsPowLev=b.BsPwrLev ";
-                this.flags.Enqueue(6);
+                this.queryKinds.Enqueue(6);
                 frmPMRQuery.statusControl.setOnePanelText(1, Application.StatusTextBegin);
                 dataService.BeginQuery(sql6);
                 this.powerReductionQueryDue = false;
@@ -1155,7 +1155,7 @@ namespace Mitavel.Zenderel.PMR
                 dataService.BeginQuery(this.sql);
                 // The query-kind code is queued after BeginQuery, so the completion handler depends
                 // on GetDataFinished arriving only after this line has run.
-                this.flags.Enqueue(7);
+                this.queryKinds.Enqueue(7);
             }
         }
     }

@@ -32,7 +32,7 @@ namespace Mitavel.Zenderel.PMR
 		/// summary for gridControl3, 2 is the handover detail for gridControl1. It must be set
 		/// before BeginQuery, because both queries go through the same dataService.
 		/// </summary>
-		private int flag=0;
+		private int queryKind=0;
 
 		private int PMR_ID;
 		public frmHandOverStastics(int PMR_ID,string tabbedDocumentName)
@@ -53,9 +53,9 @@ namespace Mitavel.Zenderel.PMR
 		private void dataService_GetDataFinished(object sender, EventArgs e)
 		{
 			FormIcon.GetOldImage();
-			// The flag is read when the result arrives, so if a row change sets it to 2 while the
+			// queryKind is read when the result arrives, so if a row change sets it to 2 while the
 			// summary is still running, the summary result is routed to the detail grid.
-			if(flag==1)
+			if(queryKind==1)
 			{
 				statusControl.setOnePanelText(1,Application.StatusTextBegin);
 				DataTable dt = dataService.EndQuery();
@@ -65,7 +65,7 @@ namespace Mitavel.Zenderel.PMR
                     statusControl.setOnePanelText(1, Application.StatusTextNoData);
                 this.gridControl3.InitControl(this.InitGridXmlPath, dt);
 			}
-			if(flag==2)
+			if(queryKind==2)
 			{
 				statusControl.setOnePanelText(1,Application.StatusTextBegin);
 				DataTable dt = dataService.EndQuery();
@@ -201,7 +201,7 @@ namespace Mitavel.Zenderel.PMR
             {
                 System.Text.StringBuilder strSql1 = new System.Text.StringBuilder();
                 // Set before BeginQuery so that the completion handler fills the summary grid.
-                flag = 1;
+                queryKind = 1;
                 // Each subquery averages one column per TargetCell, skipping rows stored as '-',
                 // and the results are inner-joined on TargetCell. A cell that has no valid value
                 // in any one of the eight columns is therefore missing from the list. Levels are
@@ -236,7 +236,7 @@ namespace Mitavel.Zenderel.PMR
 			System.Text.StringBuilder strSql1 = new System.Text.StringBuilder();
 			// Routes the next completion to the detail grid. It is set even when no row is
 			// selected and no query is started.
-			flag=2;
+			queryKind=2;
 			if(this.gridControl3.SelectedRow.Count!=0)
 			{
 				string targetCell=this.gridControl3.GetSelectedRowCellValue("TargetCell").ToString();
