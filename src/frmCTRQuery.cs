@@ -881,52 +881,52 @@ namespace Mitavel.Zenderel.PMR
                     // 2. The SQL maps BsPwrLev to level*(-2) and MsPowLev to (level-5)*(-2), so
                     // BsPwrLev 3 shows as -6 and MsPowLev 7 shows as -4. Levels outside this list
                     // are dropped from the chart but still counted in the totals.
-                    int[] d1 = { 0, -2, -4, -6, -8, -10, -12, -14, -16, -18, -20, -22, -24, -26, -28, -30 };
+                    int[] reductionLevels = { 0, -2, -4, -6, -8, -10, -12, -14, -16, -18, -20, -22, -24, -26, -28, -30 };
                     float sumBPow;
                     float sumMPow;
-                    DataTable t1 = new DataTable();
+                    DataTable reductionTable = new DataTable();
                     DataColumn PowerReductionLevel = new DataColumn();
                     DataColumn BsReduceMeasure = new DataColumn();
                     DataColumn MsReduceMeasure = new DataColumn();
                     PowerReductionLevel.ColumnName = "Power Reduction Level(dB)";
-                    t1.Columns.Add(PowerReductionLevel);
+                    reductionTable.Columns.Add(PowerReductionLevel);
                     BsReduceMeasure.ColumnName = "BS Power Reduction No.of Measurements(%)";
-                    t1.Columns.Add(BsReduceMeasure);
+                    reductionTable.Columns.Add(BsReduceMeasure);
                     MsReduceMeasure.ColumnName = "MS Power Reduction No.of Measurements(%)";
-                    t1.Columns.Add(MsReduceMeasure);
+                    reductionTable.Columns.Add(MsReduceMeasure);
                     DataRow dr;
 
                     dt6 = dataService.EndQuery();
                     string strBsCountSum = "select isnull(sum(a.BsReduceMeasure), 0)as sum from (select d.BsPwrLev*(-2) as  BsPwrLev,count(d.BsPwrLev) as BsReduceMeasure from (select  * from ctr_mea_data where PMR_ID=" + PMR_ID + ")d group by d.BsPwrLev)a";
-                    SqlCommand cmd4 = new SqlCommand(strBsCountSum, conn);
-                    sumBPow = (int)cmd4.ExecuteScalar();
+                    SqlCommand bsSumCommand = new SqlCommand(strBsCountSum, conn);
+                    sumBPow = (int)bsSumCommand.ExecuteScalar();
                     string strMsCountSum = "select  isnull(sum(a.MsReduceMeasure), 0)as sum from (select  (c.MsPowLev-5)*(-2) as MsPowLev,count(c.MsPowLev) as MsReduceMeasure from (select  * from ctr_mea_data where PMR_ID=" + PMR_ID + ")c group by c.MsPowLev )a";
-                    SqlCommand cmd5 = new SqlCommand(strMsCountSum, conn);
-                    sumMPow = (int)cmd5.ExecuteScalar();
-                    for (int i = 0; i < d1.Length; i++)
+                    SqlCommand msSumCommand = new SqlCommand(strMsCountSum, conn);
+                    sumMPow = (int)msSumCommand.ExecuteScalar();
+                    for (int i = 0; i < reductionLevels.Length; i++)
                     {
-                        dr = t1.NewRow();
-                        dr["Power Reduction Level(dB)"] = d1[i].ToString();
+                        dr = reductionTable.NewRow();
+                        dr["Power Reduction Level(dB)"] = reductionLevels[i].ToString();
                         for (int j = 0; j < dt6.Rows.Count; j++)
                         {
                             // The join result is matched by comparing strings, so "-6" only equals
                             // a row value that prints exactly as "-6".
-                            if (dt6.Rows[j]["MsPowLev"].ToString() == d1[i].ToString())
+                            if (dt6.Rows[j]["MsPowLev"].ToString() == reductionLevels[i].ToString())
                                 dr["MS Power Reduction No.of Measurements(%)"] = Math.Round(Convert.ToInt32(dt6.Rows[j]["MsReduceMeasure"]) * 100 / sumMPow, 2);
-                            if (dt6.Rows[j]["BsPwrLev"].ToString() == d1[i].ToString())
+                            if (dt6.Rows[j]["BsPwrLev"].ToString() == reductionLevels[i].ToString())
                                 dr["BS Power Reduction No.of Measurements(%)"] = Math.Round(Convert.ToInt32(dt6.Rows[j]["BsReduceMeasure"]) * 100 / sumBPow, 2);
                         }
-                        t1.Rows.Add(dr);
+                        reductionTable.Rows.Add(dr);
                     }
                     //防止有空白及空
-                    for (int k = 0; k < t1.Rows.Count; k++)
+                    for (int k = 0; k < reductionTable.Rows.Count; k++)
                     {
-                        for (int m = 0; m < t1.Columns.Count; m++)
-                            if (t1.Rows[k][m].ToString() == string.Empty)
-                                t1.Rows[k][m] = "0";
+                        for (int m = 0; m < reductionTable.Columns.Count; m++)
+                            if (reductionTable.Rows[k][m].ToString() == string.Empty)
+                                reductionTable.Rows[k][m] = "0";
                     }
-                    wellChart6.ShowChart(t1, "PowerReduction", "Power Reduction Level(dB)", "BS Power Reduction No.of Measurements(%)", Mitavel.Chart.WellChartStyle.Pie);
-                    wellChart6.ShowChart(t1, "PowerReduction", "Power Reduction Level(dB)", "MS Power Reduction No.of Measurements(%)", Mitavel.Chart.WellChartStyle.Pie);
+                    wellChart6.ShowChart(reductionTable, "PowerReduction", "Power Reduction Level(dB)", "BS Power Reduction No.of Measurements(%)", Mitavel.Chart.WellChartStyle.Pie);
+                    wellChart6.ShowChart(reductionTable, "PowerReduction", "Power Reduction Level(dB)", "MS Power Reduction No.of Measurements(%)", Mitavel.Chart.WellChartStyle.Pie);
                     frmPMRQuery.statusControl.setOnePanelText(1, Application.StatusTextEnd);
                 }
             }
@@ -960,7 +960,7 @@ namespace Mitavel.Zenderel.PMR
             // again only when the row changes.
             if (this.tabControl1.SelectedIndex == 0 && this.fileInfoQueryDue == true)
             {
-                string sql1 = " Declare @StartTime varchar(100); Declare @StopTime varchar(100);Declare @MeaNum int; Declare @EventNum int;" +
+                string sql = " Declare @StartTime varchar(100); Declare @StopTime varchar(100);Declare @MeaNum int; Declare @EventNum int;" +
                                  "Declare @ConIdNum int; Declare @Cell varchar(100); Declare @BSC varchar(100); Declare @CGI varchar(100); Declare @CellCount varchar(100); " +
                                  "select @Cell = b.name,@CGI = b.CGI,@BSC = b.BSC from CTR_ADM_DATA a,T_WY_CTR_TRANS_ALL b where a.PMR_ID = " + this.PMR_ID + " and a.CellP = b.CellP " +
                                  "select @CellCount = cast(AVG(cast(CellCount as float)) as numeric(10,1)) from CTR_TRANS_DATA where PMR_ID = " + this.PMR_ID + " " +
@@ -973,17 +973,17 @@ namespace Mitavel.Zenderel.PMR
                 this.queryKinds.Enqueue(8);
                 this.fileInfoQueryDue = false;
                 frmPMRQuery.statusControl.setOnePanelText(1, Application.StatusTextBegin);
-                this.dataService.BeginQuery(sql1);
+                this.dataService.BeginQuery(sql);
                 FormIcon.GetNewImage();
             }
             if (this.tabControl1.SelectedIndex == 1 && this.cellInfoQueryDue == true)
             {
                 // Unnamed cells are listed as "Undefined=" followed by the CGI. The UNION also
                 // removes duplicate names.
-                string sql1 = "select name from T_WY_CTR_TRANS_All where name is not null and PMR_ID =" + this.PMR_ID.ToString() +
+                string sql = "select name from T_WY_CTR_TRANS_All where name is not null and PMR_ID =" + this.PMR_ID.ToString() +
                     " union select 'Undefined=' + CGI from T_WY_CTR_TRANS_ALL where name is null and PMR_ID = " + this.PMR_ID.ToString();
                 this.queryKinds.Enqueue(9);
-                this.dataService.BeginQuery(sql1);
+                this.dataService.BeginQuery(sql);
                 this.cellInfoQueryDue = false;
                 frmPMRQuery.statusControl.setOnePanelText(1, Application.StatusTextBegin);
                 FormIcon.GetNewImage();
@@ -1006,7 +1006,7 @@ namespace Mitavel.Zenderel.PMR
                 // The full-quality and sub-quality counts are merged for each quality value
                 // through left and right joins combined with UNION, which gives a full outer join
                 // with four count columns. Rows with the value -1 are excluded from every count.
-                string sql1 = "select S.RXQFulUp,S.RXQFulUpNum,S.RXQFulSNum,W.RXQSubUpNum,W.RXQSubSNum from " +
+                string sql = "select S.RXQFulUp,S.RXQFulUpNum,S.RXQFulSNum,W.RXQSubUpNum,W.RXQSubSNum from " +
                                 "(select S.RXQFulUp,S.RXQFulUpNum,W.RXQFulSNum from (select RXQFulUp,count(RXQFulUp) as RXQFulUpNum from CTR_MEA_DATA where RXQFulUp <> -1 and PMR_Id = " + this.PMR_ID.ToString() + " group by RXQFulUp) S left join " +
                                  "(select RXQFulS,count(RXQFulS) as RXQFulSNum from CTR_MEA_DATA where RXQFulS <> -1 and PMR_ID = " + this.PMR_ID.ToString() + " group by RXQFulS) W " +
                                  "on S.RXQFulUp = W.RXQFulS union select W.RXQFulS,S.RXQFulUpNum,W.RXQFulSNum from (select RXQFulUp,count(RXQFulUp) as RXQFulUpNum from CTR_MEA_DATA " +
@@ -1031,7 +1031,7 @@ namespace Mitavel.Zenderel.PMR
                                  "(select RXQSubS,count(RXQSubS) as RXQSubSNum from CTR_MEA_DATA where RXQSubS <> -1 and PMR_ID = " + this.PMR_ID.ToString() + " group by RXQSubS) W on S.RXQSubUp = W.RXQSubS) W on S.RXQFulUp = W.RXQSubUp";
                 this.queryKinds.Enqueue(1);
                 frmPMRQuery.statusControl.setOnePanelText(1, Application.StatusTextBegin);
-                dataService.BeginQuery(sql1);
+                dataService.BeginQuery(sql);
                 this.rxQualQueryDue = false;
                 FormIcon.GetNewImage();
 
@@ -1041,7 +1041,7 @@ namespace Mitavel.Zenderel.PMR
                 frmPMRQuery.statusControl.setOnePanelText(1, Application.StatusTextBegin);
                 // Uplink level values are shifted by -110.5 before display, so level 0 shows as
                 // -110.5 and level 63 as -47.5.
-                string sql2 = "select (S.RXLevFulU - 110.5) as RXLev,S.RXLevFulUNum,S.RXLevFulSNum,W.RXLevSubUNum,W.RXLevSubSNum from " +
+                string sql = "select (S.RXLevFulU - 110.5) as RXLev,S.RXLevFulUNum,S.RXLevFulSNum,W.RXLevSubUNum,W.RXLevSubSNum from " +
                                 "(select S.RXLevFulU,S.RXLevFulUNum,W.RXLevFulSNum from (select RXLevFulU,count(RXLevFulU) as RXLevFulUNum from CTR_MEA_DATA where RXLevFulU <> -1 and PMR_Id = " + this.PMR_ID.ToString() + " group by RXLevFulU) S left join " +
                                  "(select RXLevFulS,count(RXLevFulS) as RXLevFulSNum from CTR_MEA_DATA  where RXLevFulS <> -1 and PMR_ID = " + this.PMR_ID.ToString() + " group by RXLevFulS) W " +
                                  "on S.RXLevFulU = W.RXLevFulS union select W.RXLevFulS,S.RXLevFulUNum,W.RXLevFulSNum from (select RXLevFulU,count(RXLevFulU) as RXLevFulUNum from CTR_MEA_DATA " +
@@ -1066,7 +1066,7 @@ namespace Mitavel.Zenderel.PMR
                                  "(select RXLevSubS,count(RXLevSubS) as RXLevSubSNum from CTR_MEA_DATA  where RXLevSubS <> -1 and PMR_ID = " + this.PMR_ID.ToString() + " group by RXLevSubS) W on S.RXLevSubU = W.RXLevSubS) W on S.RXLevFulU = W.RXLevSubU";
                 this.queryKinds.Enqueue(2);
                 frmPMRQuery.statusControl.setOnePanelText(1, Application.StatusTextBegin);
-                dataService.BeginQuery(sql2);
+                dataService.BeginQuery(sql);
                 this.rxLevQueryDue = false;
                 FormIcon.GetNewImage();
 
@@ -1074,10 +1074,10 @@ namespace Mitavel.Zenderel.PMR
             if (this.tabControl2.SelectedIndex == 2 && this.taQueryDue == true)
             {
                 frmPMRQuery.statusControl.setOnePanelText(1, Application.StatusTextBegin);
-                string sql3 = "select ActualTA,count(ActualTA) as ActualTANum from CTR_MEA_DATA where ActualTA <> -1 and PMR_ID = " + this.PMR_ID.ToString() + " group by ActualTA order by ActualTA";
+                string sql = "select ActualTA,count(ActualTA) as ActualTANum from CTR_MEA_DATA where ActualTA <> -1 and PMR_ID = " + this.PMR_ID.ToString() + " group by ActualTA order by ActualTA";
                 this.queryKinds.Enqueue(3);
                 frmPMRQuery.statusControl.setOnePanelText(1, Application.StatusTextBegin);
-                dataService.BeginQuery(sql3);
+                dataService.BeginQuery(sql);
                 this.taQueryDue = false;
                 FormIcon.GetNewImage();
 
@@ -1087,7 +1087,7 @@ namespace Mitavel.Zenderel.PMR
                 frmPMRQuery.statusControl.setOnePanelText(1, Application.StatusTextBegin);
                 // The BS and MS counts are joined on the raw level value, so BsPwrLev 5 and
                 // MsPowLev 5 share one row even though they are different quantities.
-                string sql4 = "select BsPwrLev,BsPwrLevNum,MsPowLevNum from " +
+                string sql = "select BsPwrLev,BsPwrLevNum,MsPowLevNum from " +
                                 "(select BsPwrLev,count(BsPwrLev) as BsPwrLevNum from CTR_MEA_DATA where BsPwrLev <> -1 and PMR_ID = " + this.PMR_ID.ToString() + " group by BsPwrLev) S left join " +
                                 "(select MsPowLev,count(MsPowLev) as MsPowLevNum from CTR_MEA_DATA where MsPowLev <> -1 and PMR_ID = " + this.PMR_ID.ToString() + " group by MsPowLev) W on S.BsPwrLev = W.MsPowLev" +
                                 " union select MsPowLev,BsPwrLevNum,MsPowLevNum from " +
@@ -1095,7 +1095,7 @@ namespace Mitavel.Zenderel.PMR
                                 "(select MsPowLev,count(MsPowLev) as MsPowLevNum from CTR_MEA_DATA where MsPowLev <> -1 and PMR_ID = " + this.PMR_ID.ToString() + " group by MsPowLev) W on S.BsPwrLev = W.MsPowLev";
                 this.queryKinds.Enqueue(4);
                 frmPMRQuery.statusControl.setOnePanelText(1, Application.StatusTextBegin);
-                dataService.BeginQuery(sql4);
+                dataService.BeginQuery(sql);
                 this.powerQueryDue = false;
                 FormIcon.GetNewImage();
 
@@ -1103,7 +1103,7 @@ namespace Mitavel.Zenderel.PMR
             if (this.tabControl2.SelectedIndex == 4 && this.pathLossQueryDue == true)
             {
                 frmPMRQuery.statusControl.setOnePanelText(1, Application.StatusTextBegin);
-                string sql5 = "select PathLssFu as Path,PathLssFuNum,PathLssSuNum from " +
+                string sql = "select PathLssFu as Path,PathLssFuNum,PathLssSuNum from " +
                                 " (select PathLssFu,count(PathLssFu) as PathLssFuNum from CTR_MEA_DATA where PathLssFu <> -1 and PMR_ID = " + this.PMR_ID.ToString() + " group by PathLssFu) S left join " +
                                 " (select PathLssSu,count(PathLssSu) as PathLssSuNum from CTR_MEA_DATA where PathLssSu <> -1 and PMR_ID = " + this.PMR_ID.ToString() + " group by PathLssSu) W on S.PathLssFu = W.PathLssSu" +
                                 " union select PathLssSu as path,PathLssFuNum,PathLssSuNum from (select PathLssFu,count(PathLssFu) as PathLssFuNum from CTR_MEA_DATA where PathLssFu <> -1 and PMR_ID = " + this.PMR_ID.ToString() + " group by PathLssFu) S right join" +
@@ -1111,7 +1111,7 @@ namespace Mitavel.Zenderel.PMR
                                 " order by Path";
                 this.queryKinds.Enqueue(5);
                 frmPMRQuery.statusControl.setOnePanelText(1, Application.StatusTextBegin);
-                dataService.BeginQuery(sql5);
+                dataService.BeginQuery(sql);
                 this.pathLossQueryDue = false;
                 FormIcon.GetNewImage();
             }
@@ -1120,11 +1120,11 @@ namespace Mitavel.Zenderel.PMR
                 frmPMRQuery.statusControl.setOnePanelText(1, Application.StatusTextBegin);
                 // The reduction mapping here must stay identical to the sum queries in the result
                 // handler. If the two differ, the percentages no longer add up to 100.
-                string sql6 = "select * from (select  (c.MsPowLev-5)*(-2) as MsPowLev,count(c.MsPowLev) as MsReduceMeasure from (select  * from ctr_mea_data where PMR_ID=" + this.PMR_ID.ToString() + ")c group by c.MsPowLev)a full "
+                string sql = "select * from (select  (c.MsPowLev-5)*(-2) as MsPowLev,count(c.MsPowLev) as MsReduceMeasure from (select  * from ctr_mea_data where PMR_ID=" + this.PMR_ID.ToString() + ")c group by c.MsPowLev)a full "
                               + "join (select d.BsPwrLev*(-2) as  BsPwrLev,count(d.BsPwrLev) as BsReduceMeasure from (select  * from ctr_mea_data where PMR_ID=" + this.PMR_ID.ToString() + ")d group by d.BsPwrLev)b on a.MsPowLev=b.BsPwrLev ";
                 this.queryKinds.Enqueue(6);
                 frmPMRQuery.statusControl.setOnePanelText(1, Application.StatusTextBegin);
-                dataService.BeginQuery(sql6);
+                dataService.BeginQuery(sql);
                 this.powerReductionQueryDue = false;
                 FormIcon.GetNewImage();
 
