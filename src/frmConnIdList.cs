@@ -207,10 +207,10 @@ namespace Mitavel.Zenderel.PMR
 		private void menuItem1_Click(object sender, System.EventArgs e)
 		{
 			//设置回放所需参数
-            string startTime = this.gridControl2.GetSelectedRowCellValue("startTime").ToString();
+            string startTime = this.gridControl2.GetSelectedRowCellValue("startTime");
             // The task name is passed to the replay form in the BSC argument.
             string inputBSC = this.TaskName;
-            string connId = this.gridControl2.GetSelectedRowCellValue("ConId").ToString();
+            string connId = this.gridControl2.GetSelectedRowCellValue("ConId");
 
 			// An empty start time means the record cannot be placed on the replay timeline, so
 			// replay is refused.

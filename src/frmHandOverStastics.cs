@@ -199,7 +199,7 @@ namespace Mitavel.Zenderel.PMR
             // dataService.
             using (SqlConnection cn = DBProvider.Get("conn", "").GetConnection() as SqlConnection)
             {
-                System.Text.StringBuilder strSql1 = new System.Text.StringBuilder();
+                System.Text.StringBuilder strSql = new System.Text.StringBuilder();
                 // Set before BeginQuery so that the completion handler fills the summary grid.
                 queryKind = 1;
                 // Each subquery averages one column per TargetCell, skipping rows stored as '-',
@@ -207,7 +207,7 @@ namespace Mitavel.Zenderel.PMR
                 // in any one of the eight columns is therefore missing from the list. Levels are
                 // rounded to whole numbers and qualities to two decimals: for example, -80.4 and
                 // -81.2 average to -81, and 2 and 3 average to 2.50.
-                strSql1.Append("select a.*,b.AfterRxlvlAVG,c.BeforeRxqvlAVG, d.AfterRxqvlAVG,f.AfterRxlDlAVG, e.BeforeRxlDlAVG,g.BeforeRxqDlAVG, h.AfterRxqDlAVG from (SELECT TargetCell,cast(avg(Convert(float,BeforeRxlvl)) as numeric(10,0))as BeforeRxlvlAVG FROM T_WY_CTR_SEARCH  where BeforeRxlvl!='-' and PMR_ID="+PMR_ID+" GROUP BY  TargetCell)" +
+                strSql.Append("select a.*,b.AfterRxlvlAVG,c.BeforeRxqvlAVG, d.AfterRxqvlAVG,f.AfterRxlDlAVG, e.BeforeRxlDlAVG,g.BeforeRxqDlAVG, h.AfterRxqDlAVG from (SELECT TargetCell,cast(avg(Convert(float,BeforeRxlvl)) as numeric(10,0))as BeforeRxlvlAVG FROM T_WY_CTR_SEARCH  where BeforeRxlvl!='-' and PMR_ID="+PMR_ID+" GROUP BY  TargetCell)" +
                     "a  inner join  (SELECT TargetCell,cast(avg(Convert(float,AfterRxlvl)) as numeric(10,0))as  AfterRxlvlAVG FROM T_WY_CTR_SEARCH  where AfterRxlvl!='-'  and PMR_ID=" + PMR_ID + "  GROUP BY  TargetCell)" +
                     "b  on a.TargetCell=b.TargetCell inner join (SELECT TargetCell,cast(avg(Convert(float,BeforeRxqvl)) as numeric(10,2)) as  BeforeRxqvlAVG FROM T_WY_CTR_SEARCH where BeforeRxqvl!='-'  and PMR_ID=" + PMR_ID + "  GROUP BY  TargetCell)c " +
                     "on b.TargetCell=c.TargetCell inner join (SELECT TargetCell,cast(avg(Convert(float,AfterRxqvl)) as numeric(10,2)) as AfterRxqvlAVG FROM T_WY_CTR_SEARCH  where AfterRxqvl!='-'" +
@@ -220,7 +220,7 @@ namespace Mitavel.Zenderel.PMR
                 statusControl.setOnePanelText(1, Application.StatusTextBegin);
                 using (WaitCursor wc = WaitCursor.Begin())
                 {
-                    dataService.BeginQuery(strSql1.ToString());
+                    dataService.BeginQuery(strSql.ToString());
                 }
                 FormIcon.GetNewImage();
                 // The detail pane is collapsed on load and reopened by the detail handler once
@@ -233,13 +233,13 @@ namespace Mitavel.Zenderel.PMR
 
 		private void gridControl3_RowChanged(object sender, EventArgs e)
 		{
-			System.Text.StringBuilder strSql1 = new System.Text.StringBuilder();
+			System.Text.StringBuilder strSql = new System.Text.StringBuilder();
 			// Routes the next completion to the detail grid. It is set even when no row is
 			// selected and no query is started.
 			queryKind=2;
 			if(this.gridControl3.SelectedRow.Count!=0)
 			{
-				string targetCell=this.gridControl3.GetSelectedRowCellValue("TargetCell").ToString();
+				string targetCell=this.gridControl3.GetSelectedRowCellValue("TargetCell");
 				statusControl.setOnePanelText(1,Application.StatusTextBegin);
                 using (SqlConnection cn = DBProvider.Get("conn", "").GetConnection() as SqlConnection)
                 {
@@ -249,7 +249,7 @@ namespace Mitavel.Zenderel.PMR
                     // sentinels -111.5 (raw -1) and quality -1 are shown as '-', which the summary
                     // query then skips. Single quotes in the cell name are doubled before it goes
                     // into the SQL literal.
-                    strSql1.Append("SELECT V.TargetCell,U.ConID,V.time,case  Convert(varchar,U.RXLevFulU) when '-111.5' then '-' else Convert(varchar,U.RXLevFulU)  end as BeforeRxlvl," +
+                    strSql.Append("SELECT V.TargetCell,U.ConID,V.time,case  Convert(varchar,U.RXLevFulU) when '-111.5' then '-' else Convert(varchar,U.RXLevFulU)  end as BeforeRxlvl," +
                         " case Convert(varchar,Z.RXLevFulU) when '-111.5' then '-'  else Convert(varchar,Z.RXLevFulU)end as AfterRxlvl, " +
                         " case Convert(varchar,U.RxQFulUp) when '-1' then '-'  else Convert(varchar,U.RxQFulUp) end as BeforeRxqvl," +
                         " case Convert(varchar,Z.RxQFulUp) when '-1' then '-' else   Convert(varchar,Z.RxQFulUp) end as AfterRxqvl,case  Convert(varchar,U.RxLevSubs) when '-111.5' then '-' else  Convert(varchar,U.RxLevSubs) end as BeforeRxlDl,case  Convert(varchar,Z.RxLevSubs) when '-111.5' then '-' else  Convert(varchar,Z.RxLevSubs) end as AfterRxlDl,case " +
@@ -293,7 +293,7 @@ namespace Mitavel.Zenderel.PMR
                         " V.TargetCell='" + targetCell.Replace("'", "''") + "' and U.PMR_ID=" + PMR_ID);
                     using (WaitCursor wc = WaitCursor.Begin())
                     {
-                        dataService.BeginQuery(strSql1.ToString());
+                        dataService.BeginQuery(strSql.ToString());
                         FormIcon.GetNewImage();
                     }
                 }
