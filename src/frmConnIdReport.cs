@@ -38,7 +38,7 @@ namespace Mitavel.Zenderel.PMR
 		private string BSC;
 		private int PMR_ID;
 		private int Occour;
-		private int num = 1;
+		private int page = 1;
 		private DataTable dt;
 		private Mitavel.DataService.CommonDataService dataService;
 		/// <summary>
@@ -237,7 +237,7 @@ namespace Mitavel.Zenderel.PMR
 		private void frmConnIdReport_Load(object sender, System.EventArgs e)
 		{
 			label3.Text=Occour.ToString();
-			label1.Text=num.ToString();
+			label1.Text=page.ToString();
 			// Previous is always off on entry because the form opens on page 1; the remaining
 			// buttons depend only on the occurrence count.
 			button1.Enabled=false;
@@ -266,7 +266,7 @@ namespace Mitavel.Zenderel.PMR
 			// list box stays empty. A page chosen before the rows arrived is listed now.
 			dt=dataService.EndQuery();
 			if(dt.Rows.Count!=0)
-				list(num-1);
+				list(page-1);
 		}
 		/// <summary>
 		/// Fills the list box with one occurrence: the fixed event header from the constructor
@@ -352,26 +352,26 @@ namespace Mitavel.Zenderel.PMR
 		private void button2_Click(object sender, System.EventArgs e)
 		{
 			listBox1.Items.Clear();
-			// num is 1-based and row index is num-1. Example: Occour 3, num 1 moves to page 2 and
+			// page is 1-based and row index is page-1. Example: Occour 3, page 1 moves to page 2 and
 			// leaves Next on; from page 2 the else branch reaches page 3 and turns Next off.
-			if(num+1<Occour)
+			if(page+1<Occour)
 			{
-				num+=1;
+				page+=1;
 				button1.Enabled=true;
-				label1.Text=num.ToString();
-				list(num-1);
+				label1.Text=page.ToString();
+				list(page-1);
 				
 			}
 			else
 			{
 				// On the last page neither branch runs, so the list box is left cleared and empty.
-				if(num+1==Occour)
+				if(page+1==Occour)
 				{
-					num+=1;
+					page+=1;
 					button1.Enabled=true;
 					button2.Enabled=false;
-					label1.Text=num.ToString();
-					list(num-1);
+					label1.Text=page.ToString();
+					list(page-1);
 				}
 			}
 		}
@@ -381,22 +381,22 @@ namespace Mitavel.Zenderel.PMR
 			listBox1.Items.Clear();
 			// Mirrors Next: reaching page 1 disables Previous, and at page 1 neither branch runs
 			// so the list box stays cleared.
-			if(num-1>1)
+			if(page-1>1)
 			{
-				num-=1;
+				page-=1;
 				button2.Enabled=true;
-				label1.Text=num.ToString();
-				list(num-1);
+				label1.Text=page.ToString();
+				list(page-1);
 			}
 			else
 			{
-				if(num-1==1)
+				if(page-1==1)
 				{
-					num-=1;
+					page-=1;
 					button2.Enabled=true;
 					button1.Enabled=false;
-					label1.Text=num.ToString();
-					list(num-1);
+					label1.Text=page.ToString();
+					list(page-1);
 				}
 			}
 		}
@@ -406,8 +406,8 @@ namespace Mitavel.Zenderel.PMR
 			listBox1.Items.Clear();
 			// First and Last work even when Previous or Next are disabled, and they set both
 			// buttons from Occour.
-			num=1;
-			label1.Text=num.ToString();
+			page=1;
+			label1.Text=page.ToString();
 			list(0);
 			button1.Enabled=false;
 			button2.Enabled=Occour>1;
@@ -418,11 +418,11 @@ namespace Mitavel.Zenderel.PMR
 			listBox1.Items.Clear();
 			// The last page number is read back from label3, which the load handler sets to
 			// Occour, so this equals Occour.
-			num=int.Parse(label3.Text);
-			label1.Text=num.ToString();
-			list(num-1);
+			page=int.Parse(label3.Text);
+			label1.Text=page.ToString();
+			list(page-1);
 			button2.Enabled=false;
-			button1.Enabled=num>1;
+			button1.Enabled=page>1;
 		}
 		
 	}
