@@ -222,7 +222,7 @@ namespace Mitavel.Zenderel.PMR
 
         private void btnPause_Click(object sender, EventArgs e)
         {
-            this.logger.Info(string.Format("暂停播放", new object[0]));
+            this.logger.Info("暂停播放");
             this.tmrPlay.Enabled = false;
             this.isPaused = true;
             this.btnPlay.Enabled = true;
@@ -232,7 +232,7 @@ namespace Mitavel.Zenderel.PMR
 
         private void btnPlay_Click(object sender, EventArgs e)
         {
-            this.logger.Info(string.Format("重新开始播放", new object[0]));
+            this.logger.Info("重新开始播放");
             this.btnPlay.Enabled = false;
             // A resume after pause keeps what is drawn. A play after stop or after the end
             // restarts from the first row and clears series, marker lines and the event list.
@@ -326,7 +326,7 @@ namespace Mitavel.Zenderel.PMR
 
         private void btnStop_Click(object sender, EventArgs e)
         {
-            this.logger.Info(string.Format("停止播放", new object[0]));
+            this.logger.Info("停止播放");
             this.tmrPlay.Enabled = false;
             this.i = 0;
             this.eventindex = 0;
