@@ -57,9 +57,9 @@ namespace Mitavel.Zenderel.PMR
                         this.intHandover = new int[datatable.Rows.Count];
                         this.intHandover[0] = 0;
                         this.inHandover = 0;
-                        int num2 = 0;
-                        string str = "";
-                        string str2 = "";
+                        int measurementCount = 0;
+                        string eventText = "";
+                        string causeText = "";
                         // Scan each row once to count measurement frames (record type 12) for the
                         // progress bar. A sequence ends at the last row or where the next row's
                         // SequenceNO is "1", and only then is the sequence searched for a drop.
@@ -67,7 +67,7 @@ namespace Mitavel.Zenderel.PMR
                         {
                             if (datatable.Rows[j - 1]["Recordtype"].ToString().Trim().Equals("12"))
                             {
-                                num2++;
+                                measurementCount++;
                             }
                             if ((j == datatable.Rows.Count) || (datatable.Rows[j]["SequenceNO"].ToString().Trim() == "1"))
                             {
@@ -80,26 +80,26 @@ namespace Mitavel.Zenderel.PMR
                                 {
                                     if (datatable.Rows[k]["Recordtype"].ToString().Trim().Equals("11"))
                                     {
-                                        str = datatable.Rows[k]["Event"].ToString().Trim();
-                                        str2 = datatable.Rows[k]["Cause"].ToString().Trim();
-                                        int index = str.IndexOf("[");
-                                        int num5 = str.IndexOf("]");
-                                        int num6 = 0;
+                                        eventText = datatable.Rows[k]["Event"].ToString().Trim();
+                                        causeText = datatable.Rows[k]["Cause"].ToString().Trim();
+                                        int openBracket = eventText.IndexOf("[");
+                                        int closeBracket = eventText.IndexOf("]");
+                                        int eventCode = 0;
                                         // Event and Cause hold a "[code]text" format. Without both
                                         // brackets the code stays 0, and a non-numeric code inside
                                         // the brackets makes Convert.ToInt32 throw.
-                                        if ((index != -1) && (num5 != -1))
+                                        if ((openBracket != -1) && (closeBracket != -1))
                                         {
-                                            num6 = Convert.ToInt32(str.Substring(index + 1, (num5 - index) - 1));
+                                            eventCode = Convert.ToInt32(eventText.Substring(openBracket + 1, (closeBracket - openBracket) - 1));
                                         }
-                                        index = str2.IndexOf("[");
-                                        num5 = str2.IndexOf("]");
-                                        int num7 = 0;
-                                        if ((index != -1) && (num5 != -1))
+                                        openBracket = causeText.IndexOf("[");
+                                        closeBracket = causeText.IndexOf("]");
+                                        int causeCode = 0;
+                                        if ((openBracket != -1) && (closeBracket != -1))
                                         {
-                                            num7 = Convert.ToInt32(str2.Substring(index + 1, (num5 - index) - 1));
+                                            causeCode = Convert.ToInt32(causeText.Substring(openBracket + 1, (closeBracket - openBracket) - 1));
                                         }
-                                        if (this.IsDropCall(num6, num7))
+                                        if (this.IsDropCall(eventCode, causeCode))
                                         {
                                             this.alSNo++;
                                             this.alSequence.Add(k + 1);
@@ -200,7 +200,7 @@ namespace Mitavel.Zenderel.PMR
                         this.cursortoolPlaying.UseChartRect = true;
                         // The scrollbar runs over measurement frames, not table rows, so its
                         // maximum is the type-12 count from the first scan.
-                        this.hsbProgress.Maximum = num2;
+                        this.hsbProgress.Maximum = measurementCount;
                         this.hsbProgress.Minimum = 1;
                         this.logger.Info(string.Format("最小帧号码为:{0}", this.hsbProgress.Minimum));
                         this.logger.Info(string.Format("最大帧号码为:{0}", this.hsbProgress.Maximum));
