@@ -399,93 +399,88 @@ namespace Mitavel.Zenderel.PMR
                 // mid-batch at the end of the table.
                 for (int j = 0; (j < this.hsbSpeed.Value) && (this.i < this.dt.Rows.Count); j++)
                 {
-                    DataRow row;
-                    int num = this.i;
-                    this.i = num + 1;
-                    int index = num;
-                    string str = this.dt.Rows[index]["Recordtype"].ToString().Trim();
+                    int index = this.i++;
+                    string recordType = this.dt.Rows[index]["Recordtype"].ToString().Trim();
                     this.logger.Info(string.Format("播放帧,帧号码为{0}", xValue));
                     // Record type 12 rows are measurement frames. lMesurement numbers them from 1
                     // and is the x value for every series. A non-numeric Recordtype throws here.
-                    if (Convert.ToInt32(str) == 12)
+                    if (Convert.ToInt32(recordType) == 12)
                     {
                         this.lMesurement++;
                         xValue = index + 1;
                         if ((this.dt.Rows[index]["RXlevelfullDown"] != null) && (this.dt.Rows[index]["RXlevelfullDown"] != DBNull.Value))
                         {
-                            int num2;
+                            int rxLevelDown;
                             // With downlink DTX "OFF" the full values are plotted; any other value
                             // plots the sub values.
                             if (this.dt.Rows[index]["DTXDown"].ToString().Trim() == "OFF")
                             {
-                                num2 = Convert.ToInt16(this.dt.Rows[index]["RXlevelfullDown"]);
+                                rxLevelDown = Convert.ToInt16(this.dt.Rows[index]["RXlevelfullDown"]);
                             }
                             else
                             {
-                                num2 = Convert.ToInt16(this.dt.Rows[index]["RXlevelsubDown"]);
+                                rxLevelDown = Convert.ToInt16(this.dt.Rows[index]["RXlevelsubDown"]);
                             }
-                            this.tchartMTRPlaying.Series[0].Add(this.lMesurement, (double) num2);
+                            this.tchartMTRPlaying.Series[0].Add(this.lMesurement, rxLevelDown);
                         }
                         if ((this.dt.Rows[index]["RXqualfullDown"] != null) && (this.dt.Rows[index]["RXqualfullDown"] != DBNull.Value))
                         {
-                            int num3;
+                            int rxQualDown;
                             if (this.dt.Rows[index]["DTXDown"].ToString().Trim() == "OFF")
                             {
-                                num3 = Convert.ToInt16(this.dt.Rows[index]["RXqualfullDown"]);
+                                rxQualDown = Convert.ToInt16(this.dt.Rows[index]["RXqualfullDown"]);
                             }
                             else
                             {
-                                num3 = Convert.ToInt16(this.dt.Rows[index]["RXqualsubDown"]);
+                                rxQualDown = Convert.ToInt16(this.dt.Rows[index]["RXqualsubDown"]);
                             }
-                            this.tchartMTRPlaying.Series[3].Add(this.lMesurement, (double) num3);
+                            this.tchartMTRPlaying.Series[3].Add(this.lMesurement, rxQualDown);
                         }
                         if ((this.dt.Rows[index]["TA"] != null) && (this.dt.Rows[index]["TA"] != DBNull.Value))
                         {
-                            int num4 = Convert.ToInt16(this.dt.Rows[index]["TA"]);
-                            this.tchartMTRPlaying.Series[5].Add(this.lMesurement, (double) num4);
+                            int ta = Convert.ToInt16(this.dt.Rows[index]["TA"]);
+                            this.tchartMTRPlaying.Series[5].Add(this.lMesurement, ta);
                         }
                         if ((this.dt.Rows[index]["MSpowerlevel"] != null) && (this.dt.Rows[index]["MSpowerlevel"] != DBNull.Value))
                         {
-                            int num5 = Convert.ToInt16(this.dt.Rows[index]["MSpowerlevel"]);
-                            this.tchartMTRPlaying.Series[6].Add(this.lMesurement, (double) num5);
+                            int msPowerLevel = Convert.ToInt16(this.dt.Rows[index]["MSpowerlevel"]);
+                            this.tchartMTRPlaying.Series[6].Add(this.lMesurement, msPowerLevel);
                         }
                         // Neighbour cell 2 feeds series 2 and neighbour cell 1 feeds series 1,
                         // following the index order set in InitializeForm.
                         if ((this.dt.Rows[index]["RXlevelNCell2"] != null) && (this.dt.Rows[index]["RXlevelNCell2"] != DBNull.Value))
                         {
-                            int num6 = Convert.ToInt16(this.dt.Rows[index]["RXlevelNCell2"]);
-                            this.tchartMTRPlaying.Series[2].Add(this.lMesurement, (double) num6);
+                            int rxLevelNCell2 = Convert.ToInt16(this.dt.Rows[index]["RXlevelNCell2"]);
+                            this.tchartMTRPlaying.Series[2].Add(this.lMesurement, rxLevelNCell2);
                         }
                         if ((this.dt.Rows[index]["RXlevelNCell1"] != null) && (this.dt.Rows[index]["RXlevelNCell1"] != DBNull.Value))
                         {
-                            int num7 = Convert.ToInt16(this.dt.Rows[index]["RXlevelNCell1"]);
-                            this.tchartMTRPlaying.Series[1].Add(this.lMesurement, (double) num7);
+                            int rxLevelNCell1 = Convert.ToInt16(this.dt.Rows[index]["RXlevelNCell1"]);
+                            this.tchartMTRPlaying.Series[1].Add(this.lMesurement, rxLevelNCell1);
                         }
                         if ((this.dt.Rows[index]["RXQualfullUp"] != null) && (this.dt.Rows[index]["RXQualfullUp"] != DBNull.Value))
                         {
-                            int num8;
+                            int rxQualUp;
                             // As for the downlink: with uplink DTX "OFF" the full value is plotted,
                             // otherwise the sub value.
                             if (this.dt.Rows[index]["DTXUp"].ToString().Trim() == "OFF")
                             {
-                                num8 = Convert.ToInt16(this.dt.Rows[index]["RXQualfullUp"]);
+                                rxQualUp = Convert.ToInt16(this.dt.Rows[index]["RXQualfullUp"]);
                             }
                             else
                             {
-                                num8 = Convert.ToInt16(this.dt.Rows[index]["RXQualsubUp"]);
+                                rxQualUp = Convert.ToInt16(this.dt.Rows[index]["RXQualsubUp"]);
                             }
-                            this.tchartMTRPlaying.Series[4].Add(this.lMesurement, (double) num8);
+                            this.tchartMTRPlaying.Series[4].Add(this.lMesurement, rxQualUp);
                         }
                         if ((this.dt.Rows[index]["BSpowerlevel"] != null) && (this.dt.Rows[index]["BSpowerlevel"] != DBNull.Value))
                         {
-                            int num9 = Convert.ToInt16(this.dt.Rows[index]["BSpowerlevel"]);
-                            this.tchartMTRPlaying.Series[7].Add(this.lMesurement, (double) num9);
+                            int bsPowerLevel = Convert.ToInt16(this.dt.Rows[index]["BSpowerlevel"]);
+                            this.tchartMTRPlaying.Series[7].Add(this.lMesurement, bsPowerLevel);
                         }
                         // The bottom axis shows the latest 200 frames. For example, at frame 5 it
                         // spans -195..5, and at frame 350 it spans 150..350.
-                        int num10 = this.lMesurement - 200;
-                        int yValue = this.lMesurement;
-                        this.tchartMTRPlaying.Axes.Bottom.SetMinMax((double) num10, (double) yValue);
+                        this.tchartMTRPlaying.Axes.Bottom.SetMinMax(this.lMesurement - 200, this.lMesurement);
                         this.isplaying = true;
                         // This maps a frame number to its row index in dt, before the progress
                         // bar shows that frame.
@@ -496,33 +491,33 @@ namespace Mitavel.Zenderel.PMR
                     // or a signalling record.
                     if (((this.dt.Rows[index]["Date"] != DBNull.Value) && (this.dt.Rows[index]["Time"] != DBNull.Value)) && (this.dt.Rows[index]["Event"] != DBNull.Value))
                     {
-                        string str2 = this.dt.Rows[index]["Date"].ToString().Trim();
-                        string str3 = this.dt.Rows[index]["Time"].ToString();
-                        string str4 = this.dt.Rows[index]["Event"].ToString();
-                        string str5 = (this.dt.Rows[index]["Cause"] == DBNull.Value) ? "" : this.dt.Rows[index]["Cause"].ToString();
-                        int num11 = str4.IndexOf("[");
-                        int num12 = str4.IndexOf("]");
-                        if ((num11 != -1) && (num12 != -1))
+                        string date = this.dt.Rows[index]["Date"].ToString().Trim();
+                        string time = this.dt.Rows[index]["Time"].ToString();
+                        string eventText = this.dt.Rows[index]["Event"].ToString();
+                        string causeText = (this.dt.Rows[index]["Cause"] == DBNull.Value) ? "" : this.dt.Rows[index]["Cause"].ToString();
+                        int openBracket = eventText.IndexOf("[");
+                        int closeBracket = eventText.IndexOf("]");
+                        if ((openBracket != -1) && (closeBracket != -1))
                         {
-                            int num13 = Convert.ToInt32(str4.Substring(num11 + 1, (num12 - num11) - 1));
+                            int eventCode = Convert.ToInt32(eventText.Substring(openBracket + 1, (closeBracket - openBracket) - 1));
                             // The "[code]" prefix is cut off, so the listed event text is only
                             // what follows the closing bracket.
-                            str4 = str4.Substring(num12 + 1, (str4.Length - num12) - 1);
-                            if (this.IsHandoverEvent(num13))
+                            eventText = eventText.Substring(closeBracket + 1, (eventText.Length - closeBracket) - 1);
+                            if (this.IsHandoverEvent(eventCode))
                             {
                                 this.inHandover++;
-                                ColorLine child = new ColorLine(this.tchartMTRPlaying.Chart);
-                                this.tchartMTRPlaying.Tools.Add(child);
-                                child.AllowDrag = false;
-                                child.NoLimitDrag = false;
-                                child.DrawBehind = true;
-                                child.Axis = this.tchartMTRPlaying.Axes.Bottom;
-                                child.Pen.Color = Color.Black;
+                                ColorLine handoverLine = new ColorLine(this.tchartMTRPlaying.Chart);
+                                this.tchartMTRPlaying.Tools.Add(handoverLine);
+                                handoverLine.AllowDrag = false;
+                                handoverLine.NoLimitDrag = false;
+                                handoverLine.DrawBehind = true;
+                                handoverLine.Axis = this.tchartMTRPlaying.Axes.Bottom;
+                                handoverLine.Pen.Color = Color.Black;
                                 // Markers are placed at the current frame number, so an event
                                 // between measurements lines up with the last frame drawn.
-                                child.Value = this.lMesurement;
-                                child.DragRepaint = true;
-                                child.Active = true;
+                                handoverLine.Value = this.lMesurement;
+                                handoverLine.DragRepaint = true;
+                                handoverLine.Active = true;
                                 this.lblSCellVal.Text = this.dt.Rows[index]["TargetCellID"].ToString().Trim();
                                 // This stores the handover's row index and writes dt.Rows.Count
                                 // into the next slot as an end marker.
@@ -532,60 +527,60 @@ namespace Mitavel.Zenderel.PMR
                             }
                             // -1 means the cause had no bracketed code. In that case no drop check
                             // is made for this event.
-                            int num14 = -1;
-                            num11 = str5.IndexOf("[");
-                            num12 = str5.IndexOf("]");
-                            if ((num11 != -1) && (num12 != -1))
+                            int causeCode = -1;
+                            openBracket = causeText.IndexOf("[");
+                            closeBracket = causeText.IndexOf("]");
+                            if ((openBracket != -1) && (closeBracket != -1))
                             {
-                                num14 = Convert.ToInt32(str5.Substring(num11 + 1, (num12 - num11) - 1));
-                                str5 = str5.Substring(num12 + 1, (str5.Length - num12) - 1);
+                                causeCode = Convert.ToInt32(causeText.Substring(openBracket + 1, (closeBracket - openBracket) - 1));
+                                causeText = causeText.Substring(closeBracket + 1, (causeText.Length - closeBracket) - 1);
                                 if (this.alSNo2 <= this.alSNo)
                                 {
                                     // i has already been advanced, so it equals index + 1, the
                                     // same 1-based position stored in alSequence. A red line is
                                     // drawn only at the exact drop row found in InitializeForm and
                                     // in recorded order.
-                                    if ((this.IsDropCall(num13, num14) && this.flag) && (this.alSequence[this.alSNo2].ToString().Trim() == i.ToString().Trim()))
+                                    if ((this.IsDropCall(eventCode, causeCode) && this.flag) && (this.alSequence[this.alSNo2].ToString().Trim() == i.ToString().Trim()))
                                     {
-                                        ColorLine line2 = new ColorLine(this.tchartMTRPlaying.Chart);
-                                        this.tchartMTRPlaying.Tools.Add(line2);
-                                        line2.AllowDrag = false;
-                                        line2.NoLimitDrag = false;
-                                        line2.DrawBehind = true;
-                                        line2.Axis = this.tchartMTRPlaying.Axes.Bottom;
-                                        line2.Pen.Color = Color.Red;
-                                        line2.Value = this.lMesurement;
-                                        line2.DragRepaint = true;
-                                        line2.Active = true;
+                                        ColorLine dropLine = new ColorLine(this.tchartMTRPlaying.Chart);
+                                        this.tchartMTRPlaying.Tools.Add(dropLine);
+                                        dropLine.AllowDrag = false;
+                                        dropLine.NoLimitDrag = false;
+                                        dropLine.DrawBehind = true;
+                                        dropLine.Axis = this.tchartMTRPlaying.Axes.Bottom;
+                                        dropLine.Pen.Color = Color.Red;
+                                        dropLine.Value = this.lMesurement;
+                                        dropLine.DragRepaint = true;
+                                        dropLine.Active = true;
                                         this.alSNo2++;
                                     }
                                 }
-                                this.ltime = str3;
+                                this.ltime = time;
                             }
                         }
                         // Only one event per frame number enters the list. A second event with the
                         // same lMesurement, such as several events before the next measurement, is
                         // skipped.
-                        bool flag = true;
-                        foreach (DataRow row2 in this.data.Rows)
+                        bool addRow = true;
+                        foreach (DataRow eventRow in this.data.Rows)
                         {
-                            double num15 = Convert.ToDouble(row2["ID"]);
-                            if (num15 == this.lMesurement)
+                            double id = Convert.ToDouble(eventRow["ID"]);
+                            if (id == this.lMesurement)
                             {
-                                flag = false;
+                                addRow = false;
                                 break;
                             }
                         }
-                        if (flag)
+                        if (addRow)
                         {
-                            row = this.data.NewRow();
+                            DataRow row = this.data.NewRow();
                             // Time is expected as at least seven digits, HHmmss followed by
                             // tenths. For example, "1423057" shows as 14:23:05.7. A shorter string
                             // makes Substring throw.
-                            row["Text"] = str2 + " " + str3.Substring(0, 2) + ":" + str3.Substring(2, 2) + ":" + str3.Substring(4, 2) + "." + str3.Substring(6, 1) + "\t" + str4 + "\t" + ((str5 == "") ? "" : ("Cause:" + str5));
+                            row["Text"] = date + " " + time.Substring(0, 2) + ":" + time.Substring(2, 2) + ":" + time.Substring(4, 2) + "." + time.Substring(6, 1) + "\t" + eventText + "\t" + ((causeText == "") ? "" : ("Cause:" + causeText));
                             row["ID"] = this.lMesurement;
-                            row["Event"] = str4;
-                            row["Cause"] = str5;
+                            row["Event"] = eventText;
+                            row["Cause"] = causeText;
                             this.data.Rows.Add(row);
                             // The list is re-bound after each added row so it shows the new entry.
                             // Setting SelectedIndex to eventindex keeps the newest event selected,
