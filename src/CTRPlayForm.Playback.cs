@@ -238,11 +238,11 @@ namespace Mitavel.Zenderel.PMR
             // restarts from the first row and clears series, marker lines and the event list.
             if (!this.isPaused)
             {
-                foreach (Series current in this.tchartMTRPlaying.Series)
+                foreach (Series series in this.tchartMTRPlaying.Series)
                 {
-                    if (current.Count > 0)
+                    if (series.Count > 0)
                     {
-                        current.Clear();
+                        series.Clear();
                     }
                 }
                 ArrayList list = new ArrayList();
@@ -335,11 +335,11 @@ namespace Mitavel.Zenderel.PMR
             {
                 this.data.Rows.Clear();
             }
-            foreach (Series current in this.tchartMTRPlaying.Series)
+            foreach (Series series in this.tchartMTRPlaying.Series)
             {
-                if (current.Count > 0)
+                if (series.Count > 0)
                 {
-                    current.Clear();
+                    series.Clear();
                 }
             }
             // This clears every tool on the chart and puts the cursor and page number back, so only
