@@ -353,7 +353,7 @@ namespace Mitavel.Zenderel.PMR
 					if(dt.Rows[pos]["HoppingServing"]!=System.DBNull.Value&&dt.Rows[pos]["HoppingServing"]!=null)
 					{
 						// A borrowed hopping value is normalised to ON or OFF. The row's own value
-						// on line 321 is shown exactly as stored.
+						// (read before this search) is shown exactly as stored.
 						this.lbHopVal.Text=dt.Rows[pos]["HoppingServing"].ToString().Trim()=="ON"?"ON":"OFF";
 						hsn=dt.Rows[pos]["HSNServing"].ToString();
 						if(hopping=="0")
