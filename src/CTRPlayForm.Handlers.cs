@@ -76,23 +76,23 @@ namespace Mitavel.Zenderel.PMR
 			if(lbl == null)
 				return;
 			// The parse assumes fixed positions: one digit at index 10, one at index 12, the BCCH
-			// from index 14 up to "(", and the BSIC between "(" and ")". A label of a different
+			// from index 14 up to "(", and the RX level between "(" and ")". A label of a different
 			// shape throws.
 			if(lbl.Text.StartsWith("UNDEFINED"))
 			{
-				int leften = Convert.ToInt16(lbl.Text.Substring(10, 1));
-				int rigthen = Convert.ToInt16(lbl.Text.Substring(12, 1));
+				int ncc = Convert.ToInt16(lbl.Text.Substring(10, 1));
+				int bcc = Convert.ToInt16(lbl.Text.Substring(12, 1));
 				int bcch = Convert.ToInt16(lbl.Text.Substring(14, lbl.Text.IndexOf("(") - 14));
-				// The two single digits form a two-digit cell number, e.g. 3 and 7 give 37.
-				int cell = leften*10+rigthen;
-				string bsic = lbl.Text.Substring(lbl.Text.IndexOf("(") + 1, lbl.Text.IndexOf(")") - lbl.Text.IndexOf("(") - 1);
+				// NCC and BCC form the two-digit number the lookup takes, e.g. 3 and 7 give 37.
+				int nccBcc = ncc*10+bcc;
+				string rxLevel = lbl.Text.Substring(lbl.Text.IndexOf("(") + 1, lbl.Text.IndexOf(")") - lbl.Text.IndexOf("(") - 1);
 				string result = string.Empty;
 				MTRParser parser = new MTRParser();
-				parser.ParseUNDEFIEDCell(lblSCellVal.Text, bcch, cell, ref result);
+				parser.ParseUNDEFIEDCell(lblSCellVal.Text, bcch, nccBcc, ref result);
 				// The label is rewritten only when the parser returns a value, and the original
-				// BSIC is kept in parentheses.
+				// RX level is kept in parentheses.
 				if(result != null)
-					lbl.Text = string.Format("{0}({1})", result, bsic);
+					lbl.Text = string.Format("{0}({1})", result, rxLevel);
 			}
 		}
 		#endregion

@@ -21,7 +21,7 @@ namespace Mitavel.Zenderel.PMR
             this.alSequence.Clear();
             this.alSNo = -1;
             this.alSNo2 = 0;
-            this.flag = false;
+            this.dropCallFound = false;
             this.tempdc = 0;
             if ((datatable != null) && (datatable.Rows.Count != 0))
             {
@@ -106,7 +106,7 @@ namespace Mitavel.Zenderel.PMR
                                             // Later sequences stop their backward search here, so
                                             // one drop row is never recorded twice.
                                             this.tempdc = k;
-                                            this.flag = true;
+                                            this.dropCallFound = true;
                                             break;
                                         }
                                     }
@@ -379,7 +379,7 @@ namespace Mitavel.Zenderel.PMR
 
         private void tmrPlay_Tick(object sender, EventArgs e)
         {
-            double xValue = 0.0;
+            double frame = 0.0;
             // At the end of the data the timer stops and Play is re-enabled. i is left at the row
             // count, so Play without a pause takes the restart path.
             if (this.i >= this.dt.Rows.Count)
@@ -401,13 +401,13 @@ namespace Mitavel.Zenderel.PMR
                 {
                     int index = this.i++;
                     string recordType = this.dt.Rows[index]["Recordtype"].ToString().Trim();
-                    this.logger.Info(string.Format("播放帧,帧号码为{0}", xValue));
+                    this.logger.Info(string.Format("播放帧,帧号码为{0}", frame));
                     // Record type 12 rows are measurement frames. lMesurement numbers them from 1
                     // and is the x value for every series. A non-numeric Recordtype throws here.
                     if (Convert.ToInt32(recordType) == 12)
                     {
                         this.lMesurement++;
-                        xValue = index + 1;
+                        frame = index + 1;
                         if ((this.dt.Rows[index]["RXlevelfullDown"] != null) && (this.dt.Rows[index]["RXlevelfullDown"] != DBNull.Value))
                         {
                             int rxLevelDown;
@@ -540,7 +540,7 @@ namespace Mitavel.Zenderel.PMR
                                     // same 1-based position stored in alSequence. A red line is
                                     // drawn only at the exact drop row found in InitializeForm and
                                     // in recorded order.
-                                    if ((this.IsDropCall(eventCode, causeCode) && this.flag) && (this.alSequence[this.alSNo2].ToString().Trim() == i.ToString().Trim()))
+                                    if ((this.IsDropCall(eventCode, causeCode) && this.dropCallFound) && (this.alSequence[this.alSNo2].ToString().Trim() == i.ToString().Trim()))
                                     {
                                         ColorLine dropLine = new ColorLine(this.tchartMTRPlaying.Chart);
                                         this.tchartMTRPlaying.Tools.Add(dropLine);

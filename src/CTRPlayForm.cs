@@ -184,7 +184,7 @@ namespace Mitavel.Zenderel.PMR
         private int alSNo2 = 0;
         private int tempdc = 0;
         private int lMesurement = 0;
-        private bool flag = false;
+        private bool dropCallFound = false;
         /// <summary>
         /// This starts as true, while the counter below starts at 0. Keep these starting values in
         /// step with any code that resets the form for a new replay.
